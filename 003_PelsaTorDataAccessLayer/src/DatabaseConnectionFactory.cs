@@ -1,0 +1,37 @@
+using System;
+
+namespace PelsaTor.DataAccessLayer
+{
+    /// <summary>
+    /// Chooses the connection class by a type name.
+    /// </summary>
+    internal class DatabaseConnectionFactory
+    {
+        internal static BaseDatabaseConnection CreateDatabaseConnection(string connectionType,
+                                                                        DatabaseConnectionManager manager)
+        {
+            BaseDatabaseConnection linqConnection = null;
+            try
+            {
+                // An unknown type name matches no case and returns null.
+                switch (connectionType)
+                {
+                    case "LINQConnection":
+                        linqConnection = new LinqConnection(manager);
+                        break;
+                    case "SQLiteConnection":
+                        linqConnection = new SM_SQLiteConnection(manager);
+                        break;
+
+                }
+            }
+            catch (Exception)
+            {
+                // A constructor that throws gives null, not an exception; the manager queues that
+                // null as it is.
+                linqConnection = null;
+            }
+            return linqConnection;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace IXVEVO.Controls
+{
+	/// <summary>
+	/// Adds no members; only its type distinguishes it from SMLabel.
+	/// </summary>
+	public class HPSubGroupLevel : PelsaTor.Controls.SMLabel
+	{
+		public HPSubGroupLevel() : base()
+		{
+		}
+
+
+	}
+}

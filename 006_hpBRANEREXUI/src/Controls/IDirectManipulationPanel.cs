@@ -1,0 +1,13 @@
+using System.Windows.Controls;
+
+namespace hp.BRANEREX.UI.Controls
+{
+    /// <summary>
+    /// Panels that can be scrolled to either end on request.
+    /// </summary>
+    interface IDirectManipulationPanel
+    {
+        void ScrollToTop();
+        void ScrollToBottom();
+    }
+}

@@ -1,0 +1,14 @@
+namespace PelsaTor.Business
+{
+    /// <summary>
+    /// Processing is 0, so a fresh result reads as still running.
+    /// </summary>
+    public enum OperationResults
+    {
+        Processing = 0,
+        Failure,
+        Success,
+        Timeout,
+        Cancel
+    }
+}

@@ -1,0 +1,12 @@
+namespace PelsaTor.Presentation
+{
+    /// <summary>
+    /// NA means no command is in progress.
+    /// </summary>
+    public enum ConnectionCommandState
+    {
+        NA,
+        Connecting,
+        Disconnecting
+    }
+}

@@ -1,0 +1,8 @@
+namespace PelsaTor.Presentation
+{
+    /// <summary>
+    /// Void callback with a single argument.
+    /// </summary>
+    public delegate void GenericDelegate<T>(T args);
+
+}

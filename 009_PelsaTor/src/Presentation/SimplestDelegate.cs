@@ -1,0 +1,7 @@
+namespace PelsaTor.Presentation
+{
+    /// <summary>
+    /// Callback with no arguments and no result.
+    /// </summary>
+    public delegate void SimplestDelegate();
+}

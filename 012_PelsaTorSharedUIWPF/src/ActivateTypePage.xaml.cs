@@ -1,0 +1,24 @@
+using System.Windows.Controls;
+using PelsaTor.Presentation.Wizard;
+
+namespace PelsaTor.SharedUI.WPF
+{
+    /// <summary>
+    /// Interaction logic for ActivateTypePage.xaml
+    /// </summary>
+    public partial class ActivateTypePage : UserControl
+    {
+
+        #region Construction
+
+        public ActivateTypePage()
+        {
+            // Loads the page's empty grid from ActivateTypePage.xaml.
+            InitializeComponent();
+        }
+
+        #endregion Construction
+
+
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using PelsaTor.Resources.WPF;
+using PelsaTor.UI.ViewModel;
+using PelsaTor.UI.ViewModel.Settings;
+using settingsContainer = PelsaTor.UI.ViewModel.Settings.SettingsViewModel;
+using PelsaTor.Common.ApplicationSettings;
+
+namespace PelsaTor.SharedUI.WPF
+{
+    public partial class ApplicationSettingsContainer : UserControlWithHelp
+    {
+        /// <summary>
+        /// Derives from UserControlWithHelp rather than UserControl. The constructor only loads the
+        /// markup.
+        /// </summary>
+        public ApplicationSettingsContainer()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace DemoSignalLevel.Themes
+{
+    /// <summary>
+    /// Has no members; the class only gives the XAML resource dictionary a code-behind type.
+    /// </summary>
+    public class GpsSignalLevelTemplate : ResourceDictionary
+    {
+    }
+}

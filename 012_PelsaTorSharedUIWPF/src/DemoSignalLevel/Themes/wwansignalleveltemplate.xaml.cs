@@ -1,0 +1,14 @@
+namespace DemoSignalLevel.Themes
+{
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Controls.Primitives;
+    using System.Windows.Automation;
+
+    /// <summary>
+    /// Interaction logic for WwanSignalLevelTemplate.xaml
+    /// </summary>
+    public partial class WwanSignalLevelTemplate : ResourceDictionary
+    {
+    }
+}
