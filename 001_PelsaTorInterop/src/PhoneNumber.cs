@@ -19,7 +19,8 @@ namespace PelsaTor.Interop
             FaxWork = 2,
             FaxHome = 1,
             FaxDefault = 0,
-            Work = 6
+            Work = 6,
+            MOBILE = Mobile
         }
 
         private PhoneNumberType phoneNumberType;

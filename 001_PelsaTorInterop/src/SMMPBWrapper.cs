@@ -13,7 +13,9 @@ namespace PelsaTor.Interop
         public enum PhoneBook
         {
             Outlook = 0,
-            WAB = 1
+            WAB = 1,
+            SIM = 2,
+            Internal = 3
         }
 
         private Assembly smpbComServerRCW;

@@ -215,6 +215,11 @@ namespace PelsaTor.Presentation
         Format = 1,
         Parse = 2,
         vFormat = 4,
-        vParse = 8
+        vParse = 8,
+        Serialize = 16,
+        DeepCopy = 32,
+        Events = 64,
+        Cloneable = 128,
+        Empty = 256
     }
 }

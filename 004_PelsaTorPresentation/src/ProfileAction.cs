@@ -118,6 +118,18 @@ namespace PelsaTor.Presentation
 
         UpdateQuickweb=82,
         DevicePower=83,
-        GetSettings=84
+        GetSettings=84,
+        // Requests the callers send; each name is its own TypeId on the wire.
+        ActionChangePIN=85, ActionGetState=86, ActionSendMessage=87, ActionSetPIN=88, ActionUnlock=89,
+        AddVPNProfile=90, AirplaneMode=91, BroadbandChangeCode=92, ChangeCode=93, CheckActivationReminder=94,
+        Diagnostics=95, DiagnosticsStop=96, GetActivationInfo=97, GetConfigurationsOrder=98,
+        GetDevicesState=99, GetFWCarrierList=100, GetFwCarrierImageInfo=101, GetPinPukRetries=102,
+        GetPrimaryProfileImsi=103, GetSimStatus=104, GetSmsMessages=105, GetWWANImageFileInfo=106,
+        HardwareProduction=107, HardwareProductionEnd=108, ManualRegistration=109,
+        ModifyConfigurationsOrder=110, NetworkRegistration=111, PPC=112, PPC_LDF=113, PPC_RESET=114,
+        ProfiledAction_Get=115, ProfiledAction_GetList=116, Read=117, ReadContactsFromSIM=118,
+        SETSTATSPERIOD=119, SMSStatus=120, SaveRoamingMode=121, SaveServiceMode=122, ScanWWAN=123,
+        ServiceMode=124, SetActivationInfo=125, SuppressActivationReminder=126, UpdateSIMProvisioning=127,
+        Write=128
     }
 }

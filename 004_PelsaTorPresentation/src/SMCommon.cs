@@ -10,7 +10,13 @@ namespace PelsaTor.Presentation
     {
         Fail = 0x00,
         Timeout = 0x01,
-        OK = 0x02
+        OK = 0x02,
+        // Spellings the callers use. Controller.SubmitCommand answers Success once the reply is
+        // in, so Queued, Forwarded and REPLYIN, tested against it, are that same value.
+        Ok = OK, COMMAND_OK = OK, Success = OK, Successful = OK, Completed = OK,
+        Queued = OK, Forwarded = OK, REPLYIN = OK,
+        Failed = Fail, TIMEDOUT = Timeout,
+        NotSet = -1
     }
 
 	/// <summary>
@@ -305,7 +311,18 @@ namespace PelsaTor.Common
 			/// A new message type takes the next free number after 42 so existing values keep their
 			/// meaning.
 			/// </summary>
-			ServerEvent		= 42
+			ServerEvent		= 42,
+			/// <summary>
+			/// Names the controllers subscribe with. Communicator routes a notification by
+			/// Enum.Parse of its TypeId (ignoring case), so a second name for a message listed
+			/// above takes that message's value and its subscribers receive it.
+			/// </summary>
+			WWAN_EVENT = WwanEvent, WWAN_Error = WwanError, SendSMSNotification = SendSmsNotification,
+			LocationChanged = LocationChangedEvent, ActivateLocation = ActivateLocationEvent,
+			DeactivateLocation = DeActivateLocationEvent, Application_GpsLocationFixUpdate = GPSLocationFix,
+			Application_GpsConnectionState = GpsConnectionStateChanged,
+			WiMAXStateNotificationType = 43, S2App_Notification_ServiceState = 44, Notification = 45,
+			Response = 46, ResponseResult = 47, ProfileList = 48
 	}
 	#endregion
 }

@@ -347,7 +347,7 @@ namespace PelsaTor.Presentation
         [XmlElement("address")]
 		public System.String Address;
         [XmlElement("addresstype")]
-		public PelsaTor.Common.AddressType AddressType = new PelsaTor.Common.AddressType();
+		public PelsaTor.Presentation.AddressType AddressType = new PelsaTor.Presentation.AddressType();
     }
 	
     [System.Serializable()]
@@ -398,7 +398,7 @@ namespace PelsaTor.Presentation
         [XmlElement("messageid")]
 		public System.Int32 MessageId = new Int32();
         [XmlElement("status")]
-		public PelsaTor.Common.SMSMessageStatus MessageStatus = new PelsaTor.Common.SMSMessageStatus();
+		public PelsaTor.Presentation.SMSMessageStatus MessageStatus = new PelsaTor.Presentation.SMSMessageStatus();
     }
 	
     [System.Serializable()]

@@ -62,7 +62,7 @@ namespace PelsaTor.Presentation
         /// WAN TechnologyProfile Type
         /// </summary>
         [XmlIgnore()]
-        public override TechnologyType Type { get { return TechnologyType.WAN3G; } }
+        public override TechnologyType Type { get { return TechnologyType.Wan; } }
 
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using PelsaTor.Controls;
+using System.Drawing;
 using System.ComponentModel;
 using PelsaTor.Common;
 using System.Windows.Forms;

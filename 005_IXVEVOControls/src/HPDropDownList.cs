@@ -14,7 +14,7 @@ namespace IXVEVO.Controls
   /// Combo box that paints itself as a framed gradient button with a drop-down arrow while in
   /// DropDownList style; other styles fall back to the native look.
   /// </summary>
-  public class HPDropDownList : PelsaTor.Controls.SMDropDownList
+  public class HPDropDownList : SMDropDownList
   {
 
     #region member variable

@@ -28,8 +28,8 @@ namespace IXVEVO.Controls
     {
       this.components = new System.ComponentModel.Container();
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(HPNavigationButton1));
-      this.smlButtonText = new PelsaTor.Controls.SMLabel();
-      this.smpIcon = new PelsaTor.Controls.SMPictureBox(this.components);
+      this.smlButtonText = new SMLabel();
+      this.smpIcon = new SMPictureBox(this.components);
       ((System.ComponentModel.ISupportInitialize)(this.smpIcon)).BeginInit();
       this.SuspendLayout();
       // 
@@ -69,7 +69,7 @@ namespace IXVEVO.Controls
 
     #endregion
 
-    private PelsaTor.Controls.SMPictureBox smpIcon;
-    private PelsaTor.Controls.SMLabel smlButtonText;
+    private SMPictureBox smpIcon;
+    private SMLabel smlButtonText;
   }
 }

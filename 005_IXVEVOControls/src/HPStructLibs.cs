@@ -48,7 +48,8 @@ namespace IXVEVO.Controls
     ContentTitle,
     SectionTitle,
     DescriptiveText,
-    BreadcrumbCurrent
+    BreadcrumbCurrent,
+    Normal = Label
   }
   
 }

@@ -10,7 +10,7 @@ namespace IXVEVO.Controls
 	[DesignerAttribute(typeof(IXVEVO.Controls.HPTabControlDesigner))]
 	[DefaultEvent("SelectedIndexChanged")]
 	[ DefaultProperty("TabPages")]
-	public class HPTabControl : PelsaTor.Controls.SMTabControl
+	public class HPTabControl : SMTabControl
 	{
 		private HPTabPageCollection _hpTabPageCollection;
 		private System.ComponentModel.IContainer components = null;
@@ -87,7 +87,7 @@ namespace IXVEVO.Controls
 		}
 		#endregion
 
-		public class HPTabPageCollection : PelsaTor.Controls.SMTabControl.SMTabPageCollection
+		public class HPTabPageCollection : SMTabControl.SMTabPageCollection
 		{
 			private HPTabControl _owner;
 

@@ -71,7 +71,7 @@ namespace IXVEVO.Controls
             this.hpPanelMainItems = new IXVEVO.Controls.HPPanel();
             this.hpPanelQuickTask = new IXVEVO.Controls.HPPanel();
             this.hpLabelQuickTask = new IXVEVO.Controls.HPLabel(components);
-            this.errorProvider.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).BeginInit();
             this.hpPanelQuickTask.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -123,7 +123,7 @@ namespace IXVEVO.Controls
             this.Name = "HPControl_Level1_UCM_wQT";
             this.Padding = new System.Windows.Forms.Padding(8);
             this.Size = new System.Drawing.Size(428, 371);
-            this.errorProvider.EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).EndInit();
             this.hpPanelQuickTask.ResumeLayout(false);
             this.hpPanelQuickTask.PerformLayout();
             this.ResumeLayout(false);

@@ -5,14 +5,9 @@ using PelsaTor.Common;
 namespace IXVEVO.Controls
 {
 	/// <summary>
-	/// WndProcDelegate Class.
-	/// </summary>
-	public delegate void WndProcDelegate(ref System.Windows.Forms.Message message);
-
-	/// <summary>
 	/// Summary description for WindowsMessenger.
 	/// </summary>
-	public class WindowsMessenger : System.Windows.Forms.NativeWindow,System.IDisposable
+	internal class WindowsMessenger : System.Windows.Forms.NativeWindow,System.IDisposable
 	{
 		/// <summary>
 		/// Names of the servers.
@@ -191,7 +186,7 @@ namespace IXVEVO.Controls
 	/// These variables are initialized by defining new window message using Win32 api RegisterWindowMessage with unique strings. 
 	/// Clients of Communication manger can use the string to process the message.
 	/// </summary>
-	public static class ServiceMessages
+	internal static class ServiceMessages
 	{
 		/// <summary>
 		/// The same string yields the same message ID in every process of the session, which is how
@@ -214,7 +209,7 @@ namespace IXVEVO.Controls
 	/// <summary>
 	/// ServiceMessageValues. Values of window message defined in ServiceMessages. These values depend upon system configuration.
 	/// </summary>
-	public static class ServiceMessageValues
+	internal static class ServiceMessageValues
 	{
 		/// <summary>
 		/// WindowsMessage for SHOW_UCM_WINDOW.

@@ -14,6 +14,7 @@ namespace PelsaTor.Presentation
         SectionTitle,
         DescriptiveText,
         BreadcrumbCurrent,
+        Normal = Label,
     }
 
     public enum Mask

@@ -5,7 +5,7 @@ namespace PelsaTor.Presentation
     /// <summary>
     /// Class that represents list of custom messages used by UCC and ATOM respectively
     /// </summary>
-    public static class ServiceMessages
+    internal static class ServiceMessages
     {
         /// <summary>
         /// Other applications find these messages by the registered string, not by the field name,
@@ -25,7 +25,7 @@ namespace PelsaTor.Presentation
     /// <summary>
     /// Class that contains int values for each custom UCC message
     /// </summary>
-    public static class ServiceMessageValues
+    internal static class ServiceMessageValues
     {
         /// <summary>
         /// IntPtr.ToInt32 throws OverflowException if the value does not fit in 32 bits. These

@@ -14,7 +14,7 @@ namespace PelsaTor.Presentation
 	/// Provides a simple wrapper to the FindWindow Native Win32 API call, as well as 
 	/// the PostMessage Native Win32 API call.
 	/// </summary>
-	public class WindowsMessenger : NativeWindow, IDisposable
+	internal class WindowsMessenger : NativeWindow, IDisposable
 	{
 		/// <summary>
 		/// These strings are window captions. SendMessage finds its target by caption alone, so

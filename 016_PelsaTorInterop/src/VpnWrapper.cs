@@ -13,6 +13,33 @@ namespace PelsaTor.Interop
 	{
 
 		// Methods
+		public unsafe VpnWrapper(IntPtr hwnd)
+		{
+			this.vpnManager = Module1._New((HWND__*)((void*)hwnd));
+		}
+
+		public unsafe string[] GetInstalledClient()
+		{
+			string[] clients = new string[Module1._GetInstalledClientCount(this.vpnManager)];
+			for (int i = 0; i < clients.Length; i++)
+			{
+				clients[i] = new string(Module1._GetInstalledClient(this.vpnManager, i));
+			}
+			return clients;
+		}
+
+		public unsafe string[] GetProfiles(string clientName)
+		{
+			IntPtr ptr = Marshal.StringToHGlobalAnsi(clientName);
+			string[] profiles = new string[Module1._GetProfileCount(this.vpnManager, (sbyte*)((void*)ptr))];
+			for (int i = 0; i < profiles.Length; i++)
+			{
+				profiles[i] = new string(Module1._GetProfile(this.vpnManager, (sbyte*)((void*)ptr), i));
+			}
+			Marshal.FreeHGlobal(ptr);
+			return profiles;
+		}
+
 		private unsafe void DisposeManaged()
 		{
 			// Shutdown runs while the native manager still exists, before it is deleted.
@@ -103,7 +130,15 @@ namespace PelsaTor.Interop
 			Microsoft = 1,
 			Netmotion = 6,
 			Nortel = 3,
-			Thirdparty = 5
+			Thirdparty = 5,
+			IPHoneClient = 10,
+			OpenVPN = 11,
+			ctNone = None,
+			ctMSRasVPN = Microsoft,
+			RasDialer = Microsoft,
+			ctCisco = Cisco,
+			CISCO = Cisco,
+			ctCustom = Extended
 		}
 
 		[ComVisible(false)]
@@ -111,7 +146,9 @@ namespace PelsaTor.Interop
 		{
 			// Fields
 			Connected = 0,
-			Disconnected = 1
+			Disconnected = 1,
+			CS_CONNECTED = Connected,
+			CS_DISCONNECTED = Disconnected
 		}
 
 		[ComVisible(false)]
@@ -122,7 +159,11 @@ namespace PelsaTor.Interop
 			L2tpFirst = 4,
 			L2tpOnly = 3,
 			PptpFisrt = 2,
-			PptpOnly = 1
+			PptpOnly = 1,
+			IPSecOnly = 5,
+			IPSecIKEv2Only = 6,
+			L2TPOnly = L2tpOnly,
+			PPTPOnly = PptpOnly
 		}
 	}
 

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
-using PelsaTor.Foundation.Utilities;
 
 namespace hp.BRANEREX.UI.Controls{
     /// <summary>

@@ -11,6 +11,9 @@ namespace hp.BRANEREX.UI.Controls
         Help,
         Attention,
         Error,
-        Information
+        Information,
+        ALERT = Attention,
+        Warning = Attention,
+        INFORMATION = Information
     }
 }

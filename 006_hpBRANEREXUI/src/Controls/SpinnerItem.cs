@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using hp.BRANEREX.UI.Interfaces;
-using hp.BRANEREX.UI.Services;
 namespace hp.BRANEREX.UI.Controls
 {
     /// <summary>

@@ -491,6 +491,7 @@ namespace hp.BRANEREX.UI.Controls
             ModalWithStandardChrome,
             NormalNonTransparent,
             PaletteNonTransparent,
+            Simple = Normal,
         }
 
         public bool DockedPaletteMode

@@ -312,7 +312,7 @@ namespace PelsaTor.Business
 					SMTraceUtility.Info((int)TraceSections.ApplicationController, "Missing Mobile Broadband Provider data for: " + ProviderFilename);
 					// Default itself calls this method with "default", so if no "default" entry
 					// exists the result is null rather than endless recursion.
-					return Default;
+					return providerfilename == "default" ? null : Default;
 				}
 			}
 			catch (Exception e)

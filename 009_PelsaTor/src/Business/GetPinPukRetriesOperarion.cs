@@ -1,5 +1,4 @@
 using PelsaTor.Common;
-using PelsaTor.Message;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Presentation;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PelsaTor.Common;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Interop.VpnWrapper;
+using static PelsaTor.Interop.VpnWrapper;
 
 
 namespace PelsaTor.Business

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using PelsaTor.Presentation;
-using WPFToolkit;
-using WPFToolkit.Common;
-using WPFToolkit.Controllers;
 using PelsaTor.Common;
 
 namespace PelsaTor.Business

@@ -1,9 +1,6 @@
 using PelsaTor.Presentation;
 using PelsaTor.Common;
 using PelsaTor.Business.Controllers;
-using WPFToolkit;
-using WPFToolkit.Common;
-using WPFToolkit.Controllers;
 
 namespace PelsaTor.Business
 {

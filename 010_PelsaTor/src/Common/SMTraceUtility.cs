@@ -21,6 +21,11 @@ namespace PelsaTor.Common
 		public enum TraceType { WPF_Event = 5 }
 		public enum Level { ErrorLevel = 0 }
 
+		/// <summary>
+		/// The level up to which callers build costly trace text.
+		/// </summary>
+		public static PelsaTor.TraceLevel CurrentTraceLevel { get; set; } = PelsaTor.TraceLevel.Info;
+
 		private static readonly object _lock = new object();
 		private static bool _stopped;
 
@@ -125,4 +130,30 @@ namespace PelsaTor.Common
 
 		public enum Category { Error = 0, UI = 1, UTIL = 2, APP_SERVICES = 3 }
 	}
+}
+
+namespace PelsaTor
+{
+	/// <summary>
+	/// Trace levels that the callers pass (a superset of System.Diagnostics.TraceLevel's names).
+	/// </summary>
+	public enum TraceLevel
+	{
+		Off = 0,
+		Fatal = 1, Critical = 1, Error = 1, TRACE_LOG_ERRORS = 1,
+		Warning = 2, TRACE_LOG_WARNINGS = 2, COARSE = 2,
+		Info = 3, Normal = 3, TRACE_LOG_ACTIONS = 3, Trace = 3,
+		Verbose = 4, Debugging = 4, Debug = 4, Diagnostic = 4
+	}
+}
+
+namespace PelsaTor.Common
+{
+	public enum LogMessageCategories { Error = 1, Warning = 2, Debug = 4 }
+
+	public enum TraceSections { ApplicationController = 1 }
+
+	public enum TraceCategory { Internal = 0, UI = 1 }
+
+	public enum TraceType { Error = 1, Information = 3 }
 }

@@ -20,5 +20,16 @@ namespace PelsaTor.Common
         [XmlEnum("64")]wwan = 0x40,
         [XmlEnum("128")]uwb = 0x80,
         [XmlEnum("256")]smartcard = 0x100,
+        [XmlEnum("512")]WIMAX = 0x200,
+        Unknown = unknown, UNKNOWN = unknown, None = unknown, NONE = unknown, Invalid = unknown,
+        All = all,
+        BLUETOOTH = Bluetooth,
+        Gps = gps, GPS = gps,
+        Lan = lan, LAN = lan, Ethernet = lan,
+        Wan = wan, WAN = wan, dial = wan, DSL = wan,
+        Wlan = wlan, WLAN = wlan, WiFi = wlan, Wifi = wlan, WIFI = wlan,
+        Wwan = wwan, WWAN = wwan, Mbb = wwan, MBB = wwan, Mobile = wwan, CELLULAR = wwan, GSM = wwan, CDMA = wwan, WWanStatus = wwan, StartupTest = wwan,
+        Uwb = uwb, UWB = uwb,
+        Smartcard = smartcard, SmartCard = smartcard,
     }
 }

@@ -14,7 +14,8 @@ namespace PelsaTor.BusinessObjects
         Unread = 1,
         Read,
         Sent,
-        Pending
+        Pending,
+        RECEIVED_READ = Read
     }
 
     public enum ValidityPeriod

@@ -224,7 +224,7 @@ namespace PelsaTor.Common
                 if (buffer != null && buffer.Length != 0)
                 {
                     nRetValue = true;
-                    if(SMTraceUtility.TraceLevel >= TraceLevel.Verbose)
+                    if(SMTraceUtility.CurrentTraceLevel >= TraceLevel.Verbose)
                     { 
                         // The text is built only when verbose tracing is on. At that level the
                         // full outgoing XML appears in the trace.

@@ -1,6 +1,5 @@
 using PelsaTor.Common;
 using PelsaTor.Presentation;
-using WPFToolkit.Common;
 
 namespace PelsaTor.Business.Controllers
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PelsaTor.Business.Properties;
 using PelsaTor.Common;
-using PelsaTor.Message;
 using PelsaTor.Presentation;
 
 namespace PelsaTor.Business.Controllers

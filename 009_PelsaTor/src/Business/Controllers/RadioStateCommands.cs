@@ -36,7 +36,7 @@ namespace PelsaTor.Business.Controllers
                 return StateCommandType.DisableRadio;
             }
         }
-        protected override System.Action<object> CommandMethod
+        protected override Action CommandMethod
         {
             get
             {

@@ -1,8 +1,5 @@
 using PelsaTor.Common;
 using PelsaTor.Presentation;
-using WPFToolkit;
-using WPFToolkit.Common;
-using WPFToolkit.Controllers;
 
 namespace PelsaTor.Business.Controllers
 {

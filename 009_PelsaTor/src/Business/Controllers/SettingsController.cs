@@ -4,8 +4,6 @@ using System.Reflection;
 
 using PelsaTor.Common;
 using PelsaTor.Presentation;
-using PelsaTor.Message;
-using PelsaTor.Message.Commands.Output;
 using PelsaTor.Business.Communication;
 
 namespace PelsaTor.Business.Controllers

@@ -4,12 +4,13 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using PelsaTor.Business;
-using PelsaTor.Business.Operations.Sms;
 using PelsaTor.Common;
 using PelsaTor.DataAccessLayer;
 using PelsaTor.Presentation;
 using System.Threading;
 using PelsaTor.BusinessObjects;
+using SMSSendPriority = PelsaTor.Presentation.SMSSendPriority;
+using SmsMessageStatus = PelsaTor.Presentation.SmsMessageStatus;
 
 namespace PelsaTor.Business.Controllers
 {

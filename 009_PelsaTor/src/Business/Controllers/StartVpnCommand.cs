@@ -2,7 +2,6 @@ using System;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Presentation;
 using PelsaTor.Common;
-using PelsaTor.Common.Exceptions;
 using System.Windows;
 
 namespace PelsaTor.Business.Controllers

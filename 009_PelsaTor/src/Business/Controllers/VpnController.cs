@@ -9,7 +9,6 @@ using PelsaTor.Presentation;
 using System.Data;
 using PelsaTor.DataAccessLayer;
 using System.Net;
-using PelsaTor.Connection;
 using PelsaTor.Interop;
 using PelsaTor.Common;
 using PelsaTor.Business.Communication;

@@ -1,4 +1,4 @@
-using PelsaTor.Interop.VpnWrapper;
+using static PelsaTor.Interop.VpnWrapper;
 using PelsaTor.Presentation;
 
 namespace PelsaTor.Business.Controllers

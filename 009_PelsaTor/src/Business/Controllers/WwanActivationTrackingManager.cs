@@ -6,7 +6,6 @@ using PelsaTor.Presentation;
 using PelsaTor.Business.Properties;
 using System.Security.Cryptography;
 using System.Configuration;
-using PelsaTor.Message;
 using System.Net;
 
 namespace PelsaTor.Business.Controllers

@@ -6,7 +6,6 @@ namespace PelsaTor.SharedUI.WPF
     using System.Windows.Input;
     using System.Windows.Media.Animation;
     using System.Windows.Controls.Primitives;
-    using PelsaTor.Foundation.Utilities;
 	using hp.BRANEREX.UI.Controls;
 	using System.Linq;
 

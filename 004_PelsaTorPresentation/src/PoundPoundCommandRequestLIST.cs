@@ -1,0 +1,13 @@
+namespace PelsaTor.Presentation
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Diagnostics;
+    using System.Xml.Serialization;
+    using PelsaTor.Common;
+
+    [Serializable, XmlRoot("poundpoundcommandrequestlist"), DebuggerStepThrough, Cachable]
+    public class PoundPoundCommandRequestLIST : PoundPoundCommandRequest
+    {
+    }
+}

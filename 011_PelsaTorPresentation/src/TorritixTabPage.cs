@@ -1,0 +1,9 @@
+namespace PelsaTor.Presentation
+{
+    /// <summary>
+    /// Torritix name of the HPTabPage (005 IXVEVO.Controls.TabPage.cs, compiled into this assembly).
+    /// </summary>
+    public class TorritixTabPage : IXVEVO.Controls.HPTabPage
+    {
+    }
+}
