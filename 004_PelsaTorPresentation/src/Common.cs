@@ -95,7 +95,16 @@ namespace PelsaTor.Presentation
         [XmlEnum("1029")]
         CM_ERROR_UNKNOWN = 0x405,
         [XmlEnum("1030")]
-        CM_UNKNOWN_ERROR = 0x406
+        CM_UNKNOWN_ERROR = 0x406,
+        // Names the callers use for the codes above, and codes the list lacks.
+        CM_ERROR_NO_ERROR = CM_ERROR_SUCCESS, NO_ERROR = CM_ERROR_SUCCESS,
+        SIM_INCORRECT_PIN = CM_ERROR_INCORRECT_PIN, SIM_INCORRECT_PUK = CM_ERROR_INCORRECT_PUK,
+        SIM_PUK_REQUIRED = CM_ERROR_PUK_REQUIRED,
+        [XmlEnum("1031")] CM_API_OP_TIMEOUT = 1031,
+        [XmlEnum("1032")] CM_API_DEVICE_NOT_READY = 1032,
+        [XmlEnum("1033")] ERROR_VEN_SPECIFIC_CMD_RUN_PRL_UPDATE = 1033,
+        [XmlEnum("1034")] ERROR_VEN_SPECIFIC_CMD_RUN_PRL_UPDATE_FAIL = 1034,
+        [XmlEnum("1035")] ERROR_VEN_SPECIFIC_CMD_RUN_CSF_FAIL = 1035
     }
     /// <summary>
     /// Implicit values 0 to 23 follow declaration order and match the XmlEnum strings. Inserting a
@@ -150,7 +159,10 @@ namespace PelsaTor.Presentation
         [XmlEnum("22")]
         CONNMGR_EVENT_QA_EVENT,
         [XmlEnum("23")]
-        CONNMGR_EVENT_DEVICE_LOCK
+        CONNMGR_EVENT_DEVICE_LOCK,
+        // Names the callers use; new events take explicit values after the last one.
+        CONNMGR_EVENT_RSSI = CONNMGR_EVENT_SIGNAL_RSSI, CONNMGR_EVENT_RSS = CONNMGR_EVENT_SIGNAL_LEVEL,
+        [XmlEnum("24")] CONNMGR_EVENT_WCDMA_TECH = 24
     }
 }
 
@@ -203,7 +215,8 @@ namespace PelsaTor.Presentation
         [XmlEnum("2")]
         SPRINT = 2,
         [XmlEnum("3")]
-        ATT = 3
+        ATT = 3,
+        Unknown = UNKNOWN, Verizon = VERIZON, Sprint = SPRINT
     }
     #endregion
 

@@ -23,13 +23,16 @@ namespace PelsaTor.Presentation
         public bool DHCP;
         [XmlElement("metric")]
         public int Metric;
+        /// <summary>Time the connection has lasted, in milliseconds.</summary>
+        [XmlElement("time")]
+        public long Time;
 
         public override bool Equals(object obj)
         {
             DeviceState other = obj as DeviceState;
             if (ReferenceEquals(other, null) || !base.Equals(obj)) return false;
             return Alias == other.Alias && IP == other.IP && IPv6 == other.IPv6 && Gateway == other.Gateway &&
-                MACAddress == other.MACAddress && DHCP == other.DHCP && Metric == other.Metric;
+                MACAddress == other.MACAddress && DHCP == other.DHCP && Metric == other.Metric && Time == other.Time;
         }
 
         public override int GetHashCode()

@@ -23,6 +23,12 @@ namespace PelsaTor.Presentation
         [XmlEnum("8")]
         WWAN = 0x0008,
         [XmlEnum("16")]
-        WAN = 0x0010
+        WAN = 0x0010,
+        LanDiagnostics = LAN, Wifi = WLAN, WlanDiagnostics = WLAN, WWan = WWAN, WwanDiagnostics = WWAN,
+        WanDiagnostics = WAN,
+        [XmlEnum("32")]
+        StartupTest = 0x0020,
+        [XmlEnum("64")]
+        WWanStatus = 0x0040
     }
 }

@@ -206,6 +206,10 @@ namespace PelsaTor.Presentation
         [XmlEnum("163")] WWAN_STATE_UNCONFIGURED = 163,
         [XmlEnum("164")] WWAN_STATE_UNINITIALIZED = 164,
         [XmlEnum("165")] WaitingForInsertion = 165,
-        [XmlEnum("166")] WaitingForSimInitialization = 166
+        [XmlEnum("166")] WaitingForSimInitialization = 166,
+        [XmlEnum("167")] WWAN_STATE_DETECTED_ON_ATT_HOME_NETWORK = 167,
+        [XmlEnum("168")] WWAN_STATE_DETECTED_ON_ATT_ROAMING_NETWORK = 168,
+        [XmlEnum("169")] WWAN_STATE_DETECTED_ON_NON_ATT_HOME_NETWORK = 169,
+        [XmlEnum("170")] WWAN_STATE_DETECTED_ON_NON_ATT_ROAMING_NETWORK = 170
     }
 }

@@ -43,6 +43,8 @@ namespace PelsaTor.Presentation
 		public List<String> ActivationTracking = new List<String>();
 		[XmlElement("smartcardradioswitchenabled")]
 		public bool SmartcardRadioSwitchEnabled;
+		/// <summary>Activation-tracking key of a record that names no carrier.</summary>
+		public const string Key_TechnologyOnly = "TechnologyOnly";
 
 		public Object Clone()
 		{

@@ -10,6 +10,7 @@ namespace PelsaTor.Presentation
         [XmlEnum("0")]
         Manual = 0,
         [XmlEnum("1")]
-        Auto = 1
+        Auto = 1,
+        Automatic = Auto
     }
 }

@@ -14,6 +14,9 @@ namespace PelsaTor.Presentation
         [XmlEnum("1")]
         QUERY = 0x0001,
         [XmlEnum("2")]
-        WRITE_BACK = 0x0002
+        WRITE_BACK = 0x0002,
+        GET = QUERY, POUNDPOUNDCOMMAND_ACTION_TYPE_GET_DEBUG_INFO = QUERY,
+        SET = WRITE_BACK, Action_Set = WRITE_BACK, ENUM_SET = WRITE_BACK, PP_ACTIONTYPE_SET = WRITE_BACK,
+        Save = WRITE_BACK, POUNDPOUNDCOMMAND_ACTION_TYPE_PUSH_BACK_TO_SERVER = WRITE_BACK
     }
 }

@@ -58,7 +58,16 @@ namespace PelsaTor.Presentation
         [XmlEnum("24")]
         POUND_POUND_DAT_EVDOREVA = 21,
         [XmlEnum("25")]
-        POUND_POUND_DATA = 22
+        POUND_POUND_DATA = 22,
+        // Names the callers use; the two new commands go on with the wire texts after "25".
+        List = POUND_POUND_LIST, PPC_RESET = POUND_POUND_RESET, PP_RESET = POUND_POUND_RESET,
+        POUNDPOUNDCOMMAND_TYPE_DEBUG = POUND_POUND_DEBUG, ENUM_PRL = POUND_POUND_PRL, ENUM_ERI = POUND_POUND_ERI,
+        PPC_MSL = POUND_POUND_MSL, DATA_PROPER = POUND_POUND_DAT_PROPER, PN_InteractDATAProf = POUND_POUND_DAT_PROFILE,
+        PN_InteractDATASettings = POUND_POUND_DAT_SETTINGS, DATAEVDORevA = POUND_POUND_DAT_EVDOREVA,
+        [XmlEnum("26")]
+        PPC_LDF = 23, PP_LDF = PPC_LDF,
+        [XmlEnum("27")]
+        PP_COMMANDTYPE_SW_COMMIT = 24
 
     }
 }

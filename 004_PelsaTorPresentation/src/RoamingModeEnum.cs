@@ -15,6 +15,9 @@ namespace PelsaTor.Presentation
         [XmlEnum("2")]
         Roaming_only = 2,
         [XmlEnum("3")]
-        Undefined = 3
+        Undefined = 3,
+        Any = Auto, HomeOnly = Home_only, RoamingOnly = Roaming_only,
+        [XmlEnum("4")]
+        NationalAndInternationalRoaming = 4
     }
 }

@@ -70,6 +70,7 @@ namespace PelsaTor.Common
 		WPA2_Enterprise = 0x0020,
 		[XmlEnum("64")]
 		WPA2_Personal = 0x0040,
+		Unsecured = Open,
 		[XmlEnum("128")]
 		CCKM = 0x0080,
 		[XmlEnum("256")]
@@ -157,7 +158,16 @@ namespace PelsaTor.Presentation
 		[XmlEnum("64")]
 			Skipped = 0x0040,
 		[XmlEnum("128")]
-			Running = 0x0080
+			Running = 0x0080,
+		InProgress = Running,
+		[XmlEnum("256")]
+			NotStarted = 0x0100,
+		[XmlEnum("512")]
+			Invalid = 0x0200,
+		[XmlEnum("1024")]
+			NotTested = 0x0400,
+		[XmlEnum("2048")]
+			NoResult = 0x0800
 	}
 
 	/// <summary>

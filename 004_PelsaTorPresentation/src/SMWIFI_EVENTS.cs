@@ -100,6 +100,32 @@ namespace PelsaTor.Presentation
         [XmlEnum("45")]
         PERIODIC_SCAN_STARTED = 40,
         [XmlEnum("46")]
-        PERIODIC_SCAN_STOPPED = 41
+        PERIODIC_SCAN_STOPPED = 41,
+        // Names the callers use: WIFIEVENT_CONNECTED is WIFI_EVENT_CONNECTED; the others are new
+        // events, their wire texts going on from 46 as the values go on from 41.
+        WIFIEVENT_CONNECTED = WIFI_EVENT_CONNECTED,
+        [XmlEnum("47")] WIFIEVENT_CONNECTING = 42,
+        [XmlEnum("48")] WIFIEVENT_CREDENTIALS_MIGRATED = 43,
+        [XmlEnum("49")] WIFIEVENT_CREDENTIALS_REQUIRED = 44,
+        [XmlEnum("50")] WIFIEVENT_DEBUG = 45,
+        [XmlEnum("51")] WIFIEVENT_DISCONNECT_BAD_PASSWORD = 46,
+        [XmlEnum("52")] WIFIEVENT_DISCONNECT_CONNECTION_LOST = 47,
+        [XmlEnum("53")] WIFIEVENT_ENABLE_FAILED_HWNOTFOUND = 48,
+        [XmlEnum("54")] WIFIEVENT_ENABLE_FAILED_HWRFENABLED = 49,
+        [XmlEnum("55")] WIFIEVENT_INTERFACE_CONNECTED = 50,
+        [XmlEnum("56")] WIFIEVENT_RADIO_REQUEST = 51,
+        [XmlEnum("57")] WIFIEVENT_READY_TO_ASSOCIATE = 52,
+        [XmlEnum("58")] WIFIEVENT_READY_TO_ROAM = 53,
+        [XmlEnum("59")] WIFIEVENT_ROAMING_AP_LOST = 54,
+        [XmlEnum("60")] WIFIEVENT_ROAMING_CONNECTED = 55,
+        [XmlEnum("61")] WIFIEVENT_ROAMING_START = 56,
+        [XmlEnum("62")] WIFIEVENT_ROAM_NETWORK_AUTH_FAILURE = 57,
+        [XmlEnum("63")] WIFIEVENT_ROAM_NETWORK_AUTH_SUCCESS = 58,
+        [XmlEnum("64")] WIFIEVENT_ROAM_QUERY_MAC_ADDRESS = 59,
+        [XmlEnum("65")] WIFIEVENT_ROAM_VPN_NOT_SUPPORTED = 60,
+        [XmlEnum("66")] WIFIEVENT_SIGNAL_LEVEL_CHANGE = 61,
+        [XmlEnum("67")] WIFIEVENT_UNKNOWN_ERROR = 62,
+        [XmlEnum("68")] WIFIEVENT_VPN_ROAM_QUALITY_PROBE_STATUS = 63,
+        [XmlEnum("69")] WIFIEVENT_VPN_ROAM_TIME_DIRECTION = 64
     }
 }

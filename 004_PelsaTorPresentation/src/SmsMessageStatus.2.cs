@@ -16,6 +16,7 @@ namespace PelsaTor.Presentation
         [XmlEnum("3")]
         Pending = 0x003,
         [XmlEnum("4")]
-        Sent = 0x004
+        Sent = 0x004,
+        RECEIVED_UNREAD = Unread, RECEIVED_READ = Read, MobileTerminatedRead = Read
     }    
 }

@@ -66,5 +66,6 @@ namespace PelsaTor.Presentation
         LAN_100BaseT = 0x00020000,		// Ethernet 100 Base T
         [XmlEnum("262144")]
         LAN_1000BaseT = 0x00040000,		// Ethernet 1000 Base T 
+        CDMA = WWAN_CDMA, Cdma = WWAN_CDMA, tmCDMA = WWAN_CDMA, Cdma1x = WWAN_1xRTT, GSM = WWAN_GSM,
     }
 }

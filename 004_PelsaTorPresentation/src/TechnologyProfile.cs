@@ -46,6 +46,12 @@ namespace PelsaTor.Presentation
             set { _preConfigured = value; }
         }
 
+        [XmlElement("usevpn")]
+        public bool UseVPN;
+
+        [XmlElement("includeinvpnenforcement")]
+        public bool IncludeInVpnEnforcement;
+
         /// <summary>
         /// Position in the list the service returned; set by the controllers, not sent.
         /// </summary>

@@ -17,6 +17,7 @@ namespace PelsaTor.Presentation
         [XmlEnum("3")]
         VP_72HOURS,
         [XmlEnum("4")]
-        VP_1WEEK
+        VP_1WEEK,
+        OneDay = VP_24HOURS
     }
 }

@@ -22,6 +22,10 @@ namespace PelsaTor.Presentation
         [XmlEnum("16")]
         SignalStrength = 0x0010,
         [XmlEnum("32")]
-        Temprature = 0x0020
+        Temprature = 0x0020,
+        [XmlEnum("64")]
+        ProvideActivationCode = 0x0040,
+        [XmlEnum("128")]
+        AutomaticallyActivate = 0x0080
     }
 }

@@ -60,6 +60,9 @@ namespace PelsaTor.Presentation
 		[XmlElement("MEID")]
 		public string MEID;
 
+        [XmlElement("technology")]
+        public TechnologyMask Technology;
+
         /// <summary>
         /// Null-aware equality: two nulls are equal, one null is not, and otherwise Equals decides.
         /// Operands are cast to object so these null checks don't call back into this operator.

@@ -22,6 +22,10 @@ namespace PelsaTor.Presentation
         SERVICE_TYPE_HSDPA,
         SERVICE_TYPE_1XEVDO_REV_A,
         SERVICE_TYPE_UNKNOWN,
-        SERVICE_TYPE_DIGITAL
+        SERVICE_TYPE_DIGITAL,
+        NoProtocol = SERVICE_TYPE_NONE, Cdma1x = SERVICE_TYPE_1XRTT, CdmaEvDoRel0 = SERVICE_TYPE_1XEVDO,
+        CdmaEvDoRelA = SERVICE_TYPE_1XEVDO_REV_A, UmtsGprs = SERVICE_TYPE_GPRS, UmtsEdge = SERVICE_TYPE_EDGE,
+        UmtsWcdma = SERVICE_TYPE_UMTS, UmtsHspa = SERVICE_TYPE_HSDPA,
+        NoService = 15, CdmaCsd = 16, CdmaHdr1x = 17
     }
 }

@@ -39,5 +39,6 @@ namespace PelsaTor.Presentation
         SIM_STATUS_INCOMPATIBLE = 13,
         [XmlEnum("14")]
         SIM_STATUS_UNKNOWN = 14,
+        AtLeastOneSimCardFound = SIM_STATUS_OK,
     }
 }

@@ -41,6 +41,18 @@ namespace PelsaTor.Presentation
         [XmlElement("authenticationmode")]
         public int AuthenticationMode;
 
+        [XmlElement("dhcp")]
+        public bool DHCP;
+
+        [XmlElement("ipaddress")]
+        public string IPAddress;
+
+        [XmlElement("primarydns")]
+        public string PrimaryDNS;
+
+        [XmlElement("secondarydns")]
+        public string SecondaryDNS;
+
         /// <summary>
         /// Always dial and never written to XML. Being read-only, it could not be set back on
         /// deserialization anyway.

@@ -28,5 +28,7 @@ namespace PelsaTor.Presentation
         EVDO = 64,
         [XmlEnum("128")]
         UMTS = 128,
+        Undefined = Unknown, Gprs = GPRS, Edge = EDGE, Cdma = CDMA, Hspa = HSDPA, Cdma1x = IXRTT, CdmaEvDo = EVDO,
+        Umts = UMTS,
     }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace IXVEVO.Controls
 {
     /// <summary>
@@ -5,5 +7,12 @@ namespace IXVEVO.Controls
     /// </summary>
     public class HPListView : TorritixListView
     {
+        public HPListView()
+        {
+        }
+
+        public HPListView(IContainer container) : base(container)
+        {
+        }
     }
 }

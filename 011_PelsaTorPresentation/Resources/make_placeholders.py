@@ -8,6 +8,7 @@ Made with it (run from /work/main):
     that the controls use: brushed_metal_bkg iconapp_control_point leftnav1_active leftnav1_active_ar leftnav1_static
     leftnav1_static_ar leftnav_child_active leftnav_child_static
   005_IXVEVOControls/Resources/IXVEVO.Controls.UCM_NetworkStatus_Template.resources: connectionButton.BackgroundImage radioButton.BackgroundImage
+  011_PelsaTorPresentation/Resources/Empty.resources (copied to 005_IXVEVOControls/Resources/): no names
 """
 import os, struct, subprocess, sys, tempfile, zlib
 

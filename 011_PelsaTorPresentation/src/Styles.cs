@@ -4,7 +4,7 @@ using System.Drawing;
 namespace PelsaTor.Presentation
 {
     [Obsolete]
-    public class Styles
+    internal class Styles
     {
         /// <summary>
         /// Fonts are built on first read from the message box font family, sized in pixels;

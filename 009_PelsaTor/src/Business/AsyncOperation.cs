@@ -88,11 +88,14 @@ namespace PelsaTor.Business
         [Flags]
         protected enum TakeAction
         {
+            None = 0,
+            DoNothing = None,
             SuccessAction = 1,
             FailureAction = 2,
             TimeoutAction = 4,
             CancelAction = 8,
-            AllActions = SuccessAction | FailureAction | TimeoutAction | CancelAction
+            AllActions = SuccessAction | FailureAction | TimeoutAction | CancelAction,
+            Resubmit = 16
         }
         #endregion
 

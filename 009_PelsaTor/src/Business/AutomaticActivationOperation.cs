@@ -59,10 +59,10 @@ namespace PelsaTor.Business
         {
 			// Registration counts only for "cingular" provider files while the device is in one of
 			// the four detected-network states.
-			bool regtostate = (wwanDevice.DeviceState.State == (int)DeviceState_Base.DeviceSpecificStates.WWAN_STATE_DETECTED_ON_ATT_HOME_NETWORK 
-				|| wwanDevice.DeviceState.State == (int)DeviceState_Base.DeviceSpecificStates.WWAN_STATE_DETECTED_ON_ATT_ROAMING_NETWORK
-				|| wwanDevice.DeviceState.State == (int)DeviceState_Base.DeviceSpecificStates.WWAN_STATE_DETECTED_ON_NON_ATT_HOME_NETWORK
-				|| wwanDevice.DeviceState.State == (int)DeviceState_Base.DeviceSpecificStates.WWAN_STATE_DETECTED_ON_NON_ATT_ROAMING_NETWORK )
+			bool regtostate = (wwanDevice.DeviceState.State == PhysicalState.WWAN_STATE_DETECTED_ON_ATT_HOME_NETWORK 
+				|| wwanDevice.DeviceState.State == PhysicalState.WWAN_STATE_DETECTED_ON_ATT_ROAMING_NETWORK
+				|| wwanDevice.DeviceState.State == PhysicalState.WWAN_STATE_DETECTED_ON_NON_ATT_HOME_NETWORK
+				|| wwanDevice.DeviceState.State == PhysicalState.WWAN_STATE_DETECTED_ON_NON_ATT_ROAMING_NETWORK )
 				&& providerFileName.ToLower().Contains("cingular");
 
             ActivationManagerWrapper actWrapper = new ActivationManagerWrapper();

@@ -1752,7 +1752,8 @@ namespace PelsaTor.Common
 		public enum RasEntry
 		{
 			Dialup = 0,
-			Vpn = 1
+			Vpn = 1,
+			EntryType_PPTP = Vpn
 		}
 
 	};

@@ -156,4 +156,6 @@ namespace PelsaTor.Common
 	public enum TraceCategory { Internal = 0, UI = 1 }
 
 	public enum TraceType { Error = 1, Information = 3 }
+
+	public enum DIAG_CNTRL_BITS { DIAG_UTILITY = 0x10, DIAG_BUSINESS = 0x20 }
 }

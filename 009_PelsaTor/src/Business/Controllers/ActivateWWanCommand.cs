@@ -40,7 +40,7 @@ namespace PelsaTor.Business.Controllers
 
         public override string CommandText
         {
-            get { return PelsaTor.Common.SR_AppController.GetString("StateCommand_ActivateWwan_Text"); }
+            get { return SR_AppController.GetString("StateCommand_ActivateWwan_Text"); }
         }
 
         public override StateCommandType CommandType

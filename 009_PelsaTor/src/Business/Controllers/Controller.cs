@@ -276,6 +276,18 @@ namespace PelsaTor.Business.Controllers
             return null;
         }
 
+        protected T GetParam<T>(string Key, ProfileAction Action) where T : ParamClass
+        {
+            List<T> list = GetParams<T>(Key, Action);
+            return list == null ? null : list[0];
+        }
+
+        protected T GetParam<T>(string Key, ProfileAction Action, int timeOut) where T : ParamClass
+        {
+            List<T> list = GetParams<T>(Key, Action, timeOut);
+            return list == null ? null : list[0];
+        }
+
         public CommandStatus SendRequest(string Key, ProfileAction action)
         {
             SMApplicationMessage message;

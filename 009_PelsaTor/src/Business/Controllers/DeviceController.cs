@@ -349,12 +349,12 @@ namespace PelsaTor.Business.Controllers
 			}
 		}
 
-		private void LogUpdateDeviceState(int traceLevel, string notes, BaseDeviceState oldState, BaseDeviceState newState)
+		private void LogUpdateDeviceState(TraceLevel traceLevel, string notes, BaseDeviceState oldState, BaseDeviceState newState)
 		{
 			LogUpdateDeviceState(traceLevel, notes, oldState, newState, false);
 		}
 
-		private void LogUpdateDeviceState(int traceLevel, string notes, BaseDeviceState oldState, BaseDeviceState newState, bool isIncludingCallStack)
+		private void LogUpdateDeviceState(TraceLevel traceLevel, string notes, BaseDeviceState oldState, BaseDeviceState newState, bool isIncludingCallStack)
 		{
 		  if (isIncludingCallStack)
 		  {

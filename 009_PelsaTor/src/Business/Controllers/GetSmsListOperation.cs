@@ -58,7 +58,7 @@ namespace PelsaTor.Business.Controllers
         #region Public Methods
 
         public static GetSmsListOperation Invoke(WwanDeviceController controller, GenericEventHandler<string> onFinished,
-                                                 bool showProgressWindow, object owner)
+                                                 bool showProgressWindow, object owner = null)
         {
             SMTraceUtility.Info(SMS_TRACE_LEVEL, "!!!SMS!!! INVOKING");
             GetSmsListOperation command = new GetSmsListOperation(controller, onFinished, showProgressWindow, owner);

@@ -817,7 +817,7 @@ namespace PelsaTor.Business.Controllers
     /// <returns>True if profile was saved</returns>
     public bool SaveProfile(ProfileItem profileItem)
     {
-      return SaveProfile(profileItem.Profile);
+      return SaveProfile((ParamClass)profileItem.Profile);
     }
 
     public bool SaveProfile(ParamClass profile)
@@ -2327,7 +2327,7 @@ namespace PelsaTor.Business.Controllers
     {
       Action handler = _multiplyDefaultProfilesCreatedBySMManager;
       if (handler != null)
-        handler();
+        handler(null);
     }
 
     #endregion // Subscribe/Unscribe for Events

@@ -28,5 +28,10 @@ namespace PelsaTor.Business.Controllers
         /// Deleted 
         /// </summary>
         Deleted = 9,     
+        /// <summary>
+        /// Bounds that ProfileItem checks: location states end at Error, technology states start at Query.
+        /// </summary>
+        Error = Deactivating,
+        Query = Connected,
     }
 }

@@ -11,6 +11,7 @@ using System.Threading;
 using PelsaTor.BusinessObjects;
 using SMSSendPriority = PelsaTor.Presentation.SMSSendPriority;
 using SmsMessageStatus = PelsaTor.Presentation.SmsMessageStatus;
+using ValidityPeriod = PelsaTor.Presentation.ValidityPeriod;
 
 namespace PelsaTor.Business.Controllers
 {
@@ -648,18 +649,24 @@ namespace PelsaTor.Business.Controllers
             SmsMessage result = new SmsMessage()
             {
                 MessageID = smsDbMessage.MessageId,
-                MessageType = smsDbMessage.MessageType,
-                MessageStatus = smsDbMessage.MessageStatus,
-                Priority = smsDbMessage.Priority,
-                Folder = smsDbMessage.Folder,
+                MessageType = ByName<SmsMessageType>(smsDbMessage.MessageType),
+                MessageStatus = ByName<SmsMessageStatus>(smsDbMessage.MessageStatus),
+                Priority = ByName<SMSSendPriority>(smsDbMessage.Priority),
+                Folder = ByName<SmsMessageFolder>(smsDbMessage.Folder),
                 Text = smsDbMessage.Text,
                 DestinationMDNs = smsDbMessage.DestinationMDNs,
                 SourceMDN = smsDbMessage.SourceMDN,
-                ValidityPeriod = smsDbMessage.ValidityPeriod,
+                ValidityPeriod = ByName<ValidityPeriod>(smsDbMessage.ValidityPeriod),
                 LocalTimestamp = smsDbMessage.LocalTimestamp,
                 NetworkTimestamp = smsDbMessage.NetworkTimestamp,
             };
             return result;
+        }
+
+        // The store (BusinessObjects) and the message contract number these enums differently: convert by name.
+        private static T ByName<T>(Enum value)
+        {
+            return (T)Enum.Parse(typeof(T), value.ToString(), true);
         }
     }
 }

@@ -1,0 +1,65 @@
+// Stand-in for the connection-manager service: the state it keeps in memory (see ServiceHost.cs).
+// It starts from a plain initial state and changes only by what the client sends.
+using System;
+using System.Collections.Generic;
+using PelsaTor.Common;
+using PelsaTor.Presentation;
+
+namespace PelsaTor.ServiceStandIn
+{
+    public class ServiceState
+    {
+        public const int Ok = 0;
+        public const int Failed = 1;
+
+        /// <summary>Settings objects by type name (the key of GetSettings).</summary>
+        public readonly Dictionary<string, ParamClass> Settings = new Dictionary<string, ParamClass>(StringComparer.OrdinalIgnoreCase);
+
+        public ServiceState()
+        {
+            Settings["ProgramSettings"] = new ProgramSettings
+            {
+                ShowTrayIcon = true, BroadbandSupport = true, GpsSupport = true, WifiSupport = true,
+                EthernetSupport = true, DialupSupport = true
+            };
+            Settings["BroadbandSettings"] = new BroadbandSettings();
+        }
+
+        public ProgramSettings Program { get { return (ProgramSettings)Settings["ProgramSettings"]; } }
+
+        /// <summary>
+        /// Answers one request: fills the reply's Params, returns the result code and the
+        /// notifications that the change sends to the clients.
+        /// </summary>
+        public int Process(SMApplicationMessage request, string key, List<ParamClass> reply, out List<SMApplicationMessage> notifications)
+        {
+            notifications = null;
+            switch (request.TypeId)
+            {
+                case "GetPrimaryProfileImsi":
+                    return Ok;
+                case "GetSettings":
+                    ParamClass settings;
+                    if (key != null && Settings.TryGetValue(key, out settings))
+                        reply.Add((ParamClass)settings.Clone());
+                    return Ok;
+                case "SetSettings":
+                    foreach (ParamClass param in request.Params)
+                        Settings[param.GetType().Name] = (ParamClass)param.Clone();
+                    return Ok;
+                default:
+                    return Ok;
+            }
+        }
+
+        /// <summary>A notification message: a MessageType name as TypeId and no CommandToken.</summary>
+        public static SMApplicationMessage Notification(MessageType type, ParamClass param, SMApplicationNotification notification)
+        {
+            SMApplicationMessage message = new SMApplicationMessage { TypeId = type.ToString(), Notification = notification };
+            if (param != null)
+                message.Params.Add(param);
+            message.Result = new ResponseResult();
+            return message;
+        }
+    }
+}
