@@ -22,6 +22,8 @@ namespace PelsaTor.UI.Models
 
         void RefreshActivationData();
 
+        bool IsReadyToActivate();
+
         bool CanActivateByWizard();
 
         bool FirmwareMatchesSIM();
@@ -46,10 +48,7 @@ namespace PelsaTor.UI.Models
 
         string ManualMSID { set; get; }
 
-        /// <summary>
-        /// Unlike the other manual values, this one can only be read.
-        /// </summary>
-        string ManualMEID { get; }
+        string ManualMEID { set; get; }
 
         void SetReminder(TimeSpan interval);
 
@@ -60,6 +59,8 @@ namespace PelsaTor.UI.Models
         WWanActivateMethod ActivateMethod { set; get; }
 
         void Activate();
+
+        void ActivateAutomatically();
 
     }
 

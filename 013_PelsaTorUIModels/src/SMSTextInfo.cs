@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using PelsaTor.Business.Interfaces;
 
 namespace PelsaTor.UI.Models
 {

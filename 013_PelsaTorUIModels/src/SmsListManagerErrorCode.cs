@@ -13,5 +13,7 @@ namespace PelsaTor.UI.Models
         SmsUnicodeConsist,
         SmsMultiSegmentConsist,
         SmsUnicodeAndMultiSegmentConsist,
+        NoError = None, UnicodeInFridy = SmsUnicodeConsist, LargeContentInGsm = SmsMultiSegmentConsist,
+        LargeContentInUnicode = SmsUnicodeAndMultiSegmentConsist
     }
 }

@@ -23,6 +23,7 @@ namespace PelsaTor.UI.Models
         SSPortugueseTable,
         LSTurkishTable,
         LSPortugueseTable,
-        UnicodeTable
+        UnicodeTable,
+        GSMNoMap
     }
 }

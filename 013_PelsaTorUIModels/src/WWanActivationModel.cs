@@ -5,56 +5,11 @@ using System.Resources;
 using System.Threading;
 using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Business.Interfaces;
-using PelsaTor.Business.Interfaces.Components.InstallationAgent;
 using PelsaTor.Common;
 using PelsaTor.Presentation;
 
 namespace PelsaTor.UI.Models
 {
-    public interface IWWanActivationModel
-    {
-        WwanDeviceController WWanController { get; }
-
-        bool  IsReadyToActivate();
-        bool  CanActivateByWizard();
-
-        /*Provider information*/
-        bool  FirmwareMatchesSIM();
-
-        /*Provider information*/
-        string CurrentCarrier { get; }
-
-        string CarrierPhoneNumber { get; }
-        string CarrierOperationHours { get; }
-        bool   IsCDMA { get; }
-
-        /*Manual activation properties*/
-        string ManualActivationCode { get; set; }
-        string ManualMDN { get; set; }
-        string ManualMSID { get; set; }
-        string ManualMEID { get; set; }
-
-        /*Gobi-specific firmwares*/
-        int    LoadedFirmwarePackageCode { get; }
-
-        void   LoadFirmware(int packageCode, GenericEventHandler<OperationResults> onFinished);
-
-        /*Activation reminder*/
-        void   SetReminder(TimeSpan interval);
-
-        void   RefreshActivationData();
-
-        /*Activation notification*/
-        bool   IsActivated { get; }
-
-        WWanActivateType ActivateType { get; set; }
-        WWanActivateMethod ActivateMethod { get; set; }
-
-        void   Activate();
-        void   ActivateAutomatically();
-    }
-
     public class WWanActivationModel : IWWanActivationModel, IComparer<BroadbandProvider>
     {
         public const string DefaultProviderFileName = "default";

@@ -4,17 +4,10 @@ using System.Windows;
 using System.Windows.Threading;
 
 using PelsaTor.Business;
-using PelsaTor.Common.Windows;
 using PelsaTor.Common;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Message;
 using PelsaTor.Presentation;
-using PelsaTor.Engine;
-using PelsaTor.UI.Resources;
 using PelsaTor.UI.Models;
-using IXVEVO.ShinyNoire.UI.MessageBox;
-using IXVEVO.ShinyNoire.UI.MessageBox.Framework;
-using PelsaTor.DeviceCustomization;
 namespace PelsaTor.UI.ViewModel
 {
     /// <summary>

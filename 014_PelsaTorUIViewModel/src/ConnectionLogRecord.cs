@@ -3,12 +3,9 @@ using System.Windows;
 using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Common;
-using PelsaTor.Message;
 using PelsaTor.Presentation;
 using System.Windows.Controls;
-using PelsaTor.UI.Resources;
 using PelsaTor.UI.Models;
-using PelsaTor.DeviceCustomization;
 
 namespace PelsaTor.UI.ViewModel
 {

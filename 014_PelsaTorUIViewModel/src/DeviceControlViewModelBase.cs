@@ -1,5 +1,4 @@
 using PelsaTor.Common;
-using PelsaTor.Common.Helpers;
 using System.Runtime.CompilerServices;
 
 

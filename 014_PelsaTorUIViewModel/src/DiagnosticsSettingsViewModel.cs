@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Business.FriendlyMessages;
 using PelsaTor.Common;
 using System.Windows;
 using System.Linq;

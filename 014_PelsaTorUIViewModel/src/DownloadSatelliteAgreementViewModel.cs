@@ -2,7 +2,6 @@ using PelsaTor.Common;
 using PelsaTor.Presentation;
 using System.Windows;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Interop.WwanWrapper;
 using PelsaTor.Resources.WPF;
 using PelsaTor.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using System.Windows;
-using ixvevo.BRANEREX.UI.Controls;
 
 namespace PelsaTor.UI.ViewModel
 {

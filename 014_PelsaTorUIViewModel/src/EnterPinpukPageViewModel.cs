@@ -1,7 +1,6 @@
 using System.Security;
 using System.Security.Permissions;
 using System.Windows;
-using ixvevo.BRANEREX.UI.Controls;
 using PelsaTor.Resources.WPF;
 using PelsaTor.Business.Controllers;
 

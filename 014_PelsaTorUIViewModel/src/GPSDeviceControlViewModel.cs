@@ -3,14 +3,10 @@ using System.Windows;
 using System.Windows.Input;
 
 using PelsaTor.Business.Controllers;
-using PelsaTor.Common.Extensions;
-using PelsaTor.Common.Helpers;
 using PelsaTor.Common;
-using PelsaTor.Message.Controllers;
 using PelsaTor.Presentation;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using PelsaTor.Message;
 using PelsaTor.Resources;
 using PelsaTor.Resources.WPF;
 using System.Runtime.CompilerServices;

@@ -5,13 +5,10 @@ using System.Windows;
 
 using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Diagnostic;
-using PelsaTor.Message;
 using PelsaTor.Presentation;
 
 using PelsaTor.UI.Models;
 
-using PelsaTor.UI.Resources;
 
 namespace PelsaTor.UI.ViewModel
 {

@@ -4,13 +4,11 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Collections.Generic;
-using PelsaTor.Interop.VpnWrapper;
-using PelsaTor.Message;
+using static PelsaTor.Interop.VpnWrapper;
 using PelsaTor.UI.ViewModel;
 using PelsaTor.Presentation;
 using PelsaTor.Common;
 using PelsaTor.Resources.WPF;
-using PelsaTor.Presentation.Operations;
 using PelsaTor.Business.Controllers;
 
 

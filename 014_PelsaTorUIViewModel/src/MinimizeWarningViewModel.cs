@@ -4,7 +4,7 @@ using System.Windows.Input;
 using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Presentation;
-using PelsaTor.UI.Resources;
+using Action = System.Action;
 
 namespace PelsaTor.UI.ViewModel
 {

@@ -17,7 +17,6 @@ using System.Windows.Threading;
 using PelsaTor.Resources.WPF;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Presentation;
-using PelsaTor.Business.Utilities;
 
 namespace PelsaTor.UI.ViewModel
 {

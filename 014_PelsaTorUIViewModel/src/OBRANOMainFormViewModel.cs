@@ -16,14 +16,13 @@ namespace PelsaTor.UI.ViewModel
 
     using Microsoft.Win32;
     using System.Windows.Controls;
-    using HP.ShinyNoire.UI.Views;
+    using hp.BRANEREX.UI.ViewModel;
     using System.Timers;
     using PelsaTor.Presentation;
     using System.Collections.Generic;
-    using PelsaTor.Interop.VpnWrapper;
+    using static PelsaTor.Interop.VpnWrapper;
     using PelsaTor.UI.Models;
     using PelsaTor.Interop;
-    using PelsaTor.Entities;
     using System.ComponentModel;
 
 

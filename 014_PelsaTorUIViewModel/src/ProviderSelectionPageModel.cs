@@ -14,7 +14,6 @@ using System.Windows;
 using PelsaTor.Common;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using PelsaTor.Message;
 
 namespace PelsaTor.UI.ViewModel
 {

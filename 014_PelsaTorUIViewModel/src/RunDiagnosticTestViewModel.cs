@@ -3,8 +3,6 @@ using System.Windows;
 using System.ComponentModel;
 
 using PelsaTor.Presentation;
-using PelsaTor.Diagnostic;
-using PelsaTor.UI.Resources;
 
 namespace PelsaTor.UI.ViewModel
 {

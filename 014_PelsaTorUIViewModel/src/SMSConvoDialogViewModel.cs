@@ -15,8 +15,6 @@ using PelsaTor.Presentation;
 using PelsaTor.UI.Models;
 using PelsaTor.UI.ViewModel;
 
-using ixvevo.BRANEREX.UI;
-using ixvevo.BRANEREX.UI.Controls;
 
 namespace PelsaTor.UI.ViewModel
 {

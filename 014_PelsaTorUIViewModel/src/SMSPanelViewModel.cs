@@ -8,7 +8,6 @@ using System.Media;
 using System;
 using System.Windows.Input;
 using hp.BRANEREX.UI.Controls;
-using PelsaTor.Application.Configuration;
 using PelsaTor.Resources.WPF;
 
 namespace PelsaTor.UI.ViewModel

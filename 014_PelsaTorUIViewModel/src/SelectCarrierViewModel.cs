@@ -5,10 +5,9 @@ using System.Windows.Input;
 
 using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Message;
 using PelsaTor.Presentation;
-using PelsaTor.UI.Resources;
 using PelsaTor.Common;
+using Action = System.Action;
 
 namespace PelsaTor.UI.ViewModel
 {

@@ -5,7 +5,6 @@ using PelsaTor.Interop;
 using PelsaTor.Business.Controllers;
 using PelsaTor.UI.Models;
 
-using PelsaTor.Interop.WwanWrapper;
 using PelsaTor.Resources.WPF;
 using PelsaTor.UI;
 

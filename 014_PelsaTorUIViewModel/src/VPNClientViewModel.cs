@@ -9,12 +9,10 @@ using System.Windows.Input;
 
 using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Diagnostic;
-using PelsaTor.Interop.VpnWrapper;
+using static PelsaTor.Interop.VpnWrapper;
 using PelsaTor.Presentation;
 using PelsaTor.Common;
 using hp.BRANEREX.UI.Controls;
-using PelsaTor.UI.Resources;
 
 namespace PelsaTor.UI.ViewModel
 {

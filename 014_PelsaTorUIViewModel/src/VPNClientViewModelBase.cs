@@ -1,4 +1,3 @@
-using PelsaTor.Common.Helpers;
 using PelsaTor.Presentation;
 using System.Windows;
 using PelsaTor.Interop;

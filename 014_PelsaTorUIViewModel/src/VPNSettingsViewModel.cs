@@ -1,6 +1,6 @@
 using PelsaTor.Business.Controllers;
 using PelsaTor.Common;
-using PelsaTor.Interop.VpnWrapper;
+using static PelsaTor.Interop.VpnWrapper;
 using PelsaTor.Presentation;
 using PelsaTor.UI.Models;
 using PelsaTor.UI.ViewModel.Properties;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 using PelsaTor.Business;
-using PelsaTor.Business.BroadbandBranding;
+using static PelsaTor.Business.BroadbandBranding;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Presentation;
 using PelsaTor.UI.ViewModel.Properties;

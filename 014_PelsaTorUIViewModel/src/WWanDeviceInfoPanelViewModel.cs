@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Presentation;
 using PelsaTor.Resources.WPF;
+using Action = System.Action;
 
 namespace PelsaTor.UI.ViewModel
 {

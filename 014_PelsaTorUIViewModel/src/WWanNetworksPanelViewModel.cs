@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Resources;
 using System.Windows.Threading;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Business.FriendlyMessages;
 using PelsaTor.Common;
 using PelsaTor.Presentation;
 using PelsaTor.UI.Models;

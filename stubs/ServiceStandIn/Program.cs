@@ -8,8 +8,8 @@ namespace PelsaTor.ServiceStandIn
     {
         public static void Main(string[] args)
         {
-            int port = args.Length > 0 ? int.Parse(args[0]) : 3979;
-            ServiceHost host = new ServiceHost(port);
+            int port = args.Length > 0 && args[0] != "-v" ? int.Parse(args[0]) : 3979;
+            ServiceHost host = new ServiceHost(port) { Verbose = Array.IndexOf(args, "-v") >= 0 };
             host.Start();
             Console.WriteLine("Service stand-in listening on 127.0.0.1:" + host.Port);
             Thread.Sleep(Timeout.Infinite);

@@ -32,6 +32,9 @@ namespace PelsaTor.ServiceStandIn
         /// <summary>Every request as it was read, in order (TypeId and key).</summary>
         public List<string> Log { get; } = new List<string>();
 
+        /// <summary>Prints each request it reads.</summary>
+        public bool Verbose { get; set; }
+
         public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
 
         public void Start()
@@ -135,8 +138,11 @@ namespace PelsaTor.ServiceStandIn
                 return null;
             }
             SMApplicationRequest keyed = request as SMApplicationRequest;
+            string entry = request.TypeId + (keyed != null ? " [" + keyed.Key + "]" : string.Empty);
             lock (Log)
-                Log.Add(request.TypeId + (keyed != null ? " [" + keyed.Key + "]" : string.Empty));
+                Log.Add(entry);
+            if (Verbose)
+                Console.WriteLine(entry);
 
             SMApplicationMessage reply = new SMApplicationMessage
             {

@@ -25,6 +25,9 @@ namespace PelsaTor.ServiceStandIn
             Settings["BroadbandSettings"] = new BroadbandSettings();
         }
 
+        /// <summary>What GetActivationInfo returns and SetActivationInfo replaces.</summary>
+        public BroadbandActivationInfo Activation = new BroadbandActivationInfo { ProviderXml = "default" };
+
         public ProgramSettings Program { get { return (ProgramSettings)Settings["ProgramSettings"]; } }
 
         /// <summary>
@@ -46,6 +49,12 @@ namespace PelsaTor.ServiceStandIn
                 case "SetSettings":
                     foreach (ParamClass param in request.Params)
                         Settings[param.GetType().Name] = (ParamClass)param.Clone();
+                    return Ok;
+                case "GetActivationInfo":
+                    reply.Add((ParamClass)Activation.Clone());
+                    return Ok;
+                case "SetActivationInfo":
+                    Activation = (BroadbandActivationInfo)request.Params[0].Clone();
                     return Ok;
                 default:
                     return Ok;

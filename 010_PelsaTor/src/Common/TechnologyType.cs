@@ -10,6 +10,17 @@ namespace PelsaTor.Common
     [Flags()]
     public enum TechnologyType
     {
+        // Other spellings the callers use; declared first so that ToString() keeps the
+        // original lower-case names, and left out of the XML, which keeps the numbers.
+        [XmlIgnore] All = all,
+        [XmlIgnore] BLUETOOTH = Bluetooth,
+        [XmlIgnore] Gps = gps, [XmlIgnore] GPS = gps,
+        [XmlIgnore] Lan = lan, [XmlIgnore] LAN = lan, [XmlIgnore] Ethernet = lan,
+        [XmlIgnore] Wan = wan, [XmlIgnore] WAN = wan, [XmlIgnore] dial = wan, [XmlIgnore] DSL = wan,
+        [XmlIgnore] Wlan = wlan, [XmlIgnore] WLAN = wlan, [XmlIgnore] WiFi = wlan, [XmlIgnore] Wifi = wlan, [XmlIgnore] WIFI = wlan,
+        [XmlIgnore] Wwan = wwan, [XmlIgnore] WWAN = wwan, [XmlIgnore] Mbb = wwan, [XmlIgnore] MBB = wwan, [XmlIgnore] Mobile = wwan, [XmlIgnore] CELLULAR = wwan, [XmlIgnore] GSM = wwan, [XmlIgnore] CDMA = wwan, [XmlIgnore] WWanStatus = wwan, [XmlIgnore] StartupTest = wwan,
+        [XmlIgnore] Uwb = uwb, [XmlIgnore] UWB = uwb,
+        [XmlIgnore] Smartcard = smartcard, [XmlIgnore] SmartCard = smartcard,
         [XmlEnum("0")]unknown = 0x0,
         [XmlEnum("1")]all = 0x1,
         [XmlEnum("2")]Bluetooth = 0x2,
@@ -21,15 +32,5 @@ namespace PelsaTor.Common
         [XmlEnum("128")]uwb = 0x80,
         [XmlEnum("256")]smartcard = 0x100,
         [XmlEnum("512")]WIMAX = 0x200,
-        Unknown = unknown, UNKNOWN = unknown, None = unknown, NONE = unknown, Invalid = unknown,
-        All = all,
-        BLUETOOTH = Bluetooth,
-        Gps = gps, GPS = gps,
-        Lan = lan, LAN = lan, Ethernet = lan,
-        Wan = wan, WAN = wan, dial = wan, DSL = wan,
-        Wlan = wlan, WLAN = wlan, WiFi = wlan, Wifi = wlan, WIFI = wlan,
-        Wwan = wwan, WWAN = wwan, Mbb = wwan, MBB = wwan, Mobile = wwan, CELLULAR = wwan, GSM = wwan, CDMA = wwan, WWanStatus = wwan, StartupTest = wwan,
-        Uwb = uwb, UWB = uwb,
-        Smartcard = smartcard, SmartCard = smartcard,
     }
 }

@@ -16,6 +16,9 @@ namespace OBRANO.Console
 		/// before running any command.
 		/// </summary>
 		private static AutoResetEvent _acStartupWait = new AutoResetEvent(false);
+
+		// False when the business layer started without reaching the service.
+		private static bool _serviceReached;
 		/// <summary>
 		/// Set through ResetJobDoneEvent when ConsoleCommands.Run finishes. Being auto-reset, a Set
 		/// made before Main starts waiting stays pending until that wait consumes it.
@@ -110,10 +113,11 @@ namespace OBRANO.Console
 						ApplicationManager.Instance.Start();
 					}
 
-					// 50000 ms is 50 s. On timeout the service is reported as not running and no
+					// 50000 ms is 50 s. On timeout, or when the start could not reach the service, the
+					// service is reported as not running and no
 					// command is run.
 					bool waitResult = _acStartupWait.WaitOne(50000, false);
-					if (!waitResult)
+					if (!waitResult || !_serviceReached)
 					{
 						Logger.Info("Waited for Application Manager instance to be ready but failed.");
 						
@@ -180,6 +184,7 @@ namespace OBRANO.Console
 			Logger.Info("Entering ApplicationController_InitializationComplete"); 
 			// Unsubscribes so the handler runs at most once per process.
 			ApplicationManager.InitializationComplete -= new GenericEventHandler<bool>(ApplicationController_InitializationComplete);
+			_serviceReached = ((GenericEventArgs<bool>)e).Message;
 			_acStartupWait.Set();
 		}
 
