@@ -1,17 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using PelsaTor.Application;
 using PelsaTor.UI.Models;
-using PelsaTor.Globalization.OS;
-using PelsaTor.Message.SmartPhone;
-using PelsaTor.Network.API;
-using PelsaTor.Network.API.SmartPhone;
-using PelsaTor.Network.API.VPN;
 using PelsaTor.Resources.WPF;
-using PelsaTor.Common.WPF;
-using PelsaTor.Network;
-using PelsaTor.Application.UI.Translation;
 
 namespace PelsaTor.SharedUI.WPF
 {

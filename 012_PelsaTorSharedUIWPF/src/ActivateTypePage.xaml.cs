@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using PelsaTor.Presentation.Wizard;
 
 namespace PelsaTor.SharedUI.WPF
 {

@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PelsaTor.Resources.WPF;
 using PelsaTor.UI.ViewModel;
-using PelsaTor.UI.ViewModel.Settings;
-using settingsContainer = PelsaTor.UI.ViewModel.Settings.SettingsViewModel;
-using PelsaTor.Common.ApplicationSettings;
 
 namespace PelsaTor.SharedUI.WPF
 {

@@ -463,7 +463,7 @@ namespace PelsaTor.SharedUI.WPF
         /// </summary>
         /// <param name="sender">sender of the event</param>
         /// <param name="args">Arguments provided for the event</param>
-        public void HandleSelectionChange(object sender, SelectionChangedEventArgs args)
+        public void HandleSelectionChange(object sender, System.Windows.Controls.SelectionChangedEventArgs args)
         {
             // Clears the flag on the day that lost the selection; UpdateDayList below then sets
             // the flags again for the whole grid.

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using hp.BRANEREX.UI.Controls;
 using PelsaTor.UI.ViewModel;
-using PelsaTor.Message;
 
 namespace PelsaTor.SharedUI.WPF
 {

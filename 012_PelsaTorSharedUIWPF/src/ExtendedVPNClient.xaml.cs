@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using PelsaTor.Common;
-using PelsaTor.Common.NativeWin32;
-using PelsaTor.Network.API.VPN;
 using PelsaTor.Resources.WPF;
-using PelsaTor.Common.WPF.Controls;
 
 namespace PelsaTor.SharedUI.WPF
 {

@@ -1,9 +1,7 @@
 using System.Windows.Controls;
-using PelsaTor.Business.Managers;
 using System.Windows;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Presentation;
-using PelsaTor.Presentation.Extensions;
 
 namespace PelsaTor.SharedUI.WPF
 {

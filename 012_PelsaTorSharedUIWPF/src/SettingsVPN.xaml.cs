@@ -1,22 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using PelsaTor.Common;
-using PelsaTor.Common.NativeWin32;
-using PelsaTor.Common.WPF.Controls;
-using PelsaTor.Common.WPF.Forms;
-using PelsaTor.Common.WPF.Framework;
-using PelsaTor.Globalization.OS;
-using PelsaTor.MIPC;
-using CASL;
-using casl;
-using PelsaTor.Network;
-using PelsaTor.Network.API.SmartPhone;
-using PelsaTor.Network.API.VPN;
-using PelsaTor.Network.API;
-using PelsaTor.SharedUI.ReusableViewModels;
 using PelsaTor.Resources.WPF;
-using PelsaTor.UI.ViewModel.Pages.Settings.VPN;
-using PelsaTor.UI.ViewModel.Pages.Navigation;
 
 namespace PelsaTor.SharedUI.WPF
 {

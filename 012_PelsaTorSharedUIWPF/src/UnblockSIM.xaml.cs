@@ -2,9 +2,6 @@ using System.Security;
 using System.Windows;
 using System.Windows.Controls;
 using PelsaTor.Common;
-using PelsaTor.Common.NativeWin32;
-using PelsaTor.Common.WPF.Forms;
-using PelsaTor.Network.API.SmartPhone;
 using System.Windows.Threading;
 using PelsaTor.Resources.WPF;
 

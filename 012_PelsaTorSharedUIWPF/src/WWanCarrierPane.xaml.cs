@@ -3,9 +3,7 @@ using System.Windows;
 using PelsaTor.Presentation;
 using System.Resources;
 using PelsaTor.Business.Controllers;
-using PelsaTor.Presentation.Extensions;
 using PelsaTor.Business;
-using PelsaTor.Business.Features.WWan;
 
 namespace PelsaTor.SharedUI.WPF
 {

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using PelsaTor.Presentation;
-using PelsaTor.Business.Managers;
 using System.Windows;
 using PelsaTor.Business.Controllers;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using PelsaTor.Message;
 using PelsaTor.UI.ViewModel;
 
 namespace PelsaTor.SharedUI.WPF

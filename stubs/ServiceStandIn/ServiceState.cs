@@ -7,7 +7,7 @@ using PelsaTor.Presentation;
 
 namespace PelsaTor.ServiceStandIn
 {
-    public class ServiceState
+    public partial class ServiceState
     {
         public const int Ok = 0;
         public const int Failed = 1;
@@ -57,7 +57,7 @@ namespace PelsaTor.ServiceStandIn
                     Activation = (BroadbandActivationInfo)request.Params[0].Clone();
                     return Ok;
                 default:
-                    return Ok;
+                    return ProcessPoundPound(request, key, reply, ref notifications);
             }
         }
 

@@ -2,9 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
-using PelsaTor.Network.API.SmartPhone;
 using PelsaTor.Common;
-using PelsaTor.MIPC;
 
 namespace SeltaRel
 {

@@ -5,7 +5,7 @@ namespace DemoSignalLevel.Themes
     /// <summary>
     /// Has no members; the class only gives the XAML resource dictionary a code-behind type.
     /// </summary>
-    public class GpsSignalLevelTemplate : ResourceDictionary
+    public partial class GpsSignalLevelTemplate : ResourceDictionary
     {
     }
 }
