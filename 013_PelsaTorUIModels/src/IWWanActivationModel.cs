@@ -72,14 +72,16 @@ namespace PelsaTor.UI.Models
     public enum WWanActivateType
     {
         ByWizard,
-        ByPhone
+        ByPhone,
+        Silently = ByWizard, Web = ByWizard, ActivateByPhoneOnly = ByPhone
     }
     public enum WWanActivateMethod
     {
         Automatically,
         Manually,
         UpdatePRL,
-        None
+        None,
+        Auto = Automatically, Manual = Manually, Unknown = None
     }
 
 }

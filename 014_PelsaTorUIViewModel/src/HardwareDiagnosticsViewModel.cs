@@ -188,7 +188,7 @@ namespace PelsaTor.UI.ViewModel
                     data.WWAN = data.WWAN | test.Data.WWAN;
                     data.WAN = data.WAN | test.Data.WAN;
                     data.Connection = data.Connection | test.Data.Connection;
-                    SMTraceUtility.Info((int)PelsaTor.Common.TraceCategories.General, string.Format("Starting test '{0}'  from group '{1}'", test.Name, test.Data.DiagnosticType));
+                    SMTraceUtility.Info((int)TraceCategories.General, string.Format("Starting test '{0}'  from group '{1}'", test.Name, test.Data.DiagnosticType));
                     runningTests.Add(test);
                 }
             }
@@ -240,7 +240,7 @@ namespace PelsaTor.UI.ViewModel
             if (test.Data != null && data.Contains(test.Data))
             {
                 test.Data.DiagnosticsResult = data.DiagnosticsResult;
-                SMTraceUtility.Info((int)PelsaTor.Common.TraceCategories.General, string.Format("Got result for test '{0}'  from group '{1}. Result is '{2}'",
+                SMTraceUtility.Info((int)TraceCategories.General, string.Format("Got result for test '{0}'  from group '{1}. Result is '{2}'",
                     test.Name, test.Data.DiagnosticType, data.DiagnosticsResult));
                 // Digital is the fallback status type for diagnostic types not listed below.
                 PelsaTor.Business.Controllers.StatusRecord.StatusTypes type = PelsaTor.Business.Controllers.StatusRecord.StatusTypes.DiagnosticsDigital;
@@ -278,7 +278,7 @@ namespace PelsaTor.UI.ViewModel
                             runningTests.Remove(test);
                         }
                         result = runningTests.Count;
-                        SMTraceUtility.Info((int)PelsaTor.Common.TraceCategories.General, string.Format("Processed test '{0}'. {1} test left to process.", test.Name, result));
+                        SMTraceUtility.Info((int)TraceCategories.General, string.Format("Processed test '{0}'. {1} test left to process.", test.Name, result));
                     }
                 }
                 test.UpdateResult();
@@ -293,7 +293,7 @@ namespace PelsaTor.UI.ViewModel
         /// </summary>
         private void ApplicationManager_DiagnosticsNotification(object sender, GenericEventArgs<List<DiagnosticsData>> e)
         {
-            SMTraceUtility.Info((int)PelsaTor.Common.TraceCategories.General, string.Format("Diagnostic Notification received : {0} tests", e.Message.Count));
+            SMTraceUtility.Info((int)TraceCategories.General, string.Format("Diagnostic Notification received : {0} tests", e.Message.Count));
             foreach (DiagnosticsData test in e.Message)
             {
                 foreach (DiagnosticGroupViewModel group in _diagnosticGroups)

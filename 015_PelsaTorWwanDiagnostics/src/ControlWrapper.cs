@@ -1,7 +1,4 @@
-using HP;
 using IXVEVO.Controls;
-using HP.Categories;
-using HP.Plugin;
 
 namespace PelsaTor.WwanDiagnostics
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using PelsaTor.Common;
 
 using PelsaTor.Presentation;
-using PelsaTor.Message;
 
 namespace PelsaTor.WwanDiagnostics
 {

@@ -1,9 +1,6 @@
 using System.Windows.Forms;
 
 using IXVEVO.Controls;
-using HP.Categories;
-using HP;
-using HP.Plugin;
 using System.Security.Permissions;
 
 
