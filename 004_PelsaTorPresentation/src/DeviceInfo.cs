@@ -17,6 +17,12 @@ namespace PelsaTor.Presentation
         public string Model;
         [XmlElement("firmware")]
         public string Firmware;
+        [XmlElement("devicetype")]
+        public string DeviceType;
+        [XmlElement("driver")]
+        public string Driver;
+        [XmlElement("chipset")]
+        public string Chipset;
 
         public override bool Equals(object obj)
         {

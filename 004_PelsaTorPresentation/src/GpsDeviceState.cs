@@ -20,13 +20,13 @@ namespace PelsaTor.Presentation
         }
 
         [XmlElement("latitude")]
-        public double Latitude;
+        public decimal Latitude;
         [XmlElement("longtitude")]
-        public double Longtitude;
+        public decimal Longtitude;
         [XmlElement("altitude")]
-        public double Altitude;
+        public decimal Altitude;
         [XmlElement("lastfixtime")]
-        public DateTime LastFixTime;
+        public decimal LastFixTime;
         [XmlElement("satellites")]
         public int Satellites;
         [XmlElement("comport")]

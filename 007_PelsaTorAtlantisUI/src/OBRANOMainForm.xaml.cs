@@ -11,7 +11,6 @@ using System.Windows.Input;
 using hp.BRANEREX.UI.Controls;
 using IXVEVO.Controls;
 
-using PelsaTor.Application;
 using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Common;
@@ -19,7 +18,6 @@ using PelsaTor.Presentation;
 using PelsaTor.WwanDiagnostics;
 using PelsaTor.UI.Models;
 using PelsaTor.UI.ViewModel;
-using PelsaTor.Message;
 using System.Windows.Forms;
 using PelsaTor.SharedUI.WPF;
 
@@ -129,8 +127,8 @@ namespace PelsaTor.Atlantis.UI
             switch (msg)
             {
                 // Monitor for the VPN Connection flag, and then update property appropriately.
-                case ServiceMessageValues.VPN_CONNECTED_MSG:
-                case ServiceMessageValues.VPN_DISCONNECTED_MSG:
+                case int _ when msg == ServiceMessageValues.VPN_CONNECTED_MSG:
+                case int _ when msg == ServiceMessageValues.VPN_DISCONNECTED_MSG:
                     // The view model's WndProc takes a Windows Forms Message, so the raw WPF hook
                     // arguments are copied into one.
                     System.Windows.Forms.Message message = new System.Windows.Forms.Message();

@@ -36,7 +36,7 @@ namespace PelsaTor.Atlantis.UI
     /// <summary>
     /// This is the entry point of this application.
     /// </summary>
-	public class Program
+	public partial class Program
 	{
 		#region Fields
 
@@ -268,6 +268,8 @@ namespace PelsaTor.Atlantis.UI
                                 // was reached.
                                 _isApplicationStarted = true;
 
+                                RunCommandLine(args);
+
                                 _app.Run();
                             }
                             catch (Exception ex)
@@ -400,7 +402,7 @@ namespace PelsaTor.Atlantis.UI
         private static void LogCurrentCulture(CultureInfo currentCulture, string notes)
         {
             // Skips building the message unless verbose tracing is enabled.
-            if (SMTraceUtility.TraceLevel < TraceLevel.Verbose) return;
+            if (SMTraceUtility.CurrentTraceLevel < TraceLevel.Verbose) return;
 
             SMTraceUtility.Info(TraceLevel.Verbose,
             notes + "; " + 

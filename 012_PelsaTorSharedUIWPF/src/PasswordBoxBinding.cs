@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace PelsaTor.SharedUI.WPF
 {
@@ -14,21 +15,26 @@ namespace PelsaTor.SharedUI.WPF
             DependencyProperty.RegisterAttached("Password", typeof(string), typeof(PasswordBoxBinding),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnPasswordChanged));
 
-        private static readonly DependencyProperty IsHookedProperty =
-            DependencyProperty.RegisterAttached("IsHooked", typeof(bool), typeof(PasswordBoxBinding));
+        static PasswordBoxBinding()
+        {
+            // Every PasswordBox reports its typing here; only a box whose Password is bound copies it.
+            EventManager.RegisterClassHandler(typeof(PasswordBox), PasswordBox.PasswordChangedEvent, new RoutedEventHandler(OnBoxPasswordChanged));
+        }
+
+        private static void OnBoxPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            var box = (PasswordBox)sender;
+            if (BindingOperations.IsDataBound(box, PasswordProperty) && GetPassword(box) != box.Password)
+            {
+                box.SetCurrentValue(PasswordProperty, box.Password);
+            }
+        }
 
         private static void OnPasswordChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var box = d as PasswordBox;
-            if (box == null)
-                return;
-            if (!(bool)box.GetValue(IsHookedProperty))
-            {
-                box.SetValue(IsHookedProperty, true);
-                box.PasswordChanged += (sender, args) => SetPassword(box, box.Password);
-            }
             string text = (string)e.NewValue ?? string.Empty;
-            if (box.Password != text)
+            if (box != null && box.Password != text)
             {
                 box.Password = text;
             }

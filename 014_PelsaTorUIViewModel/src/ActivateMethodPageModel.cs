@@ -100,7 +100,7 @@ namespace PelsaTor.UI.ViewModel
             get
             {
                 return (model.Provider.ShowPRL &&
-                            ((model.Provider.ActivationMode & WWanProvider.ActivationModes.UpdatePRL) == WWanProvider.ActivationModes.UpdatePRL) &&
+                            ((model.Provider.ActivationMode & ACTIVATION_MODE.UpdatePRL) == ACTIVATION_MODE.UpdatePRL) &&
                             (_wwanDevice.RadioProperties.RadioOn));
             }
         }
@@ -162,7 +162,7 @@ namespace PelsaTor.UI.ViewModel
 
         private void CustomizeAvailableOptions()
         {
-            if ((model.Provider.ActivationMode & WWanProvider.ActivationModes.Auto) == WWanProvider.ActivationModes.Auto)
+            if ((model.Provider.ActivationMode & ACTIVATION_MODE.Auto) == ACTIVATION_MODE.Auto)
             {
                 OptionAutoIsEnabled = Visibility.Visible;
             }
@@ -170,7 +170,7 @@ namespace PelsaTor.UI.ViewModel
             {
                 OptionAutoIsEnabled = Visibility.Collapsed;
             }
-            if ((model.Provider.ActivationMode & WWanProvider.ActivationModes.Manual) == WWanProvider.ActivationModes.Manual)
+            if ((model.Provider.ActivationMode & ACTIVATION_MODE.Manual) == ACTIVATION_MODE.Manual)
             {
                 OptionManualIsEnabled = Visibility.Visible;
             }

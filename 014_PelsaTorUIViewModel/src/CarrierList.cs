@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using PelsaTor.Presentation;
+using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
+using PelsaTor.Common;
 
 namespace PelsaTor.UI.ViewModel
 {

@@ -842,7 +842,7 @@ namespace PelsaTor.UI.ViewModel
 
         public void ShowHelp()
         {
-            System.Windows.Forms.Help.ShowHelp(null, hp.BRANEREX.UI.Controls.HelpProvider.HelpFilePath, System.Windows.Forms.HelpNavigator.Topic, PelsaTor.UI.ViewModel.Properties.Settings.Default.Help_Settings_WWAN_Sim);
+            System.Windows.Forms.Help.ShowHelp(null, HelpProvider.HelpFilePath, System.Windows.Forms.HelpNavigator.Topic, PelsaTor.UI.ViewModel.Properties.Settings.Default.Help_Settings_WWAN_Sim);
         }
 
         #endregion

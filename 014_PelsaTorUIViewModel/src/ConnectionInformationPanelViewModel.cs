@@ -12,10 +12,10 @@ namespace PelsaTor.UI.ViewModel
     using System.Windows.Threading;
     using System.Windows.Input;
 	using ElapsedEventArgs = System.Timers.ElapsedEventArgs;
-	using SR_VM = PelsaTor.Resources.WPF.SR;
     using System.Windows;
     using System.Linq;
 	using TechnologyTypeTextVM = PelsaTor.Resources.WPF.TechnologyTypeText;
+	using Action = System.Action;
 
 	/// <summary>
 	/// Represents the Connection information panel view model. In addition to the connection properties
@@ -402,7 +402,7 @@ namespace PelsaTor.UI.ViewModel
             get
             {
                 // The device read here is not used by the result.
-                BroadbandDevice device = ApplicationManager.DeviceManager.InUseDevice;
+                var device = ApplicationManager.DeviceManager.InUseDevice;
                 // TotalHours is cast to int so sessions past a day keep counting hours, e.g. 26 h
                 // 5 min 9 s shows as 26:05:09 instead of wrapping to 02:05:09.
                 return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)_connectionDuration.TotalHours, _connectionDuration.Minutes, _connectionDuration.Seconds);

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Input;
 using System.Windows;
+using hp.BRANEREX.UI.Controls;
 
 namespace PelsaTor.UI.ViewModel
 {

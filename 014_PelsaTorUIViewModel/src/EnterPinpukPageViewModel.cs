@@ -1,6 +1,7 @@
 using System.Security;
 using System.Security.Permissions;
 using System.Windows;
+using hp.BRANEREX.UI.Controls;
 using PelsaTor.Resources.WPF;
 using PelsaTor.Business.Controllers;
 

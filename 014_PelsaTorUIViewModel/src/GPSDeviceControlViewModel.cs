@@ -11,6 +11,7 @@ using PelsaTor.Resources;
 using PelsaTor.Resources.WPF;
 using System.Runtime.CompilerServices;
 using System.Windows.Threading;
+using Action = System.Action;
 
 namespace PelsaTor.UI.ViewModel
 {
@@ -220,7 +221,7 @@ namespace PelsaTor.UI.ViewModel
         {
             lock (_locker)
             {
-                if (e.Message == PowerState.PoweredDown)
+                if (e.Message == PowerState.Off)
                 {
                     _currentGpsState = GPS_STATE.IDLE;
                     IsUpdateProcessing = false;

@@ -8,6 +8,7 @@ using PelsaTor.Business.Controllers;
 using PelsaTor.Presentation;
 
 using PelsaTor.UI.Models;
+using Action = System.Action;
 
 
 namespace PelsaTor.UI.ViewModel

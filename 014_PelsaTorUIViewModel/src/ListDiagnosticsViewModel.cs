@@ -11,6 +11,7 @@ namespace PelsaTor.UI.ViewModel
     using System.Windows;
     using System.Windows.Threading;
     using PelsaTor.UI.ViewModel.Properties;
+    using Action = System.Action;
 
     /// <summary>
     /// Runs the diagnostic tests in sequence. Each result notification moves the queue on to the

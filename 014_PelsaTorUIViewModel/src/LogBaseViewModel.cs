@@ -187,7 +187,7 @@ namespace PelsaTor.UI.ViewModel
         private static List<string> GetConnectionTypeList()
         {
             List<string> list = new List<string>();
-            DeviceBaseController wifiDevice = ApplicationManager.DeviceManager[TechnologyType.WIFI];
+            DeviceController wifiDevice = ApplicationManager.DeviceManager[TechnologyType.WIFI];
 
             // Enum order decides list order, so WWAN comes before WIMAX if it is declared first.
             foreach (int techTypeValue in Enum.GetValues(typeof(TechnologyType)))

@@ -5,11 +5,13 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Collections.Generic;
 using static PelsaTor.Interop.VpnWrapper;
+using hp.BRANEREX.UI.Controls;
 using PelsaTor.UI.ViewModel;
 using PelsaTor.Presentation;
 using PelsaTor.Common;
 using PelsaTor.Resources.WPF;
 using PelsaTor.Business.Controllers;
+using Action = System.Action;
 
 
 namespace PelsaTor.UI.ViewModel
@@ -262,7 +264,7 @@ namespace PelsaTor.UI.ViewModel
 
             if(!isError)
                 isError = !RasController.SaveAfterEditRasEntry(
-                        PelsaTor.Common.RasController.RasEntry.WAN,
+                        PelsaTor.Common.RasController.RasEntry.Vpn,
                         profile.ProfileName,
                         0,           // flags
                         "",          // localphonenumber,

@@ -28,6 +28,7 @@ namespace PelsaTor.UI.ViewModel
 
     using ApplicationCommands = System.Windows.Input.ApplicationCommands;
     using Message = System.Windows.Forms.Message;
+    using Action = System.Action;
 
     public class OBRANOMainFormViewModel : WorkspaceViewModel
     {

@@ -7,6 +7,7 @@ using PelsaTor.UI.Models;
 using PelsaTor.Presentation;
 using PelsaTor.Business.Controllers;
 using System.Windows.Forms;
+using Action = System.Action;
 
 namespace PelsaTor.UI.ViewModel
 {

@@ -117,7 +117,7 @@ namespace PelsaTor.UI.ViewModel
         {
             // Each RemoveProfile raises ProfileRemoved, which updates this view model's list one
             // profile at a time.
-            foreach (ProfileItem pi in ApplicationManager.ProfileManager.GetProfileItemListByGroup(ProfileGroup.Normal, false))
+            foreach (ProfileItem pi in ApplicationManager.ProfileManager.GetProfileItemListByGroup(ProfileGroup.Wwan, false))
             {
                 if (pi.Profile.PreConfigured)
                 {
@@ -302,9 +302,9 @@ namespace PelsaTor.UI.ViewModel
 
             SMTraceUtility.Info(SMTraceLevel.Normal, String.Format("[ProfileManagerViewModel]: ENTER:- UpdateWwanProfileIDs()"));
 
-            List<ProfileItem> profileItems = ApplicationManager.ProfileManager.GetProfileItemListByGroup(ProfileGroup.Normal, false);
+            List<ProfileItem> profileItems = ApplicationManager.ProfileManager.GetProfileItemListByGroup(ProfileGroup.Wwan, false);
 
-            if (SMTraceUtility.TraceLevel >= (int)SMTraceLevel.Normal)
+            if ((int)SMTraceUtility.CurrentTraceLevel >= (int)SMTraceLevel.Normal)
             {
                 if (profileItems != null)
                 {
@@ -380,7 +380,7 @@ namespace PelsaTor.UI.ViewModel
             if (_currentWWanProfileItems != null && _currentWWanProfileItems.Count > 0)
             {
 
-                if (SMTraceUtility.TraceLevel >= (int)SMTraceLevel.Normal)
+                if ((int)SMTraceUtility.CurrentTraceLevel >= (int)SMTraceLevel.Normal)
                 {
                     SMTraceUtility.Info(SMTraceLevel.Normal, "ProfileManagerViewModel;UpdateWwanProfileIDsThreadSafe; items.count=" + _currentWWanProfileItems.Count());
 
@@ -389,14 +389,14 @@ namespace PelsaTor.UI.ViewModel
                 {
 
                     AddProfile(profileItem);
-                    if (SMTraceUtility.TraceLevel >= (int)SMTraceLevel.Normal)
+                    if ((int)SMTraceUtility.CurrentTraceLevel >= (int)SMTraceLevel.Normal)
                     {
                         SMTraceUtility.Info(SMTraceLevel.Normal, "ProfileManagerViewModel;UpdateWwanProfileIDsThreadSafe;ProfileID=" + profileItem.Profile.ID);
                     }
                 }
                 UpdateWWanActiveProfileID(prevWWanActiveProfileID);
             }
-            if (SMTraceUtility.TraceLevel >= (int)SMTraceLevel.Normal)
+            if ((int)SMTraceUtility.CurrentTraceLevel >= (int)SMTraceLevel.Normal)
             {
                 SMTraceUtility.Info(SMTraceLevel.Normal, "ProfileManagerViewModel;End;UpdateWwanProfileIDsThreadSafe; WWanProfileIDs.count=" + WWanProfileIDs.Count() + ";WWanActiveProfileID=" + WWanActiveProfileID);
 

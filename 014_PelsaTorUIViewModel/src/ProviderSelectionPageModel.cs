@@ -14,6 +14,7 @@ using System.Windows;
 using PelsaTor.Common;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using Action = System.Action;
 
 namespace PelsaTor.UI.ViewModel
 {

@@ -14,6 +14,8 @@ using PelsaTor.Common;
 using PelsaTor.Presentation;
 using PelsaTor.UI.Models;
 using PelsaTor.UI.ViewModel;
+using Action = System.Action;
+using hp.BRANEREX.UI.Controls;
 
 
 namespace PelsaTor.UI.ViewModel

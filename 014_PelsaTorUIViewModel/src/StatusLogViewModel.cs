@@ -272,8 +272,8 @@ namespace PelsaTor.UI.ViewModel
                 return;
             }
             // With neither filter active this always asks for every status type, because
-            // TechnologyType.None maps to All.
-            logManager.SetFilter(MapTechnologyTypeToStatusType(TechnologyType.None), null, null);
+            // TechnologyType.unknown maps to All.
+            logManager.SetFilter(MapTechnologyTypeToStatusType(TechnologyType.unknown), null, null);
         }
         #endregion
 
@@ -811,7 +811,7 @@ namespace PelsaTor.UI.ViewModel
         {
             switch (techType)
             {
-                case TechnologyType.None:
+                case TechnologyType.unknown:
                     return StatusRecord.StatusTypes.All;
                 case TechnologyType.Wwan:
                     return StatusRecord.StatusTypes.WWAN;

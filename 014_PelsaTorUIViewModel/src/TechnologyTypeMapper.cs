@@ -35,7 +35,7 @@ namespace PelsaTor.UI.ViewModel
                     return SR_VM.GetString("TechnologyTypeText_UWB");
                 case PelsaTor.Common.TechnologyType.SmartCard:
                     return SR_VM.GetString("TechnologyTypeText_SmartCard");
-                case PelsaTor.Common.TechnologyType.Unknown:
+                case PelsaTor.Common.TechnologyType.unknown:
                     return SR_VM.GetString("TechnologyTypeText_Unknown");
                 default:
                     // Values outside the listed cases throw rather than return a fallback text.

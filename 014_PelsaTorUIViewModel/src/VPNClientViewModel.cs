@@ -13,6 +13,7 @@ using static PelsaTor.Interop.VpnWrapper;
 using PelsaTor.Presentation;
 using PelsaTor.Common;
 using hp.BRANEREX.UI.Controls;
+using Action = System.Action;
 
 namespace PelsaTor.UI.ViewModel
 {

@@ -97,7 +97,7 @@ namespace PelsaTor.UI.ViewModel
             // remaining states enable it.
             if (e.ConnectionState == Business.Controllers.ConnectionState.Connected || e.ConnectionState== Business.Controllers.ConnectionState.Connecting 
                 || e.ConnectionState == Business.Controllers.ConnectionState.Disconnecting || e.ConnectionState == Business.Controllers.ConnectionState.Disconnected 
-                || e.ConnectionState == Business.Controllers.ConnectionState.Cancelling)
+                || e.ConnectionState == Business.Controllers.ConnectionState.CancellingConnect)
             {
                 Enable_AutoConnectVPN = false;
                 OnPropertyChanged("Enable_AutoConnectVPN");

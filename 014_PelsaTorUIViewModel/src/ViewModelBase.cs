@@ -75,7 +75,7 @@ namespace PelsaTor.UI.ViewModel
             bool collectionProperty = false;
 
             //WPF Trace.
-            if (SMTraceUtility.TraceLevel >= (int)SMTraceUtility.TraceLevelEnum.Verbose)
+            if ((int)SMTraceUtility.CurrentTraceLevel >= (int)SMTraceUtility.TraceLevelEnum.Verbose)
             {
                 collectionProperty = this.IsCollectionProperty(propertyName);
                 if (collectionProperty)
@@ -89,7 +89,7 @@ namespace PelsaTor.UI.ViewModel
             handler(this, e);
 
             //WPF Trace.
-            if (SMTraceUtility.TraceLevel >= (int)SMTraceUtility.TraceLevelEnum.Verbose)
+            if ((int)SMTraceUtility.CurrentTraceLevel >= (int)SMTraceUtility.TraceLevelEnum.Verbose)
             {
                 if (collectionProperty)
                     SMTraceUtility.Info((int)SMTraceUtility.TraceType.WPF_Event, "After " + strEventName);

@@ -8,6 +8,7 @@ using PelsaTor.Resources.WPF;
 using System.Windows.Forms;
 using System.Security;
 using PelsaTor.Business.Controllers;
+using Action = System.Action;
 
 namespace PelsaTor.UI.ViewModel
 {

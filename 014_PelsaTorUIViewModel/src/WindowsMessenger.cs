@@ -58,7 +58,7 @@ namespace PelsaTor.UI.ViewModel
                 {
                     // A failure is only traced, and the messenger is still built without the
                     // filter change.
-                    SMTraceUtility.Trace(TraceCategory.General, String.Format("Failed to change UIPI filter for {0}. Exception : {1}", ServerWindowTitle, SMTraceUtility.FormatException(ex)));
+                    SMTraceUtility.Trace(TraceCategories.General, String.Format("Failed to change UIPI filter for {0}. Exception : {1}", ServerWindowTitle, SMTraceUtility.FormatException(ex)));
                 }
             }
             // The handler is set after the handle exists, so messages arriving before this only

@@ -332,29 +332,29 @@ namespace PelsaTor.UI.ViewModel
         /// </summary>
         protected void LoadCurrentSettings()
         {
-            this._broadbandSettings = null;
+            _broadbandSettings = null;
 
-            this._broadbandSettings
+            _broadbandSettings
                 = ApplicationManager.SettingsController.GetBroadbandSettings();
 
-            if (this._broadbandSettings == null)
+            if (_broadbandSettings == null)
             {
                 // Falls back to defaults so BroadbandSettings never returns null after loading.
-                this._broadbandSettings = new BroadbandSettings();
+                _broadbandSettings = new BroadbandSettings();
                 SMTraceUtility.Trace(SMTraceLevel.Warning, 
                     "Unable to retrieve broadband settings, default are used.");
             }
 
-            this._savedBroadbandSettings
-                = this._broadbandSettings.Clone() as BroadbandSettings;
+            _savedBroadbandSettings
+                = _broadbandSettings.Clone() as BroadbandSettings;
         }
         /// <summary>
         /// Call after a successful save so the working copy becomes the new baseline.
         /// </summary>
         protected void UpdateSavedBroadbandSettings()
         {
-            this._savedBroadbandSettings
-                = this._broadbandSettings.Clone() as BroadbandSettings;
+            _savedBroadbandSettings
+                = _broadbandSettings.Clone() as BroadbandSettings;
         }
 
         /// <summary>

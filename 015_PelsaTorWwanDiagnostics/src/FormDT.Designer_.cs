@@ -79,8 +79,8 @@ namespace PelsaTor.WwanDiagnostics
       // 
       this.lvProfiles.Alignment = System.Windows.Forms.ListViewAlignment.Left;
       this.lvProfiles.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
-            this.colUserNAI,
             this.colProfile,
+            this.colUserNAI,
             this.colHomeIPAddress,
             this.colPrimaryIPAddress,
             this.colSecondaryIPAddress,

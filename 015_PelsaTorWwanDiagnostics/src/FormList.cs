@@ -5,6 +5,7 @@ namespace PelsaTor.WwanDiagnostics
     using System.Collections.Generic;
 
     using Presentation;
+    using PelsaTor.Common;
 
     /// <summary>
     /// Dialog that asks the service for the carrier's ## command list and launches the command the

@@ -227,7 +227,7 @@ namespace PelsaTor.WwanDiagnostics
         public void PostTreatment()
         {
             label1.Font = SeltaRel.FieldLabelFont;
-            label1.LabelType = LabelType.Normal;
+            label1.LabelType = IXVEVO.Controls.LabelType.Normal;
             label1.ForeColor = System.Drawing.Color.Black;
             tbCode.Font = SeltaRel.FieldLabelFont;
             groupBox1.Font = SeltaRel.FieldLabelFont;

@@ -1,6 +1,7 @@
 namespace PelsaTor.WwanDiagnostics
 {
     using Presentation;
+    using PelsaTor.Common;
 
     using Business.Controllers;
 

@@ -2,6 +2,7 @@ namespace PelsaTor.WwanDiagnostics
 {
     using System;
     using Presentation;
+    using PelsaTor.Common;
 
     /// <summary>
     /// Holds one editable set of EV-DO Rev A data settings: the request whose values get saved and

@@ -25,6 +25,7 @@ namespace PelsaTor.ServiceStandIn
         {
             _listener = new TcpListener(IPAddress.Loopback, port);
             State = new ServiceState();
+            State.Send = Notify;
         }
 
         public ServiceState State { get; private set; }
@@ -155,9 +156,12 @@ namespace PelsaTor.ServiceStandIn
             List<SMApplicationMessage> notifications;
             lock (State)
                 code = State.Process(request, keyed != null ? keyed.Key : null, reply.Params, out notifications);
-            reply.Result = new ResponseResult { code = code };
-            if (notifications != null)
-                ThreadPool.QueueUserWorkItem(delegate { foreach (SMApplicationMessage n in notifications) Notify(n); });
+            // The client takes a reply whose text is "OK" as done; any other code goes back as its text.
+            reply.Result = new ResponseResult { code = code, value = code == ServiceState.Ok ? "OK" : code.ToString() };
+            // The client handles each message it reads on a pool thread, so notifications go out spaced
+            // apart, after the reply, in the order the state changed.
+            if (notifications != null && notifications.Count > 0)
+                ThreadPool.QueueUserWorkItem(delegate { foreach (SMApplicationMessage n in notifications) { Thread.Sleep(50); Notify(n); } });
             return reply;
         }
 

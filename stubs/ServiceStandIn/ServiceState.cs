@@ -57,6 +57,10 @@ namespace PelsaTor.ServiceStandIn
                     Activation = (BroadbandActivationInfo)request.Params[0].Clone();
                     return Ok;
                 default:
+                    int code;
+                    notifications = new List<SMApplicationMessage>();
+                    if (ProcessJob(request, key, reply, notifications, out code))
+                        return code;
                     return ProcessPoundPound(request, key, reply, ref notifications);
             }
         }
@@ -64,7 +68,13 @@ namespace PelsaTor.ServiceStandIn
         /// <summary>A notification message: a MessageType name as TypeId and no CommandToken.</summary>
         public static SMApplicationMessage Notification(MessageType type, ParamClass param, SMApplicationNotification notification)
         {
-            SMApplicationMessage message = new SMApplicationMessage { TypeId = type.ToString(), Notification = notification };
+            return Notification(type.ToString(), param, notification);
+        }
+
+        /// <summary>The same with the TypeId spelled as the client compares it (a MessageType member that has several names).</summary>
+        public static SMApplicationMessage Notification(string typeId, ParamClass param, SMApplicationNotification notification)
+        {
+            SMApplicationMessage message = new SMApplicationMessage { TypeId = typeId, Notification = notification };
             if (param != null)
                 message.Params.Add(param);
             message.Result = new ResponseResult();

@@ -33,5 +33,41 @@ namespace PelsaTor.ServiceStandIn
             }
             return path;
         }
+            /// <summary>Stores a message (type, status and folder as the client's SmsDbMessage numbers them); returns its id.</summary>
+        public static int Add(string path, int type, int status, int folder, string text, string destination, string source)
+        {
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + path))
+            {
+                connection.Open();
+                using (SQLiteCommand command = new SQLiteCommand("INSERT INTO Message (MessageTypeId, MessageStatusId, PriorityId, FolderId, BodyText, " +
+                    "Destination, Source, LocalTimestamp, NetworkTimestamp) VALUES (@type, @status, 0, @folder, @text, @to, @from, @now, @now); " +
+                    "SELECT last_insert_rowid();", connection))
+                {
+                    command.Parameters.AddWithValue("@type", type);
+                    command.Parameters.AddWithValue("@status", status);
+                    command.Parameters.AddWithValue("@folder", folder);
+                    command.Parameters.AddWithValue("@text", text ?? string.Empty);
+                    command.Parameters.AddWithValue("@to", destination);
+                    command.Parameters.AddWithValue("@from", source);
+                    command.Parameters.AddWithValue("@now", System.DateTime.Now);
+                    return System.Convert.ToInt32(command.ExecuteScalar());
+                }
+            }
+        }
+
+        /// <summary>Sets a message's status; false when there is no such message.</summary>
+        public static bool SetStatus(string path, int id, int status)
+        {
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + path))
+            {
+                connection.Open();
+                using (SQLiteCommand command = new SQLiteCommand("UPDATE Message SET MessageStatusId = @status WHERE MessageId = @id", connection))
+                {
+                    command.Parameters.AddWithValue("@status", status);
+                    command.Parameters.AddWithValue("@id", id);
+                    return command.ExecuteNonQuery() > 0;
+                }
+            }
+        }
     }
 }

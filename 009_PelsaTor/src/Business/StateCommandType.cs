@@ -18,5 +18,6 @@ namespace PelsaTor.Business
         PowerOff,
         StartVpn,
         StopVpn,
+        SelectWwanProvider = SelectCarrier,
     }
 }

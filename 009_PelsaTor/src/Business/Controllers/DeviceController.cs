@@ -118,7 +118,9 @@ namespace PelsaTor.Business.Controllers
 		{
 			var notificationsList = new List<MessageType>
 			                        {
-			                        	MessageType.S2App_Notification_ServiceState
+			                        	MessageType.S2App_Notification_ServiceState,
+			                        	// Mended: the state notification that ProcessServiceNotification handles was not subscribed.
+			                        	MessageType.NetworkDeviceStateNotification
 			                        };
 
 			List<MessageType> deviceSpecificSubscriptions = SubscribeForNotifications();

@@ -102,7 +102,7 @@ namespace PelsaTor.Business.Controllers
         {
             get
             {
-                double latitude = DeviceState.Latitude;
+                double latitude = (double)DeviceState.Latitude;
                 return latitude;
             }
         }
@@ -149,7 +149,7 @@ namespace PelsaTor.Business.Controllers
         {
             get
             {
-                double longitude = DeviceState.Longtitude;
+                double longitude = (double)DeviceState.Longtitude;
                 return longitude;
             }
         }

@@ -29,6 +29,15 @@ namespace PelsaTor.Business.Controllers
             Uwb,
             SmartCard,
             GPS,
+            Error,
+            DiagnosticsDigital,
+            DiagnosticsWLAN,
+            DiagnosticsLAN,
+            DiagnosticsWwan,
+            DiagnosticsWan,
+            StartupTest,
+            MbbStatus,
+            WWAN = Wwan, LAN = Lan, WLAN = WiFi, Wifi = WiFi, Mbb = Wwan,
         }
 
         /// <summary>

@@ -2181,6 +2181,7 @@ namespace PelsaTor.Business.Controllers
                                       MessageType.WwanScan,
                                       MessageType.SIMStatusNotification,
                                       MessageType.SIMContacts,
+                                      MessageType.SMSMessageStoreready, // mended: handled below but was not subscribed
                                       MessageType.FirmwareChangeSucceeded,
                                       MessageType.FirmwareChangeFailed,
                                       MessageType.FirmwareChangeStarted,

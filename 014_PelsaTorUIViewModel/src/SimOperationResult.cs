@@ -1,0 +1,27 @@
+using PelsaTor.Presentation;
+
+namespace PelsaTor.UI.ViewModel
+{
+    /// <summary>
+    /// The result type of a SIM operation by the error the device reported.
+    /// </summary>
+    internal static class SimOperationResult
+    {
+        public static SimOperationResultType FromError(CM_ERROR errorId)
+        {
+            switch (errorId)
+            {
+                case CM_ERROR.NO_ERROR:
+                    return SimOperationResultType.OperationSucceeded;
+                case CM_ERROR.SIM_INCORRECT_PIN:
+                    return SimOperationResultType.IncorrectPIN;
+                case CM_ERROR.SIM_INCORRECT_PUK:
+                    return SimOperationResultType.IncorrectPUK;
+                case CM_ERROR.SIM_PUK_REQUIRED:
+                    return SimOperationResultType.PUKRequired;
+                default:
+                    return SimOperationResultType.SIMOperationError;
+            }
+        }
+    }
+}
