@@ -29,10 +29,14 @@ using SM = PelsaTor.Presentation;
 using System.Windows.Forms;
 
 using AppDataSettingsProxy = PelsaTor.Atlantis.UI.Properties.Settings;
+using Action = System.Action;
 #endregion
 
 namespace PelsaTor.Atlantis.UI
 {
+    // Inside the namespace, so that it wins over the namespace PelsaTor.Resources (PelsaTor.Resources.WPF).
+    using Resources = PelsaTor.Atlantis.UI.Properties.Resources;
+
     /// <summary>
     /// This is the entry point of this application.
     /// </summary>

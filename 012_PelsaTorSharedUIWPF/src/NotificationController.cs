@@ -11,6 +11,7 @@ using PelsaTor.Presentation;
 using PelsaTor.Resources.WPF;
 using PelsaTor.UI.Models;
 using PelsaTor.UI.ViewModel;
+using Action = System.Action;
 
 namespace PelsaTor.SharedUI.WPF
 {

@@ -7,6 +7,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using hp.BRANEREX.UI.Controls;
 using PelsaTor.Business;
+using AsyncOperation = PelsaTor.Business.AsyncOperation;
 using PelsaTor.UI.ViewModel;
 
 namespace PelsaTor.SharedUI.WPF

@@ -166,6 +166,8 @@ namespace PelsaTor.ServiceStandIn
                 ActiveTechnologyProfiles.ProfileNames.Remove(profileId);
                 ActiveTechnologyProfiles.ProfileNames.Insert(0, profileId);
                 BytesIn = BytesOut = 0;
+                LogConnection(true);
+                ((DeviceState)state).IP = "10.64.0.2";
                 SetState(TechnologyType.wwan, PhysicalState.STATE_CONNECTED, notifications);
             }
             else
@@ -174,6 +176,8 @@ namespace PelsaTor.ServiceStandIn
                     return Failed;
                 SetState(TechnologyType.wwan, PhysicalState.STATE_DISCONNECTING, notifications);
                 SetState(TechnologyType.wwan, PhysicalState.STATE_IDLE, notifications);
+                LogConnection(false);
+                ((DeviceState)state).IP = null;
             }
             UpdateStatistics();
             return Ok;

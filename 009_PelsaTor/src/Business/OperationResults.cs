@@ -9,6 +9,10 @@ namespace PelsaTor.Business
         Failure,
         Success,
         Timeout,
-        Cancel
+        Cancel,
+        NotApplicable,
+        Failed = Failure,
+        Succeeded = Success,
+        Successful = Success
     }
 }

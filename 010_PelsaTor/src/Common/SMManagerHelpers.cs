@@ -35,6 +35,7 @@ public enum FrameworkVersion
     Fx20,
     Fx30,
     Fx35 ,
+    Version40,
 }
 public enum DownloadExceptionSource
 { 

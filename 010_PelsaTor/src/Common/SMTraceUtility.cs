@@ -153,9 +153,11 @@ namespace PelsaTor.Common
 
 	public enum TraceSections { ApplicationController = 1 }
 
-	public enum TraceCategory { Internal = 0, UI = 1 }
+	public enum TraceCategory { Internal = 0, UI = 1, General = 2, Error = 3, Exception = 4 }
 
 	public enum TraceType { Error = 1, Information = 3 }
+
+	public enum TraceSource { Toaster = SMTraceUtility.Toaster, MBB }
 
 	public enum DIAG_CNTRL_BITS { DIAG_UTILITY = 0x10, DIAG_BUSINESS = 0x20 }
 }

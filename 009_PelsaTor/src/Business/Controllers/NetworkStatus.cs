@@ -12,6 +12,9 @@ namespace PelsaTor.Business.Controllers
         HandsetStatusRegDenied,
         HandsetStatusRegRoaming,
         HandsetStatusRegExtended,
-        HandsetStatusRegBlinkingRoaming
+        HandsetStatusRegBlinkingRoaming,
+        NoService,
+        CoverageNotAvailable,
+        Idle = HandsetStatusNotReg
     }
 }

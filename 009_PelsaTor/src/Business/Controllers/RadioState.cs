@@ -8,6 +8,8 @@ namespace PelsaTor.Business.Controllers
         Off = 0,
         Enabling,
         On,
-        Disabling
+        Disabling,
+        Disabled,
+        Aborting
     }
 }

@@ -60,7 +60,8 @@ namespace PelsaTor.Business.Controllers
         #region Controller implementation
         protected override List<MessageType> GetSupportedNotifications()
         {
-            return new List<MessageType>(new[] { MessageType.Notification });
+            // Mended: DiagnosticsNotification, which ProcessServiceNotification handles, was not subscribed.
+            return new List<MessageType>(new[] { MessageType.Notification, MessageType.DiagnosticsNotification });
         }
 
         /// <summary>

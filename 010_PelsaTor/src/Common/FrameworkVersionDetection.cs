@@ -7,7 +7,7 @@ namespace PelsaTor.Common
 	/// Tells whether a .NET Framework version is installed, and its service pack level, from the
 	/// values its setup writes under HKLM\SOFTWARE\Microsoft\NET Framework Setup\NDP.
 	/// </summary>
-	internal static class FrameworkVersionDetection
+	public static class FrameworkVersionDetection
 	{
 		private const string NdpKeyName = @"SOFTWARE\Microsoft\NET Framework Setup\NDP\";
 

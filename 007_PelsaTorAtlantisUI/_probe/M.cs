@@ -1,1 +1,0 @@
-class M { static void Main() { System.Console.WriteLine(PelsaTor.Common.FrameworkVersionDetection.IsInstalled(PelsaTor.Common.FrameworkVersion.Version40)); System.Console.WriteLine(PelsaTor.Atlantis.UI.Properties.Resources.OBRANO_Title + PelsaTor.Atlantis.UI.Properties.Resources._default.Width + PelsaTor.Atlantis.UI.Properties.Settings.Default.CustomCulture); } }
