@@ -9,5 +9,7 @@ namespace PelsaTor.Presentation
     [Serializable, XmlRoot("poundpoundcommandrequestdatasettings"), DebuggerStepThrough, Cachable]
     public class PoundPoundCommandRequestDATASettings : PoundPoundCommandRequestDATA
     {
+        [XmlElement("m_straccessoverloadclass")]
+        public string m_strAccessOverloadClass;
     }
 }

@@ -205,6 +205,8 @@ namespace PelsaTor.Presentation
         [XmlElement(Type=typeof(PoundPoundCommandRequestDATAMobileIP),ElementName="poundpoundcommandrequestdatamobileip")]
         [XmlElement(Type=typeof(PoundPoundCommandResponseDATAMobileIP),ElementName="poundpoundcommandresponsedatamobileip")]
         [XmlElement(Type=typeof(PoundPoundCommandRequestDATASettings),ElementName="poundpoundcommandrequestdatasettings")]
+        [XmlElement(Type=typeof(PoundPoundCommandRequestDATA),ElementName="poundpoundcommandrequestdata")]
+        [XmlElement(Type=typeof(PoundPoundCommandResponseDATA),ElementName="poundpoundcommandresponsedata")]
         [XmlElement(Type=typeof(SIMContact),ElementName="simcontact")]
         [XmlElement(Type=typeof(PoundPoundCommandRequestDATAEVDORevA),ElementName="poundpoundcommandrequestdataevdoreva")]
         [XmlElement(Type=typeof(PoundPoundCommandResponseDATAEVDORevA),ElementName="poundpoundcommandresponsedataevdoreva")]

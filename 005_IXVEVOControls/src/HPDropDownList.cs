@@ -144,7 +144,6 @@ namespace IXVEVO.Controls
     {
       e.DrawBackground();
       DrawItemText(e.Graphics, e.Bounds, e.Index);
-      this.Refresh();
       e.DrawFocusRectangle();
     }
 

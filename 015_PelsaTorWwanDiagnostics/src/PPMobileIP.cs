@@ -59,7 +59,7 @@ namespace PelsaTor.WwanDiagnostics
             object[] objs = new object[2];
             this.mReqMobileIP.actionType = PoundPoundCommandActionType.Action_Set;
             objs[0] = (Object)this.mReqMobileIP;
-            PoundPoundCommandType type = PoundPoundCommandType.PN_InteractDATASettings;
+            PoundPoundCommandType type = PoundPoundCommandType.POUND_POUND_DAT_MOBILEIP;
             Utility.InteractWithService(type, ref objs);
         }
         /// <summary>

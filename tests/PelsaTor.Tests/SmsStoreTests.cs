@@ -7,14 +7,20 @@ using Xunit;
 
 namespace PelsaTor.Tests
 {
+    // The store's controller is one per process: it reads the stand-in's SMS database, as the business layer does.
+    [Collection("service")]
     public class SmsStoreTests
     {
         [Fact]
         public void MessageWrittenToTheStoreIsReadBack()
         {
-            string path = SmsStore.Create(Path.Combine(Path.GetTempPath(), "sms-" + Path.GetRandomFileName() + ".db"));
+            ServiceState state = Service.Host.State;
+            string path;
+            lock (state)
+                path = state.SmsDatabase ?? (state.SmsDatabase = SmsStore.Create(Path.Combine(Path.GetTempPath(), "sms-" + Path.GetRandomFileName() + ".db")));
             SMSDataStoreController store = DataStoreController.SmsDataStoreController(path);
             Assert.Equal("1.0", store.Version);
+            int before = store.Count;
 
             int id = store.AddSmsMessage(new SmsDbMessage
             {
@@ -29,9 +35,9 @@ namespace PelsaTor.Tests
             Assert.Equal(new List<string> { "5559876" }, read.DestinationMDNs);
 
             store.SetSmsMessageStatus(new List<int> { id }, SmsMessageStatus.Read);
-            Assert.Single(store.ReadSmsMessagesByStatus(SmsMessageStatus.Read));
+            Assert.Contains(store.ReadSmsMessagesByStatus(SmsMessageStatus.Read), m => m.MessageId == id);
             store.DeleteSmsMessage(id);
-            Assert.Equal(0, store.Count);
+            Assert.Equal(before, store.Count);
         }
     }
 }

@@ -138,6 +138,8 @@ namespace PelsaTor.Business
                     OperationResult = OperationResults.Failure;
                     errorDescription = operationCommand.Result.value;
                 }
+                else
+                    OperationResult = OperationResults.Success;
             }
         }
 

@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using PelsaTor.Business;
+using PelsaTor.Business.Controllers;
+using PelsaTor.Common;
+using PelsaTor.Presentation;
+using Xunit;
+
+namespace PelsaTor.Tests
+{
+    /// <summary>SIM, GPS, VPN, connection log and diagnostics jobs through the business layer.</summary>
+    [Collection("service")]
+    public class JobsSimTests
+    {
+        private readonly WwanDeviceController _wwan;
+
+        public JobsSimTests()
+        {
+            Assert.True(Service.StartBusiness());
+            _wwan = ApplicationManager.DeviceManager.GetDeviceController<WwanDeviceController>();
+        }
+
+        private CM_ERROR Sim(System.Action<GenericEventHandler<OperationResults>> start)
+        {
+            object sender;
+            JobsTests.Await(start, out sender);
+            return ((WWANError)sender).ErrorID;
+        }
+
+        private void LockSim()
+        {
+            var state = Service.Host.State;
+            List<SMApplicationMessage> notifications = new List<SMApplicationMessage>();
+            lock (state)
+            {
+                state.PinEnabled = state.SimLocked = true;
+                state.SetState(TechnologyType.wwan, PhysicalState.STATE_PINLOCKED, notifications);
+            }
+            notifications.ForEach(Service.Host.Notify);
+            Assert.True(JobsTests.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_PINLOCKED));
+        }
+
+        [Fact]
+        public void UnlockWithPinAfterAWrongOne()
+        {
+            LockSim();
+            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("0000", done, false, null)));
+            Assert.Equal(2, Service.Host.State.PinRetries);
+            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
+            Assert.Equal(3, Service.Host.State.PinRetries);
+            Assert.True(JobsTests.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
+            Service.Host.State.PinEnabled = false;
+        }
+
+        [Fact]
+        public void UnblockWithPukOnceThePinRetriesAreUsedUp()
+        {
+            LockSim();
+            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("1111", done, false, null)));
+            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("2222", done, false, null)));
+            Assert.Equal(CM_ERROR.SIM_PUK_REQUIRED, Sim(done => _wwan.UnlockSim("3333", done, false, null)));
+            Assert.Equal(CM_ERROR.SIM_PUK_REQUIRED, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
+            Assert.Equal(CM_ERROR.SIM_INCORRECT_PUK, Sim(done => _wwan.UnblockSim("4321", "00000000", done, false, null)));
+            Assert.Equal(9, Service.Host.State.PukRetries);
+            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.UnblockSim("4321", "12345678", done, false, null)));
+            Assert.Equal(10, Service.Host.State.PukRetries);
+            Assert.True(JobsTests.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
+            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.ChangePinAsync("4321", "1234", done, false, null)));
+            Service.Host.State.PinEnabled = false;
+        }
+
+        [Fact]
+        public void EnableChangeAndDisablePin()
+        {
+            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.ToggleIsPinEnabledAsync(true, "9999", done)));
+            Assert.False(Service.Host.State.PinEnabled);
+            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.ToggleIsPinEnabledAsync(true, "1234", done)));
+            Assert.True(Service.Host.State.PinEnabled);
+            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.ChangePinAsync("1234", "5678", done, false, null)));
+            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.ChangePinAsync("1234", "1111", done, false, null)));
+            Assert.Equal((int)CM_ERROR.NO_ERROR, _wwan.ChangePin("5678", "1234").code);
+            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.ToggleIsPinEnabledAsync(false, "1234", done)));
+            Assert.False(Service.Host.State.PinEnabled);
+        }
+
+        [Fact]
+        public void GpsRadioOnAndOff()
+        {
+            GpsDeviceController gps = ApplicationManager.DeviceManager.GetDeviceController<GpsDeviceController>();
+            Assert.True(gps.RadioProperties.SwitchRadio(true));
+            Assert.True(JobsTests.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
+            Assert.True(gps.RadioProperties.SwitchRadio(false));
+            Assert.True(JobsTests.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_RADIOOFF));
+        }
+
+        [Fact]
+        public void VpnProfileSettingsAreReadByName()
+        {
+            Assert.Equal("192.0.2.10", ApplicationManager.VpnController.GetProfile("Office").ServerIP);
+            Assert.Null(ApplicationManager.VpnController.GetProfile("Nowhere"));
+        }
+
+        [Fact]
+        public void FinishedConnectionIsInTheConnectionLog()
+        {
+            Assert.Equal((int)ServiceStandIn.ServiceState.Ok, ApplicationManager.ServiceController.ClearConnectionLog().code);
+            Assert.True(ApplicationManager.ProfileManager.Connect("wwan-default"));
+            Assert.True(JobsTests.Eventually(() => _wwan.NetworkProperties.IsConnected));
+            Assert.True(_wwan.NetworkProperties.Disconnect());
+            Assert.True(JobsTests.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
+            string log = ApplicationManager.ServiceController.GetConnectionLog();
+            Assert.Contains("<connectionType>64</connectionType>", File.ReadAllText(log));
+            Assert.Contains("<IP>10.64.0.2</IP>", File.ReadAllText(log));
+        }
+
+        [Fact]
+        public void DiagnosticsReportEachTest()
+        {
+            List<DiagnosticsData> results = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            GenericEventHandler<List<DiagnosticsData>> onResult = (s, e) => { results = e.Message; done.Set(); };
+            ApplicationManager.ServiceController.DiagnosticsResult += onResult;
+            ServiceController.Diagnotics.Run(new DiagnosticsData { DiagnosticType = DiagnosticsType.WWAN, WWAN = WWANDiagnostic.Radio });
+            Assert.True(done.WaitOne(5000));
+            ApplicationManager.ServiceController.DiagnosticsResult -= onResult;
+            Assert.Equal(DiagnosticsResult.Pass, results[0].DiagnosticsResult);
+        }
+    }
+}
