@@ -31,7 +31,7 @@ namespace PelsaTor.Presentation
         [XmlElement("providerxml")]
         public string ProviderXML;
         [XmlElement("newtextsms")]
-        public int NewTextSms;
+        public bool NewTextSms;
 
         public override bool Equals(object obj)
         {

@@ -1923,9 +1923,8 @@ namespace PelsaTor.Business.Controllers
 
                     case ConnectionManagerEvent.CONNMGR_EVENT_NEW_SMS:
                         SMTraceUtility.Info(TraceLevel.Info, "WwanDeviceController CONNMGR_EVENT_NEW_SMS BEGIN NumberParam=" + wwanEvent.NumberParam);
-                        // Any positive count sets the new-SMS flag; zero clears it. Mended: the flag field is an
-                        // int, so a bool here made SetValue throw and the new SMS was never reported.
-                        UpdateDeviceStateField("NewTextSms", wwanEvent.NumberParam > 0 ? 1 : 0, false);
+                        // Any positive count sets the new-SMS flag; zero clears it.
+                        UpdateDeviceStateField("NewTextSms", wwanEvent.NumberParam > 0, false);
 
                         if (wwanEvent.NumberParam > 0 && _newSms != null)
                         {
