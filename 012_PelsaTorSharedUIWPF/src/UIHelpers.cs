@@ -46,13 +46,8 @@ namespace PelsaTor.SharedUI.WPF
 
             // The SIM unlock and unblock view models receive the window before ShowDialog, because
             // ShowDialog blocks until the window closes.
-            var unlockSim = viewModel as UnlockSimViewModel;
-            if (unlockSim != null) unlockSim.Window = _sliderWindow;
-            else
-            {
-                var unblockSim = viewModel as UnblockSimViewModel;
-                if (unblockSim != null) unblockSim.Window = _sliderWindow;
-            }
+            var simDialog = viewModel as SimCodeViewModelBase;
+            if (simDialog != null) simDialog.Window = _sliderWindow;
             _sliderWindow.ShowDialog();
 
         }
