@@ -26,13 +26,6 @@ namespace PelsaTor.Tests
             Service.Host.Notify(message);
         }
 
-        private static bool Eventually(Func<bool> condition)
-        {
-            for (int i = 0; i < 100 && !condition(); i++)
-                Thread.Sleep(50);
-            return condition();
-        }
-
         [Fact]
         public void StartProbesTheServiceAndStartsTheControllers()
         {
@@ -46,13 +39,13 @@ namespace PelsaTor.Tests
         {
             Service.Host.State.Settings["BroadbandSettings"] = new BroadbandSettings { AutoConnect = true };
             DiscardCache("BroadbandSettings");
-            Assert.True(Eventually(() => SettingsController.Instance.GetBroadbandSettings().AutoConnect));
+            Assert.True(Service.Eventually(() => SettingsController.Instance.GetBroadbandSettings().AutoConnect));
 
             Service.Host.State.Settings["BroadbandSettings"] = new BroadbandSettings { AutoConnect = false };
             Assert.True(SettingsController.Instance.GetBroadbandSettings().AutoConnect);
 
             DiscardCache("BroadbandSettings");
-            Assert.True(Eventually(() => !SettingsController.Instance.GetBroadbandSettings().AutoConnect));
+            Assert.True(Service.Eventually(() => !SettingsController.Instance.GetBroadbandSettings().AutoConnect));
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace PelsaTor.Tests
                 state.SetState(TechnologyType.wwan, PhysicalState.STATE_PINLOCKED, notifications);
             }
             notifications.ForEach(Service.Host.Notify);
-            Assert.True(JobsTests.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_PINLOCKED));
+            Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_PINLOCKED));
         }
 
         [Fact]
@@ -49,7 +49,7 @@ namespace PelsaTor.Tests
             Assert.Equal(2, Service.Host.State.PinRetries);
             Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
             Assert.Equal(3, Service.Host.State.PinRetries);
-            Assert.True(JobsTests.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
+            Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
             Service.Host.State.PinEnabled = false;
         }
 
@@ -65,7 +65,7 @@ namespace PelsaTor.Tests
             Assert.Equal(9, Service.Host.State.PukRetries);
             Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.UnblockSim("4321", "12345678", done, false, null)));
             Assert.Equal(10, Service.Host.State.PukRetries);
-            Assert.True(JobsTests.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
+            Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
             Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.ChangePinAsync("4321", "1234", done, false, null)));
             Service.Host.State.PinEnabled = false;
         }
@@ -89,9 +89,9 @@ namespace PelsaTor.Tests
         {
             GpsDeviceController gps = ApplicationManager.DeviceManager.GetDeviceController<GpsDeviceController>();
             Assert.True(gps.RadioProperties.SwitchRadio(true));
-            Assert.True(JobsTests.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
+            Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
             Assert.True(gps.RadioProperties.SwitchRadio(false));
-            Assert.True(JobsTests.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_RADIOOFF));
+            Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_RADIOOFF));
         }
 
         [Fact]
@@ -106,9 +106,9 @@ namespace PelsaTor.Tests
         {
             Assert.Equal((int)ServiceStandIn.ServiceState.Ok, ApplicationManager.ServiceController.ClearConnectionLog().code);
             Assert.True(ApplicationManager.ProfileManager.Connect("wwan-default"));
-            Assert.True(JobsTests.Eventually(() => _wwan.NetworkProperties.IsConnected));
+            Assert.True(Service.Eventually(() => _wwan.NetworkProperties.IsConnected));
             Assert.True(_wwan.NetworkProperties.Disconnect());
-            Assert.True(JobsTests.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
+            Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
             string log = ApplicationManager.ServiceController.GetConnectionLog();
             Assert.Contains("<connectionType>64</connectionType>", File.ReadAllText(log));
             Assert.Contains("<IP>10.64.0.2</IP>", File.ReadAllText(log));

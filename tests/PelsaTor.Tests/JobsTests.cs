@@ -24,13 +24,6 @@ namespace PelsaTor.Tests
             _wwan = ApplicationManager.DeviceManager.GetDeviceController<WwanDeviceController>();
         }
 
-        internal static bool Eventually(Func<bool> condition)
-        {
-            for (int i = 0; i < 100 && !condition(); i++)
-                Thread.Sleep(50);
-            return condition();
-        }
-
         // Runs an asynchronous business call and waits for its onFinished.
         internal static T Await<T>(Action<GenericEventHandler<T>> start, out object sender)
         {
@@ -48,7 +41,7 @@ namespace PelsaTor.Tests
         [Fact]
         public void StartUpReadsDevicesProfilesAndSim()
         {
-            Assert.True(Eventually(() => _wwan.DeviceInfo != null));
+            Assert.True(Service.Eventually(() => _wwan.DeviceInfo != null));
             Assert.Equal("350000000000001", ((WwanDeviceInfo)_wwan.DeviceInfo).IMEI);
             Assert.Equal(PhysicalState.STATE_IDLE, WwanState);
             Assert.True(((WwanDeviceState)_wwan.DeviceState).Activated);
@@ -81,18 +74,18 @@ namespace PelsaTor.Tests
         public void SmsListSendReadStatusAndDelete()
         {
             ISmsController sms = _wwan.SMS;
-            Assert.True(Eventually(() => sms.IsSmsWorking), "sms working");
+            Assert.True(Service.Eventually(() => sms.IsSmsWorking), "sms working");
             object sender;
             BroadbandSendSMSResponse sent = Await<BroadbandSendSMSResponse>(done =>
                 sms.SendSms(new List<string> { "5550199" }, "job text", SMSSendPriority.Normal, null, done, null, 1), out sender);
             Assert.Equal(0, sent.NetworkErrorCode);
             SmsMessage message = null;
-            Assert.True(Eventually(() => (message = sms.Messages.Find(m => m.Text == "job text")) != null), sms.Messages.Count + " " + Service.Host.State.SmsDatabase);
+            Assert.True(Service.Eventually(() => (message = sms.Messages.Find(m => m.Text == "job text")) != null), sms.Messages.Count + " " + Service.Host.State.SmsDatabase);
             Assert.Equal("5550199", message.DestinationMDNs[0]);
 
             Service.Host.Notify(Service.Host.State.Receive("5550123", "job inbox"));
             SmsMessage received = null;
-            Assert.True(Eventually(() => (received = sms.Messages.Find(m => m.Text == "job inbox")) != null), "received");
+            Assert.True(Service.Eventually(() => (received = sms.Messages.Find(m => m.Text == "job inbox")) != null), "received");
             Assert.Equal(PelsaTor.Presentation.SmsMessageStatus.RECEIVED_UNREAD, received.MessageStatus);
             Assert.True(sms.SetSmsAsRead(received), "read");
             Assert.Equal(PelsaTor.Presentation.SmsMessageStatus.RECEIVED_READ, sms.Messages.Find(m => m.Text == "job inbox").MessageStatus);
@@ -117,7 +110,7 @@ namespace PelsaTor.Tests
         public void ConnectWithProfileCountsStatisticsAndDisconnects()
         {
             Assert.True(ApplicationManager.ProfileManager.Connect("wwan-default"));
-            Assert.True(Eventually(() => _wwan.NetworkProperties.IsConnected));
+            Assert.True(Service.Eventually(() => _wwan.NetworkProperties.IsConnected));
             Assert.Equal("wwan-default", Service.Host.State.ActiveTechnologyProfiles.ProfileNames[0]);
             ManualResetEvent counted = new ManualResetEvent(false);
             ulong bytesIn = 0;
@@ -130,7 +123,7 @@ namespace PelsaTor.Tests
             _wwan.NetworkProperties.ConnectionStatisticsUpdatePeriod = 0;
 
             Assert.True(_wwan.NetworkProperties.Disconnect());
-            Assert.True(Eventually(() => WwanState == PhysicalState.STATE_IDLE), "idle");
+            Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE), "idle");
             Assert.False(_wwan.NetworkProperties.IsConnected);
         }
 
@@ -139,20 +132,20 @@ namespace PelsaTor.Tests
         {
             Assert.False(ApplicationManager.ProfileManager.Connect("no-such-profile"));
             Assert.True(_wwan.RadioProperties.SwitchRadio(false));
-            Assert.True(Eventually(() => WwanState == PhysicalState.STATE_RADIOOFF));
+            Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_RADIOOFF));
             Assert.False(ApplicationManager.ProfileManager.Connect("wwan-default"));
             Assert.True(_wwan.RadioProperties.SwitchRadio(true));
-            Assert.True(Eventually(() => WwanState == PhysicalState.STATE_IDLE));
+            Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
         }
 
         [Fact]
         public void PowerOffAndOnAgain()
         {
             Assert.True(_wwan.PowerProperties.SwitchPower(false));
-            Assert.True(Eventually(() => WwanState == PhysicalState.STATE_POWEROFF));
+            Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_POWEROFF));
             Assert.False(_wwan.RadioProperties.SwitchRadio(true));
             Assert.True(_wwan.PowerProperties.SwitchPower(true));
-            Assert.True(Eventually(() => WwanState == PhysicalState.STATE_IDLE));
+            Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
         }
     }
 }

@@ -52,6 +52,14 @@ namespace PelsaTor.Tests
             }
         }
 
+        /// <summary>Waits up to 5 s for a condition that a notification makes true.</summary>
+        public static bool Eventually(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+                Thread.Sleep(50);
+            return condition();
+        }
+
         /// <summary>Runs a program of the build under Mono as a user would and returns what it printed.</summary>
         public static string Run(string project, string exe, string args)
         {
