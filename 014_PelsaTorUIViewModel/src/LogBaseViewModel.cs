@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using PelsaTor.Business.Controllers;
@@ -190,10 +191,12 @@ namespace PelsaTor.UI.ViewModel
             DeviceController wifiDevice = ApplicationManager.DeviceManager[TechnologyType.WIFI];
 
             // Enum order decides list order, so WWAN comes before WIMAX if it is declared first.
-            foreach (int techTypeValue in Enum.GetValues(typeof(TechnologyType)))
+            // Each value is taken once (the enum has several names per value), and WIMAX only
+            // when a WIMAX controller exists: only WWAN and GPS controllers are created.
+            foreach (int techTypeValue in Enum.GetValues(typeof(TechnologyType)).Cast<int>().Distinct())
             {
                 if (techTypeValue == (int)TechnologyType.WWAN ||
-                    (techTypeValue == (int)TechnologyType.WIMAX && ApplicationManager.DeviceManager[TechnologyType.WIMAX].Present))
+                    (techTypeValue == (int)TechnologyType.WIMAX && ApplicationManager.DeviceManager[TechnologyType.WIMAX] != null && ApplicationManager.DeviceManager[TechnologyType.WIMAX].Present))
                     list.Add(TechnologyTypeMapper.MapTechnologyEnumToText((TechnologyType)techTypeValue));
             }
 

@@ -31,7 +31,7 @@ namespace PelsaTor.ServiceStandIn
         {
             new WwanTechnologyProfile { ID = "wwan-default", Alias = "Stand-in internet", APN = "internet", PreConfigured = true }
         };
-        public readonly List<LocationProfile> LocationProfiles = new List<LocationProfile> { new LocationProfile { ID = "_default_" } };
+        public readonly List<LocationProfile> LocationProfiles = new List<LocationProfile> { new LocationProfile { ID = "_default_" }, new LocationProfile { ID = "Home" } };
         public ActiveProfileList ActiveTechnologyProfiles = new ActiveProfileList();
         public ActiveProfileList ActiveLocationProfiles = new ActiveProfileList { ProfileNames = { "_default_" } };
         public ProfileOrder Order = new ProfileOrder { LocationProfile = "_default_", SortedList = { "wwan-default" } };

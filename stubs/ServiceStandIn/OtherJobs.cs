@@ -1,9 +1,12 @@
 // Stand-in for the connection-manager service (see ServiceHost.cs): VPN profile settings, the
-// connection log and diagnostics. (GPS on/off goes through DeviceRadio, its settings through SetSettings.)
+// connection log, diagnostics and the status log file. (GPS on/off goes through DeviceRadio, its
+// settings through SetSettings.)
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Xml.Linq;
+using Microsoft.Win32;
 using PelsaTor.Common;
 using PelsaTor.Presentation;
 
@@ -20,6 +23,16 @@ namespace PelsaTor.ServiceStandIn
         /// <summary>One record per finished connection: its start, length and byte counters.</summary>
         public readonly List<XElement> ConnectionLog = new List<XElement>();
         private DateTime _connectedAt;
+
+        /// <summary>
+        /// The status log file: its header, then one record per LogStatus; ClearStatusLog leaves the
+        /// header. Its path is the registry value the client reads (StatusFile under
+        /// HKLM\Software\PelsaTor, the key the client opens with no ProductKey setting), which the
+        /// service sets when it starts.
+        /// </summary>
+        public readonly string StatusFile = CreateStatusLog();
+        private const string StatusLogHeader = "<StatusLogHeader><StatusRecordSize>500</StatusRecordSize><Version>1</Version></StatusLogHeader>";
+        private const int StatusRecordSize = 500;
 
         private bool ProcessOther(SMApplicationMessage request, string key, ParamClass param, List<ParamClass> reply,
             List<SMApplicationMessage> notifications, out int code)
@@ -46,12 +59,16 @@ namespace PelsaTor.ServiceStandIn
                     ConnectionLog.Clear();
                     return true;
                 case "Diagnostics":
+                    // The client sends the selected tests in one request, their bits OR-ed
+                    // together: each test (one area and one check) gets its own result.
                     List<ParamClass> results = new List<ParamClass>();
-                    foreach (DiagnosticsData test in request.Params)
+                    foreach (DiagnosticsData tests in request.Params)
                     {
-                        DiagnosticsData result = (DiagnosticsData)test.Clone();
-                        result.DiagnosticsResult = Diagnose(test) ? DiagnosticsResult.Pass : DiagnosticsResult.Fail;
-                        results.Add(result);
+                        Diagnose(tests, DiagnosticsType.Connection, (int)tests.Connection, (t, bit) => t.Connection = (ConnectionDiagnostic)bit, results);
+                        Diagnose(tests, DiagnosticsType.LAN, (int)tests.LAN, (t, bit) => t.LAN = (LANDiagnostic)bit, results);
+                        Diagnose(tests, DiagnosticsType.WLAN, (int)tests.WLAN, (t, bit) => t.WLAN = (WLANDiagnostic)bit, results);
+                        Diagnose(tests, DiagnosticsType.WWAN, (int)tests.WWAN, (t, bit) => t.WWAN = (WWANDiagnostic)bit, results);
+                        Diagnose(tests, DiagnosticsType.WAN, (int)tests.WAN, (t, bit) => t.WAN = (WANDiagnostic)bit, results);
                     }
                     SMApplicationMessage message = Notification(MessageType.DiagnosticsNotification, null, null);
                     message.Params.AddRange(results);
@@ -59,8 +76,33 @@ namespace PelsaTor.ServiceStandIn
                     return true;
                 case "DiagnosticsStop":
                     return true;
+                case "LogStatus":
+                    LogStatus status = param as LogStatus;
+                    if (status == null)
+                        code = Failed;
+                    else
+                        using (FileStream file = new FileStream(StatusFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                            file.Write(StatusRecord(DateTime.Now, status), 0, StatusRecordSize);
+                    return true;
+                case "ClearStatusLog":
+                    File.WriteAllText(StatusFile, StatusLogHeader);
+                    return true;
             }
             return false;
+        }
+
+        // Answers each check of an area that the request asks for.
+        private void Diagnose(DiagnosticsData tests, DiagnosticsType area, int checks, Action<DiagnosticsData, int> set, List<ParamClass> results)
+        {
+            for (int bit = 1; (tests.DiagnosticType & area) != 0 && bit <= checks; bit <<= 1)
+            {
+                if ((checks & bit) == 0)
+                    continue;
+                DiagnosticsData test = new DiagnosticsData { DiagnosticType = area };
+                set(test, bit);
+                test.DiagnosticsResult = Diagnose(test) ? DiagnosticsResult.Pass : DiagnosticsResult.Fail;
+                results.Add(test);
+            }
         }
 
         // A test passes when the stand-in's WWAN device can do what it checks; it has no LAN, WLAN or dial-up device.
@@ -98,6 +140,41 @@ namespace PelsaTor.ServiceStandIn
                 new XElement("duration", (int)(DateTime.Now - _connectedAt).TotalSeconds),
                 new XElement("bytesIn", BytesIn),
                 new XElement("bytesOut", BytesOut)));
+        }
+
+        // A new status log at each start, named in the registry.
+        private static string CreateStatusLog()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "standin-status-" + System.Diagnostics.Process.GetCurrentProcess().Id + ".log");
+            File.WriteAllText(path, StatusLogHeader);
+            try
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\PelsaTor"))
+                    key.SetValue("StatusFile", path);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("The status log is not named in the registry: " + e.Message);
+            }
+            return path;
+        }
+
+        // One record as the client's StatusRecord reads it: the year less 1900, then the month
+        // (less 1), day, hour, minute, second, the milliseconds as two base-100 digits, the type and
+        // the length of the details as two base-100 digits, each plus 100; then the details.
+        private static byte[] StatusRecord(DateTime time, LogStatus status)
+        {
+            byte[] details = Encoding.UTF8.GetBytes(status.Details ?? string.Empty);
+            int length = Math.Min(details.Length, StatusRecordSize - 11);
+            byte[] record = new byte[StatusRecordSize];
+            new byte[]
+            {
+                (byte)(time.Year - 1900), (byte)(time.Month - 1 + 100), (byte)(time.Day + 100), (byte)(time.Hour + 100),
+                (byte)(time.Minute + 100), (byte)(time.Second + 100), (byte)(time.Millisecond / 100 + 100),
+                (byte)(time.Millisecond % 100 + 100), (byte)(status.StatusType + 100), (byte)(length / 100 + 100), (byte)(length % 100 + 100)
+            }.CopyTo(record, 0);
+            Array.Copy(details, 0, record, 11, length);
+            return record;
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the connection-manager service (see ServiceHost.cs): technology and location profiles,
-// the active profiles and the configurations order, kept as the client sends them.
+// the active profiles and the configurations order, kept as the client sends them; activating a
+// location tells the clients with an ActivateLocation notification.
 using System.Collections.Generic;
 using PelsaTor.Presentation;
 
@@ -50,7 +51,10 @@ namespace PelsaTor.ServiceStandIn
                     if (LocationProfiles.Find(p => p.ID == key) == null)
                         code = Failed;
                     else
+                    {
                         ActiveLocationProfiles = new ActiveProfileList { ProfileNames = { key } };
+                        notifications.Add(Notification("ActivateLocation", null, new ActivateLocationEvent { LocationID = key }));
+                    }
                     return true;
                 case "GetConfigurationsOrder":
                     reply.Add((ParamClass)Order.Clone());

@@ -121,10 +121,14 @@ namespace PelsaTor.Tests
             ManualResetEvent done = new ManualResetEvent(false);
             GenericEventHandler<List<DiagnosticsData>> onResult = (s, e) => { results = e.Message; done.Set(); };
             ApplicationManager.ServiceController.DiagnosticsResult += onResult;
-            ServiceController.Diagnotics.Run(new DiagnosticsData { DiagnosticType = DiagnosticsType.WWAN, WWAN = WWANDiagnostic.Radio });
+            // The selected tests in one request, as the diagnostics tab sends them.
+            ServiceController.Diagnotics.Run(new DiagnosticsData { DiagnosticType = DiagnosticsType.WWAN | DiagnosticsType.Connection,
+                WWAN = WWANDiagnostic.Adapter | WWANDiagnostic.Radio, Connection = ConnectionDiagnostic.LocalIPAddress });
             Assert.True(done.WaitOne(5000));
             ApplicationManager.ServiceController.DiagnosticsResult -= onResult;
-            Assert.Equal(DiagnosticsResult.Pass, results[0].DiagnosticsResult);
+            Assert.Equal(3, results.Count);
+            Assert.Equal(DiagnosticsResult.Pass, results.Find(r => r.WWAN == WWANDiagnostic.Radio).DiagnosticsResult);
+            Assert.Equal(DiagnosticsResult.Fail, results.Find(r => r.DiagnosticType == DiagnosticsType.Connection).DiagnosticsResult);
         }
     }
 }

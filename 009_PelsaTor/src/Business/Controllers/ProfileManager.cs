@@ -1242,10 +1242,10 @@ namespace PelsaTor.Business.Controllers
             {
             if (command == ProfileStateCommand.Activate)
               {
-              // A location is connected only from Disconnected or Deactivating; from any other
-              // state the command does nothing and returns false.
-              if (targetProfileItem.State == ProfileState.Disconnected ||
-                  targetProfileItem.State == ProfileState.Deactivating)
+              // A location is connected from an inactive state (None, Deactivated, Disconnected) or
+              // Deactivating; from any other state the command does nothing and returns false.
+              if (targetProfileItem.State == ProfileState.None || targetProfileItem.State == ProfileState.Deactivated ||
+                  targetProfileItem.State == ProfileState.Disconnected || targetProfileItem.State == ProfileState.Deactivating)
                 {
                 result = LocationProfileController.Instance.ConnectProfile(targetProfileItem.ID);
                 // Other active or activating locations are moved to Deactivating before the target
@@ -2241,8 +2241,9 @@ namespace PelsaTor.Business.Controllers
         _managerLock.ExitWriteLock();
       }
 
-      // reinit the profile list
+      // reinit the profile list: the locations too, which the clear above dropped as well
       GetAllTechnologies(true);
+      GetAllLocations();
 
       if (null != _profilesInvalidated)
         _profilesInvalidated(this, EventArgs.Empty);

@@ -1,0 +1,50 @@
+using PelsaTor.Business;
+using PelsaTor.Business.Controllers;
+using PelsaTor.Presentation;
+using Xunit;
+
+namespace PelsaTor.Tests
+{
+    /// <summary>The -location switch and the status log through the business layer.</summary>
+    [Collection("service")]
+    public class LocationDiagnosticsTests
+    {
+        public LocationDiagnosticsTests()
+        {
+            Assert.True(Service.StartBusiness());
+        }
+
+        [Fact]
+        public void LocationSwitchActivatesAnInactiveLocation()
+        {
+            ProfileItem home = ApplicationManager.ProfileManager.GetProfileItemListByGroup(ProfileGroup.Location, false).Find(p => p.ID == "Home");
+            Assert.Equal(ProfileState.None, home.State);
+            Assert.True(ApplicationManager.ProfileManager.Activate("Home"));
+            Assert.True(Service.Eventually(() => home.State == ProfileState.Active), home.State.ToString());
+            Assert.True(ApplicationManager.ProfileManager.DeActivate("Home"));
+            Assert.Equal(ProfileState.None, home.State);
+            lock (Service.Host.State)
+                Service.Host.State.ActiveLocationProfiles = new ActiveProfileList { ProfileNames = { "_default_" } };
+        }
+
+        [Fact]
+        public void StatusLogHoldsTheWrittenRecordsUntilCleared()
+        {
+            StatusLogManager.WriteStatusRecord(StatusRecord.StatusTypes.Error, "job error");
+            StatusLogManager log = StatusLogManager.GetNewInstance();
+            try
+            {
+                // As the diagnostics tab reads it for its export.
+                log.SetFilter(StatusRecord.StatusTypes.Error, null, null);
+                Assert.True(Service.Eventually(() => log.RowsCount > 0), "rows");
+                Assert.Equal("job error", log.GetRow(0)[2]);
+                StatusLogManager.ClearStatusLog();
+                Assert.Equal(0, log.RowsCount);
+            }
+            finally
+            {
+                log.Dispose();
+            }
+        }
+    }
+}
