@@ -11,8 +11,8 @@ namespace PelsaTor.UI.ViewModel
         private string _customClientAppPath = string.Empty;
         private string _customClientAppParams = string.Empty;
 
-        public ExtendedVPNClientViewModel()
-            : base()
+        public ExtendedVPNClientViewModel(System.Windows.Window window)
+            : base(window)
         {
             ClientType = ClientType.ctCustom;
         }

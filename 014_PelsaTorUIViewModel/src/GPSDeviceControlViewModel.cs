@@ -281,6 +281,7 @@ namespace PelsaTor.UI.ViewModel
             if (IsUpdateProcessing)
                 CommonPropertyChanges();
 
+            OnPropertyChanged(this.PropertyNameNotifier.PropertyName(p => p.ConnectionStatus));
             OnPropertyChanged(this.PropertyNameNotifier.PropertyName(p => p.IsEnabled));
             OnPropertyChanged(this.PropertyNameNotifier.PropertyName(p => p.IsPowerOn));
             OnPropertyChanged(this.PropertyNameNotifier.PropertyName(p => p.IsPowerOff));

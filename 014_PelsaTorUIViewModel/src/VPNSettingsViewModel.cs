@@ -215,7 +215,7 @@ namespace PelsaTor.UI.ViewModel
                 default:
                     if (_modelExtendedClient == null)
                     {
-                        _modelExtendedClient = new ExtendedVPNClientViewModel();
+                        _modelExtendedClient = new ExtendedVPNClientViewModel(_window);
                     }
                     CurrentClient = _modelExtendedClient;
                     break;

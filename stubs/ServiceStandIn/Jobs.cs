@@ -29,7 +29,8 @@ namespace PelsaTor.ServiceStandIn
 
         public readonly List<TechnologyProfile> TechnologyProfiles = new List<TechnologyProfile>
         {
-            new WwanTechnologyProfile { ID = "wwan-default", Alias = "Stand-in internet", APN = "internet", PreConfigured = true }
+            new WwanTechnologyProfile { ID = "wwan-default", Alias = "Stand-in internet", APN = "internet", PreConfigured = true },
+            new GpsTechnologyProfile { ID = "gps", Alias = "Stand-in GPS", Enabled = true, PreConfigured = true }
         };
         public readonly List<LocationProfile> LocationProfiles = new List<LocationProfile> { new LocationProfile { ID = "_default_" } };
         public ActiveProfileList ActiveTechnologyProfiles = new ActiveProfileList();
@@ -134,7 +135,7 @@ namespace PelsaTor.ServiceStandIn
             if (!radio && !request.Enable)
             {
                 if (Is(state, PhysicalState.STATE_CONNECTED))
-                    Connect(false, null, notifications);
+                    Connect(false, technology.ToString(), notifications);
                 SetState(technology, PhysicalState.STATE_POWERINGOFF, notifications);
                 SetState(technology, PhysicalState.STATE_POWEROFF, notifications);
                 return Ok;
@@ -142,7 +143,7 @@ namespace PelsaTor.ServiceStandIn
             if (radio && request.Enable && Is(state, PhysicalState.STATE_POWEROFF))
                 return Failed;
             if (!request.Enable && Is(state, PhysicalState.STATE_CONNECTED))
-                Connect(false, null, notifications);
+                Connect(false, technology.ToString(), notifications);
             SetState(technology, request.Enable ? (radio ? PhysicalState.STATE_ENABLINGRADIO : PhysicalState.STATE_POWERINGON) : PhysicalState.STATE_DISABLINGRADIO, notifications);
             SetState(technology, request.Enable ? Ready(technology) : PhysicalState.STATE_RADIOOFF, notifications);
             return Ok;
@@ -154,9 +155,11 @@ namespace PelsaTor.ServiceStandIn
             return technology == TechnologyType.wwan && SimLocked ? PhysicalState.STATE_PINLOCKED : PhysicalState.STATE_IDLE;
         }
 
-        /// <summary>Connects the WWAN device with a profile it knows (connecting, then connected), or disconnects it.</summary>
+        /// <summary>Connects the WWAN device with a profile it knows (connecting, then connected), or disconnects it; the GPS device for GPS (GpsJobs.cs).</summary>
         private int Connect(bool connect, string profileId, List<SMApplicationMessage> notifications)
         {
+            if (IsGps(profileId))
+                return ConnectGps(connect, profileId, notifications);
             BaseDeviceState state = States[TechnologyType.wwan];
             if (connect)
             {

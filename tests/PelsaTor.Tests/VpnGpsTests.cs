@@ -1,0 +1,75 @@
+using PelsaTor.Business;
+using PelsaTor.Business.Controllers;
+using PelsaTor.Interop;
+using PelsaTor.Presentation;
+using Xunit;
+
+namespace PelsaTor.Tests
+{
+    /// <summary>GPS connect and VPN start/stop through the business layer against the stand-ins.</summary>
+    [Collection("service")]
+    public class VpnGpsTests
+    {
+        public VpnGpsTests()
+        {
+            Assert.True(Service.StartBusiness());
+        }
+
+        [Fact]
+        public void GpsConnectDeliversFixesUntilDisconnect()
+        {
+            GpsDeviceController gps = ApplicationManager.DeviceManager.GetDeviceController<GpsDeviceController>();
+            Assert.True(gps.RadioProperties.SwitchRadio(true));
+            Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
+            object sender;
+            try
+            {
+                gps.StartRefreshData();
+                GpsLocationFix fix = JobsTests.Await<GpsLocationFix>(done => gps.LocationFixed += done, out sender);
+                Assert.Equal(Service.Host.State.Latitude, fix.Lattitude);
+                Assert.Equal(Service.Host.State.Satellites, gps.DeviceState.Satellites);
+                Assert.True(ApplicationManager.ProfileManager.Disconnect(gps.DefaultProfile.ID));
+                Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
+            }
+            finally
+            {
+                Assert.True(gps.RadioProperties.SwitchRadio(false));
+            }
+        }
+
+        [Fact]
+        public void VpnStartAndStopReachTheControllerStates()
+        {
+            VpnController vpn = ApplicationManager.VpnController;
+            // The main window's WndProc: the layer's window messages go to the controller.
+            System.Action<System.IntPtr, string, int, int> window = (hwnd, message, code, success) =>
+            {
+                if (message == Module1.ConnectedMessage) vpn.ConnectedEvent(code, success);
+                else vpn.DisconnectedEvent(code, success);
+            };
+            Module1.MessagePosted += window;
+            try
+            {
+                vpn.Start();
+                Assert.Contains("Microsoft", vpn.InstalledVpns);
+                object sender;
+                Assert.Equal(OperationResults.Success, JobsTests.Await<OperationResults>(done =>
+                {
+                    vpn.ConnectionOperationFinished += done;
+                    vpn.ActionCommand.Invoke(new VpnProfile(VpnWrapper.ClientType.Microsoft, "Office"));
+                }, out sender));
+                VpnConnectionEventArgs state;
+                Assert.True(vpn.GetVpnConnectionState(out state));
+                Assert.Equal(VpnConnectionEventArgs.VpnConnectionState.Connected, state.Connected);
+                Assert.IsType<StopVpnCommand>(vpn.ActionCommand);
+                vpn.ActionCommand.Invoke(null);
+                Assert.True(Service.Eventually(() => state.Connected == VpnConnectionEventArgs.VpnConnectionState.Disconnected));
+                Assert.IsType<StartVpnCommand>(vpn.ActionCommand);
+            }
+            finally
+            {
+                Module1.MessagePosted -= window;
+            }
+        }
+    }
+}
