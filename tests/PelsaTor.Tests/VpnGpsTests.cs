@@ -51,7 +51,8 @@ namespace PelsaTor.Tests
             try
             {
                 vpn.Start();
-                Assert.Contains("Microsoft", vpn.InstalledVpns);
+                // Start lists the clients' profiles in the background, which fills InstalledVpns.
+                Assert.True(Service.Eventually(() => vpn.InstalledVpns.Contains("Microsoft")));
                 object sender;
                 Assert.Equal(OperationResults.Success, JobsTests.Await<OperationResults>(done =>
                 {
