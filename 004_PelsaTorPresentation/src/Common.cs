@@ -96,10 +96,7 @@ namespace PelsaTor.Presentation
         CM_ERROR_UNKNOWN = 0x405,
         [XmlEnum("1030")]
         CM_UNKNOWN_ERROR = 0x406,
-        // Names the callers use for the codes above, and codes the list lacks.
-        CM_ERROR_NO_ERROR = CM_ERROR_SUCCESS, NO_ERROR = CM_ERROR_SUCCESS,
-        SIM_INCORRECT_PIN = CM_ERROR_INCORRECT_PIN, SIM_INCORRECT_PUK = CM_ERROR_INCORRECT_PUK,
-        SIM_PUK_REQUIRED = CM_ERROR_PUK_REQUIRED,
+        // Codes the list lacks. No second name for a code: Global.ToString builds resource keys from the name.
         [XmlEnum("1031")] CM_API_OP_TIMEOUT = 1031,
         [XmlEnum("1032")] CM_API_DEVICE_NOT_READY = 1032,
         [XmlEnum("1033")] ERROR_VEN_SPECIFIC_CMD_RUN_PRL_UPDATE = 1033,

@@ -122,7 +122,7 @@ namespace PelsaTor.Presentation
         DeviceInitializing = STATE_INITIALIZING, INITIALIZING = STATE_INITIALIZING, Initializing = STATE_INITIALIZING, WWAN_STATE_INITIALIZING = STATE_INITIALIZING,
         DISABLED = STATE_DISABLED, DeviceDisabled = STATE_DISABLED, Disabled = STATE_DISABLED, WWAN_STATE_DISABLED = STATE_DISABLED,
         SIM_LOCKED = STATE_LOCKED, SimLocked = STATE_LOCKED, WWAN_STATE_LOCKED = STATE_LOCKED,
-        PinRequired = STATE_PINLOCKED,
+        PinRequired = STATE_PINLOCKED, WWAN_STATE_BLOCKED = STATE_PINLOCKED,
         RadioOff = STATE_RADIOOFF, WWAN_STATE_RADIO_OFF = STATE_RADIOOFF,
         NotActivated = STATE_UNACTIVATED, Unactivated = STATE_UNACTIVATED, WWAN_STATE_NEED_ACTIVATION = STATE_UNACTIVATED,
         Searching = STATE_SEARCHING, WWAN_STATE_SEARCHING = STATE_SEARCHING,
@@ -146,7 +146,7 @@ namespace PelsaTor.Presentation
         // States the callers use that the list above lacks.
         [XmlEnum("100")] Attached = 100,
         [XmlEnum("101")] Attaching = 101,
-        [XmlEnum("102")] Blocked = 102, WWAN_STATE_BLOCKED = Blocked,
+        [XmlEnum("102")] Blocked = 102,
         [XmlEnum("103")] CONNECTED_LIMITED = 103,
         [XmlEnum("104")] ChangingToLTE = 104,
         [XmlEnum("105")] CommunicatorDisconnected = 105,

@@ -384,16 +384,16 @@ namespace PelsaTor.UI.Models
         {
             List<WWANImageInfo> images = _wwanController.GetCarrierImageInfoList();
 
-            if (images == null || images.Count == 0)
-            {
-                return;
-            }
-
-            WWANImageInfo image = images.Find(img => { return packageCode == img.PackageCode; });
+            // With no image for the package the load ends at once as failed, so the wizard shows it.
+            WWANImageInfo image = images == null ? null : images.Find(img => { return packageCode == img.PackageCode; });
 
             if (image != null)
             {
                 _wwanController.SetCarrierImage(image, onFinished, false);
+            }
+            else
+            {
+                onFinished(this, new GenericEventArgs<OperationResults>(OperationResults.Failure));
             }
         }
 

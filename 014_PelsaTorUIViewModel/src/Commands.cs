@@ -808,22 +808,22 @@ namespace PelsaTor.UI.ViewModel
             SimOperationResultType opResult = SimOperationResultType.OperationSucceeded;
             switch (errorId)
             {
-                case CM_ERROR.NO_ERROR:
+                case CM_ERROR.CM_ERROR_SUCCESS:
                     {
                         opResult = SimOperationResultType.OperationSucceeded;
                         break;
                     }
-                case CM_ERROR.SIM_INCORRECT_PIN:
+                case CM_ERROR.CM_ERROR_INCORRECT_PIN:
                     {
                         opResult = SimOperationResultType.IncorrectPIN;
                         break;
                     }
-                case CM_ERROR.SIM_INCORRECT_PUK:
+                case CM_ERROR.CM_ERROR_INCORRECT_PUK:
                     {
                         opResult = SimOperationResultType.IncorrectPUK;
                         break;
                     }
-                case CM_ERROR.SIM_PUK_REQUIRED:
+                case CM_ERROR.CM_ERROR_PUK_REQUIRED:
                     {
                         opResult = SimOperationResultType.PUKRequired;
                         break;

@@ -174,6 +174,7 @@ namespace PelsaTor.UI.ViewModel
         void OnWWanProfileIDsCollectionChanged()
         {
             WWanProfileIDList = WWanProfileIDs.ToArray();
+            OnPropertyChanged("WWanProfileIDList");
             SMTraceUtility.Info(SMTraceLevel.Normal, String.Format("[ProfileManagerViewModel]: ENTER:- OnWWanProfileIDsCollectionChanged() Count {0}", WWanProfileIDList.Length));
 
             System.Action handler = _WWanProfileIDsCollectionChanged;
@@ -202,7 +203,7 @@ namespace PelsaTor.UI.ViewModel
         public List<string> WWanProfileIDs { get; private set; }
         List<ProfileItem> _currentWWanProfileItems = new List<ProfileItem>(2);
         private ICollection icWWanProfileIDs;
-        public string[] WWanProfileIDList;
+        public string[] WWanProfileIDList { get; private set; }
 
         #endregion
 

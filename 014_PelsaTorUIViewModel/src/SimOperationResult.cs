@@ -11,13 +11,13 @@ namespace PelsaTor.UI.ViewModel
         {
             switch (errorId)
             {
-                case CM_ERROR.NO_ERROR:
+                case CM_ERROR.CM_ERROR_SUCCESS:
                     return SimOperationResultType.OperationSucceeded;
-                case CM_ERROR.SIM_INCORRECT_PIN:
+                case CM_ERROR.CM_ERROR_INCORRECT_PIN:
                     return SimOperationResultType.IncorrectPIN;
-                case CM_ERROR.SIM_INCORRECT_PUK:
+                case CM_ERROR.CM_ERROR_INCORRECT_PUK:
                     return SimOperationResultType.IncorrectPUK;
-                case CM_ERROR.SIM_PUK_REQUIRED:
+                case CM_ERROR.CM_ERROR_PUK_REQUIRED:
                     return SimOperationResultType.PUKRequired;
                 default:
                     return SimOperationResultType.SIMOperationError;

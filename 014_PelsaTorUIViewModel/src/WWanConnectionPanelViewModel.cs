@@ -110,11 +110,10 @@ namespace PelsaTor.UI.ViewModel
 
         private void SetRoamingModeList()
         {
-            List<RoamingModeEnum> roamingModeList = new List<RoamingModeEnum>((Enum.GetValues(typeof (RoamingModeEnum)) as RoamingModeEnum[]));
+            List<RoamingModeEnum> roamingModeList = new List<RoamingModeEnum>((Enum.GetValues(typeof (RoamingModeEnum)) as RoamingModeEnum[]).Distinct());
 
-            // Drops the last declared enum value, so the declaration order of RoamingModeEnum
-            // determines what is offered.
-            roamingModeList.RemoveAt(roamingModeList.Count - 1);
+            // Each mode once (GetValues repeats a value for each of its names), and Undefined is no mode to offer.
+            roamingModeList.Remove(RoamingModeEnum.Undefined);
 
             if (roamingModeList.Contains(RoamingModeEnum.NationalAndInternationalRoaming))
             {

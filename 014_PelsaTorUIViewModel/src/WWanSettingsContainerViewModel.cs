@@ -207,11 +207,11 @@ namespace PelsaTor.UI.ViewModel
             bool roamingChanged = false;
             bool serviceModeChanged = false;
 
-            // An automatic selection with no network name is stored as manual instead, so an empty
-            // name is never saved paired with automatic mode.
-            if ((BroadbandSettings.NetworkSelection == ManualAuto.Auto) && string.IsNullOrEmpty(BroadbandSettings.NetworkName))
+            // A manual selection with no network name falls back to automatic, so an empty
+            // name is never saved paired with manual mode.
+            if ((BroadbandSettings.NetworkSelection == ManualAuto.Manual) && string.IsNullOrEmpty(BroadbandSettings.NetworkName))
             {
-                BroadbandSettings.NetworkSelection = ManualAuto.Manual;
+                BroadbandSettings.NetworkSelection = ManualAuto.Auto;
             }
 
             // Nothing is written or re-registered when the edited settings equal the saved copy.

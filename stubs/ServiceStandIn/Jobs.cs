@@ -148,10 +148,11 @@ namespace PelsaTor.ServiceStandIn
             return Ok;
         }
 
-        // The state a WWAN device settles in once on: locked while the SIM waits for its PIN.
+        // The state a WWAN device settles in once on: locked while the SIM waits for its PIN, PIN-locked (blocked)
+        // once no PIN try is left.
         private PhysicalState Ready(TechnologyType technology)
         {
-            return technology == TechnologyType.wwan && SimLocked ? PhysicalState.STATE_PINLOCKED : PhysicalState.STATE_IDLE;
+            return technology != TechnologyType.wwan || !SimLocked ? PhysicalState.STATE_IDLE : PinRetries > 0 ? PhysicalState.STATE_LOCKED : PhysicalState.STATE_PINLOCKED;
         }
 
         /// <summary>Connects the WWAN device with a profile it knows (connecting, then connected), or disconnects it.</summary>

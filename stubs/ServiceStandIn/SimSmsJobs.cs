@@ -36,8 +36,8 @@ namespace PelsaTor.ServiceStandIn
                     CM_ERROR error = CM_ERROR.CM_ERROR_SIM_NOT_AVAILABLE;
                     if (change != null && PukRetries > 0)
                     {
-                        error = change.NewCode == Puk ? CM_ERROR.NO_ERROR : CM_ERROR.SIM_INCORRECT_PUK;
-                        if (error == CM_ERROR.NO_ERROR)
+                        error = change.NewCode == Puk ? CM_ERROR.CM_ERROR_SUCCESS : CM_ERROR.CM_ERROR_INCORRECT_PUK;
+                        if (error == CM_ERROR.CM_ERROR_SUCCESS)
                         {
                             Pin = change.OldCode;
                             PinRetries = 3;
@@ -75,23 +75,27 @@ namespace PelsaTor.ServiceStandIn
         }
 
         // Checks a PIN against the SIM: a right one runs the change and refills the retries, a wrong one
-        // uses one up; with none left the PUK is needed.
+        // uses one up; with none left the SIM is blocked until its PUK.
         private CM_ERROR CheckPin(string pin, System.Action change)
         {
             if (PinRetries == 0)
-                return CM_ERROR.SIM_PUK_REQUIRED;
+                return CM_ERROR.CM_ERROR_PUK_REQUIRED;
             if (pin != Pin)
-                return --PinRetries == 0 ? CM_ERROR.SIM_PUK_REQUIRED : CM_ERROR.SIM_INCORRECT_PIN;
+            {
+                SimLocked |= --PinRetries == 0;
+                return PinRetries > 0 ? CM_ERROR.CM_ERROR_INCORRECT_PIN : CM_ERROR.CM_ERROR_PUK_REQUIRED;
+            }
             PinRetries = 3;
             change();
-            return CM_ERROR.NO_ERROR;
+            return CM_ERROR.CM_ERROR_SUCCESS;
         }
 
-        // The outcome of a SIM request is a WwanError notification; an unlocked SIM frees a PIN-locked device.
+        // The outcome of a SIM request is a WwanError notification; the device follows the SIM: an unlocked SIM
+        // frees it, a SIM with no PIN try left blocks it.
         private void SimResult(CM_ERROR error, List<SMApplicationMessage> notifications)
         {
-            if (!SimLocked && States[TechnologyType.wwan].State == PhysicalState.STATE_PINLOCKED)
-                SetState(TechnologyType.wwan, PhysicalState.STATE_IDLE, notifications);
+            if (Is(States[TechnologyType.wwan], PhysicalState.STATE_IDLE, PhysicalState.STATE_LOCKED, PhysicalState.STATE_PINLOCKED) && States[TechnologyType.wwan].State != Ready(TechnologyType.wwan))
+                SetState(TechnologyType.wwan, Ready(TechnologyType.wwan), notifications);
             notifications.Insert(0, Notification(MessageType.WwanError, null, new WWANError { ErrorID = error, ErrorIDStr = error.ToString() }));
         }
 

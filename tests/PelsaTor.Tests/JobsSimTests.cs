@@ -5,6 +5,7 @@ using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Common;
 using PelsaTor.Presentation;
+using PelsaTor.Resources.WPF;
 using Xunit;
 
 namespace PelsaTor.Tests
@@ -35,19 +36,21 @@ namespace PelsaTor.Tests
             lock (state)
             {
                 state.PinEnabled = state.SimLocked = true;
-                state.SetState(TechnologyType.wwan, PhysicalState.STATE_PINLOCKED, notifications);
+                state.SetState(TechnologyType.wwan, PhysicalState.STATE_LOCKED, notifications);
             }
             notifications.ForEach(Service.Host.Notify);
-            Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_PINLOCKED));
+            Assert.True(Service.Eventually(() => _wwan.IsSimLocked));
         }
 
         [Fact]
         public void UnlockWithPinAfterAWrongOne()
         {
             LockSim();
-            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("0000", done, false, null)));
+            CM_ERROR wrong = Sim(done => _wwan.UnlockSim("0000", done, false, null));
+            Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PIN, wrong);
+            Assert.NotEmpty(SR.GetString(Global.ToString(wrong)));
             Assert.Equal(2, Service.Host.State.PinRetries);
-            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
+            Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
             Assert.Equal(3, Service.Host.State.PinRetries);
             Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
             Service.Host.State.PinEnabled = false;
@@ -57,30 +60,32 @@ namespace PelsaTor.Tests
         public void UnblockWithPukOnceThePinRetriesAreUsedUp()
         {
             LockSim();
-            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("1111", done, false, null)));
-            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("2222", done, false, null)));
-            Assert.Equal(CM_ERROR.SIM_PUK_REQUIRED, Sim(done => _wwan.UnlockSim("3333", done, false, null)));
-            Assert.Equal(CM_ERROR.SIM_PUK_REQUIRED, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
-            Assert.Equal(CM_ERROR.SIM_INCORRECT_PUK, Sim(done => _wwan.UnblockSim("4321", "00000000", done, false, null)));
+            Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("1111", done, false, null)));
+            Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("2222", done, false, null)));
+            Assert.Equal(CM_ERROR.CM_ERROR_PUK_REQUIRED, Sim(done => _wwan.UnlockSim("3333", done, false, null)));
+            Assert.True(Service.Eventually(() => _wwan.IsSimBlocked));
+            Assert.Same(UnblockWwanCommand.Command, _wwan.ActiveStateCommand);
+            Assert.Equal(CM_ERROR.CM_ERROR_PUK_REQUIRED, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
+            Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PUK, Sim(done => _wwan.UnblockSim("4321", "00000000", done, false, null)));
             Assert.Equal(9, Service.Host.State.PukRetries);
-            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.UnblockSim("4321", "12345678", done, false, null)));
+            Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.UnblockSim("4321", "12345678", done, false, null)));
             Assert.Equal(10, Service.Host.State.PukRetries);
             Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
-            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.ChangePinAsync("4321", "1234", done, false, null)));
+            Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.ChangePinAsync("4321", "1234", done, false, null)));
             Service.Host.State.PinEnabled = false;
         }
 
         [Fact]
         public void EnableChangeAndDisablePin()
         {
-            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.ToggleIsPinEnabledAsync(true, "9999", done)));
+            Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PIN, Sim(done => _wwan.ToggleIsPinEnabledAsync(true, "9999", done)));
             Assert.False(Service.Host.State.PinEnabled);
-            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.ToggleIsPinEnabledAsync(true, "1234", done)));
+            Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.ToggleIsPinEnabledAsync(true, "1234", done)));
             Assert.True(Service.Host.State.PinEnabled);
-            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.ChangePinAsync("1234", "5678", done, false, null)));
-            Assert.Equal(CM_ERROR.SIM_INCORRECT_PIN, Sim(done => _wwan.ChangePinAsync("1234", "1111", done, false, null)));
-            Assert.Equal((int)CM_ERROR.NO_ERROR, _wwan.ChangePin("5678", "1234").code);
-            Assert.Equal(CM_ERROR.NO_ERROR, Sim(done => _wwan.ToggleIsPinEnabledAsync(false, "1234", done)));
+            Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.ChangePinAsync("1234", "5678", done, false, null)));
+            Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PIN, Sim(done => _wwan.ChangePinAsync("1234", "1111", done, false, null)));
+            Assert.Equal((int)CM_ERROR.CM_ERROR_SUCCESS, _wwan.ChangePin("5678", "1234").code);
+            Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.ToggleIsPinEnabledAsync(false, "1234", done)));
             Assert.False(Service.Host.State.PinEnabled);
         }
 

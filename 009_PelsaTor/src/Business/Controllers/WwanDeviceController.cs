@@ -1420,7 +1420,7 @@ namespace PelsaTor.Business.Controllers
                                                                       if (onFinished != null)
                                                                           onFinished(op.NotificationArgs, e);
 
-                                                                      if (op.NotificationArgs.ErrorID == CM_ERROR.CM_ERROR_NO_ERROR)
+                                                                      if (op.NotificationArgs.ErrorID == CM_ERROR.CM_ERROR_SUCCESS)
                                                                       {
                                                                           if (_simUnblocked != null)
                                                                               _simUnblocked(this, EventArgs.Empty);
@@ -1444,7 +1444,7 @@ namespace PelsaTor.Business.Controllers
                                                              if (onFinished != null)
                                                                  onFinished(op.NotificationArgs, e);
 
-                                                            if (op.NotificationArgs.ErrorID == CM_ERROR.CM_ERROR_NO_ERROR)
+                                                            if (op.NotificationArgs.ErrorID == CM_ERROR.CM_ERROR_SUCCESS)
                                                              {
                                                                  if (_simUnlocked != null)
                                                                      _simUnlocked(this, EventArgs.Empty);
