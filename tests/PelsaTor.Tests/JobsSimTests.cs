@@ -29,17 +29,14 @@ namespace PelsaTor.Tests
             return ((WWANError)sender).ErrorID;
         }
 
+        // The SIM asks for its PIN when the radio comes on.
         private void LockSim()
         {
-            var state = Service.Host.State;
-            List<SMApplicationMessage> notifications = new List<SMApplicationMessage>();
-            lock (state)
-            {
-                state.PinEnabled = state.SimLocked = true;
-                state.SetState(TechnologyType.wwan, PhysicalState.STATE_LOCKED, notifications);
-            }
-            notifications.ForEach(Service.Host.Notify);
-            Assert.True(Service.Eventually(() => _wwan.IsSimLocked));
+            Service.Host.State.PinEnabled = Service.Host.State.SimLocked = true;
+            Assert.True(_wwan.RadioProperties.SwitchRadio(false));
+            Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_RADIOOFF));
+            Assert.True(_wwan.RadioProperties.SwitchRadio(true));
+            Assert.True(Service.Eventually(() => _wwan.IsSimLocked && _wwan.ActiveStateCommand == UnlockWwanCommand.Command));
         }
 
         [Fact]
@@ -63,8 +60,7 @@ namespace PelsaTor.Tests
             Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("1111", done, false, null)));
             Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PIN, Sim(done => _wwan.UnlockSim("2222", done, false, null)));
             Assert.Equal(CM_ERROR.CM_ERROR_PUK_REQUIRED, Sim(done => _wwan.UnlockSim("3333", done, false, null)));
-            Assert.True(Service.Eventually(() => _wwan.IsSimBlocked));
-            Assert.Same(UnblockWwanCommand.Command, _wwan.ActiveStateCommand);
+            Assert.True(Service.Eventually(() => _wwan.IsSimBlocked && _wwan.ActiveStateCommand == UnblockWwanCommand.Command));
             Assert.Equal(CM_ERROR.CM_ERROR_PUK_REQUIRED, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
             Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PUK, Sim(done => _wwan.UnblockSim("4321", "00000000", done, false, null)));
             Assert.Equal(9, Service.Host.State.PukRetries);
