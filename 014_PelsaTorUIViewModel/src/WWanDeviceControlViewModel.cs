@@ -206,8 +206,9 @@ namespace PelsaTor.UI.ViewModel
 
         private bool CanActionCommandExecute(object parameter)
         {
+            // A locked SIM counts as power off (PowerProperties), and its unlock must still run.
             return _wwanDevice.ActiveStateCommand != null && _wwanDevice.Present && !IsDisabledInBIOS
-                && _wwanDevice.IsPowerOn && !IsDisconnecting && !IsAuthenticationDialogOpen;
+                && (_wwanDevice.IsPowerOn || _wwanDevice.IsSimLocked) && !IsDisconnecting && !IsAuthenticationDialogOpen;
         }
 
         /// <summary>
