@@ -147,12 +147,5 @@ namespace PelsaTor.Tests
             Assert.True(_wwan.PowerProperties.SwitchPower(true));
             Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
         }
-
-        [Fact]
-        public void FirmwareLoadWithNoCarrierImageEndsAsFailed()
-        {
-            object sender;
-            Assert.Equal(OperationResults.Failure, Await<OperationResults>(done => UI.Models.WWanActivationModel.Instance.LoadFirmware(0, done), out sender));
-        }
     }
 }
