@@ -103,7 +103,7 @@ namespace PelsaTor.UI.Models
 
         public bool CanActivateByWizard()
         {
-            return Provider.SupportWizardActivation;
+            return Provider != null && Provider.SupportWizardActivation;
         }
 
         public bool FirmwareMatchesSIM()
@@ -401,7 +401,7 @@ namespace PelsaTor.UI.Models
         {
             get
             {
-                return BroadbandBranding.Provider.CarrierPhoneNumber;
+                return BroadbandBranding.Provider?.CarrierPhoneNumber;
             }
         }
 
@@ -409,7 +409,7 @@ namespace PelsaTor.UI.Models
         {
             get
             {
-                return BroadbandBranding.Provider.OperationHours;
+                return BroadbandBranding.Provider?.OperationHours;
             }
         }
 

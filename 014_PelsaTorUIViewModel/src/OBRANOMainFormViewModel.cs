@@ -110,14 +110,14 @@ namespace PelsaTor.UI.ViewModel
             wwanDevice.NetworkProperties.ConnectionStateChanged += NetworkProperties_ConnectionStateChanged;
             
             /// check sms functionality when we have provider 
-            SMTraceUtility.Info(1, String.Format("[SMS] : Provider='{0}', IsSmsSupported='{1}', IsCDMA='{2}'", wwanDevice.Provider.ProviderName,
-                wwanDevice.Provider.IsSMSSupported, wwanDevice.DeviceInfo.Technology));
+            SMTraceUtility.Info(1, String.Format("[SMS] : Provider='{0}', IsSmsSupported='{1}', IsCDMA='{2}'", wwanDevice.Provider?.ProviderName,
+                wwanDevice.Provider?.IsSMSSupported, wwanDevice.DeviceInfo.Technology));
 
             BroadbandSettings settings = ApplicationManager.SettingsController.GetBroadbandSettings();
             // The SMS panel is only built at startup when SMS is not disabled in the settings, the
             // provider supports it and the technology is not CDMA. Otherwise the field stays null
             // and SmsPanelViewModel returns null.
-            if (!settings.DisableSMS && wwanDevice.Provider.IsSMSSupported &&
+            if (!settings.DisableSMS && wwanDevice.Provider != null && wwanDevice.Provider.IsSMSSupported &&
                 wwanDevice.DeviceInfo.Technology != TechnologyMask.CDMA)
             {
                 _smsPanelViewModel = new SMSPanelViewModel();
@@ -259,7 +259,7 @@ namespace PelsaTor.UI.ViewModel
             {
                 WwanDeviceController wwanDevice = ApplicationManager.DeviceManager.GetDeviceController<WwanDeviceController>();
                 // Create the SMS panel.
-                if (wwanDevice.Provider.IsSMSSupported && wwanDevice.DeviceInfo.Technology != TechnologyMask.CDMA)
+                if (wwanDevice.Provider != null && wwanDevice.Provider.IsSMSSupported && wwanDevice.DeviceInfo.Technology != TechnologyMask.CDMA)
                 {
                     _smsPanelViewModel = new SMSPanelViewModel();
                     OnPropertyChanged("SmsPanelViewModel");
@@ -431,9 +431,9 @@ namespace PelsaTor.UI.ViewModel
             lock (locker)
             {
                 WwanDeviceController wwanDevice = ApplicationManager.DeviceManager.GetDeviceController<WwanDeviceController>();
-                SMTraceUtility.Info(1, String.Format("[SMS] : Update SMS View - > Provider='{0}', IsSmsSupported='{1}', IsCDMA='{2}'", wwanDevice.Provider.ProviderName,
-                                                                                            wwanDevice.Provider.IsSMSSupported, wwanDevice.DeviceInfo.Technology));
-                if (wwanDevice.Provider.IsSMSSupported && wwanDevice.DeviceInfo.Technology != TechnologyMask.CDMA)
+                SMTraceUtility.Info(1, String.Format("[SMS] : Update SMS View - > Provider='{0}', IsSmsSupported='{1}', IsCDMA='{2}'", wwanDevice.Provider?.ProviderName,
+                                                                                            wwanDevice.Provider?.IsSMSSupported, wwanDevice.DeviceInfo.Technology));
+                if (wwanDevice.Provider != null && wwanDevice.Provider.IsSMSSupported && wwanDevice.DeviceInfo.Technology != TechnologyMask.CDMA)
                 {
 
                     // Create the SMS panel.

@@ -89,7 +89,7 @@ namespace PelsaTor.UI.ViewModel
                     SMTraceUtility.Info(verboseMessageTraceLevel, String.Format("ProviderName={0},Providers.cpount={1}", provider.ProviderName, Providers.Count));
                 }
             }
-            else {
+            else if (_wwanController.Provider != null) {
                 Providers.Add(new WwanProviderViewModel(_wwanController.Provider, 0));
                 SMTraceUtility.Info(verboseMessageTraceLevel, String.Format("ProviderSelectionPageModel foreach;ProviderName={0},Providers.cpount={1};Not GOBI condition; ", _wwanController.Provider.ProviderName, Providers.Count));
             

@@ -178,7 +178,7 @@ namespace PelsaTor.UI.ViewModel
 
         public bool IsVerizonCarrier
         {
-            get { return PelsaTor.Business.BroadbandBranding.Provider.ProviderFilename == "vzw.xml"; }
+            get { return PelsaTor.Business.BroadbandBranding.Provider != null && PelsaTor.Business.BroadbandBranding.Provider.ProviderFilename == "vzw.xml"; }
         }
 
         public bool IsVerizonProviderAndConnected

@@ -134,7 +134,7 @@ namespace PelsaTor.UI.ViewModel
                 // list.
                 serviceModeList = new List<ServiceModeEnum>(WwanDevice.ServiceModeListCDMA);
 
-                bool isSprint = WwanDevice.Provider.ProviderFilename.ToLower().Contains("sprint");
+                bool isSprint = WwanDevice.Provider != null && WwanDevice.Provider.ProviderFilename.ToLower().Contains("sprint");
 
                 if (isSprint)
                 {

@@ -149,10 +149,10 @@ namespace PelsaTor.UI.ViewModel
         {
             get
             {
-                SMTraceUtility.Info(TraceLevel.Diagnostic, string.Format("ProviderName: \"{0}\", IsNetworkSelectionSupported: \"{1}\"", BroadbandBranding.Provider.ProviderName, BroadbandBranding.Provider.IsNetworkSelectionSupported));
+                SMTraceUtility.Info(TraceLevel.Diagnostic, string.Format("ProviderName: \"{0}\", IsNetworkSelectionSupported: \"{1}\"", BroadbandBranding.Provider?.ProviderName, BroadbandBranding.Provider?.IsNetworkSelectionSupported));
 
                 // Manual selection requires both provider support and a device that is not ENS.
-                return BroadbandBranding.Provider.IsNetworkSelectionSupported && !WwanDevice.IsEns;
+                return BroadbandBranding.Provider != null && BroadbandBranding.Provider.IsNetworkSelectionSupported && !WwanDevice.IsEns;
             }
         }
 

@@ -592,14 +592,14 @@ namespace PelsaTor.Business
             {
                 brandingXmlText = sr.ReadToEnd();
             }
-            // The file is stored XOR-scrambled with a one-byte key and must be turned back into
-            // XML text before parsing.
-            string providerLibraryText = SMEncryption.XorEncryptDecrypt(brandingXmlText, 0x51);
-
-            XmlSerializer sr2 = new XmlSerializer(typeof(BroadbandBranding));
-            MemoryStream strm = new MemoryStream(Encoding.UTF8.GetBytes(providerLibraryText));
             try
             {
+                // The file is stored XOR-scrambled with a one-byte key and must be turned back into
+                // XML text before parsing.
+                string providerLibraryText = SMEncryption.XorEncryptDecrypt(brandingXmlText, 0x51);
+
+                XmlSerializer sr2 = new XmlSerializer(typeof(BroadbandBranding));
+                MemoryStream strm = new MemoryStream(Encoding.UTF8.GetBytes(providerLibraryText));
                 BroadbandBranding wwanBranding = sr2.Deserialize(strm) as BroadbandBranding;
 
                 //Before end, we setup value for other static members

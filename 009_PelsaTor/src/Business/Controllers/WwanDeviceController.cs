@@ -332,7 +332,7 @@ namespace PelsaTor.Business.Controllers
         {
             get
             {
-                return Provider.IsSMSSupported && DeviceInfo.Technology != TechnologyMask.CDMA && SMS.IsSmsWorking;
+                return Provider != null && Provider.IsSMSSupported && DeviceInfo.Technology != TechnologyMask.CDMA && SMS.IsSmsWorking;
             }
         }
 
@@ -882,11 +882,11 @@ namespace PelsaTor.Business.Controllers
         private void NetworkProperties_ConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e)
         {
             if (e.ConnectionState == ConnectionState.Connected)
-                SMTraceUtility.Info(TraceLevel.Warning, String.Format("Connected with provider '{0}'", BroadbandBranding.Provider.ProviderFilename));
+                SMTraceUtility.Info(TraceLevel.Warning, String.Format("Connected with provider '{0}'", BroadbandBranding.Provider?.ProviderFilename));
 
             // The usage tool starts on connect only for that provider file and when the setting
             // allows; CanRunVzUsageTool checks again.
-            if (e.ConnectionState == ConnectionState.Connected && BroadbandBranding.Provider.ProviderFilename == "vzw.xml")
+            if (e.ConnectionState == ConnectionState.Connected && BroadbandBranding.Provider != null && BroadbandBranding.Provider.ProviderFilename == "vzw.xml")
             {
                 ProgramSettings settings = ApplicationManager.SettingsController.GetProgramSettings();
                 if (settings != null)
