@@ -1,8 +1,8 @@
 #!/usr/bin/env python3
 """Writes the blank placeholders of the main program (the original images are not in the tree):
 blank.ico (16x16, fully transparent; every tray icon of src/Properties/Resources.resx points at it)
-and splash.png and blank.png (1x1, transparent: the SplashScreen image, and the main window's About,
-Help and Diagnostics images). Run from this folder: python3 make_placeholders.py"""
+and splash.png and blank.png (1x1, transparent: the SplashScreen image, the main window's About, Help
+and Diagnostics images, and the notification icons of App.xaml). Run from this folder: python3 make_placeholders.py"""
 import struct, zlib
 
 def chunk(kind, data):
