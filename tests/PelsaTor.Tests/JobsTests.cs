@@ -112,6 +112,8 @@ namespace PelsaTor.Tests
             Assert.True(ApplicationManager.ProfileManager.Connect("wwan-default"));
             Assert.True(Service.Eventually(() => _wwan.NetworkProperties.IsConnected));
             Assert.Equal("wwan-default", Service.Host.State.ActiveTechnologyProfiles.ProfileNames[0]);
+            Assert.Null(BroadbandBranding.Provider);
+            Assert.True(Service.Eventually(() => _wwan.ActiveStateCommand is DisconnectCommand), "default command");
             ManualResetEvent counted = new ManualResetEvent(false);
             ulong bytesIn = 0;
             EventHandler<ConnectionStatisticsUpdateEventArgs> onStatistics = (s, e) => { bytesIn = e.BytesIn; counted.Set(); };
