@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Threading;
+using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Common;
 using PelsaTor.Presentation;
@@ -24,6 +26,17 @@ namespace PelsaTor.Tests
                 Result = new ResponseResult()
             };
             Service.Host.Notify(message);
+        }
+
+        [Fact]
+        public void ABrandingFileThatIsNotReadEndsWithNoProvider()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "BroadbandBranding.enc"), "scrambled");
+            BroadbandBranding.XmlFilePath = dir;
+            try { Assert.Null(BroadbandBranding.GetProvider("vzw.xml")); }
+            finally { BroadbandBranding.XmlFilePath = null; Directory.Delete(dir, true); }
         }
 
         [Fact]
