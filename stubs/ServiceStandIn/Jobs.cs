@@ -23,7 +23,7 @@ namespace PelsaTor.ServiceStandIn
         };
         public readonly Dictionary<TechnologyType, DeviceInfo> Infos = new Dictionary<TechnologyType, DeviceInfo>
         {
-            { TechnologyType.wwan, new WwanDeviceInfo { DeviceName = "Stand-in WWAN", Manufacturer = "Stand-in", Model = "SI-1", Firmware = "1.0", IMEI = "350000000000001", IMSI = "001010000000001", MDN = "5550100", PID = "VID_0000&PID_0001" } },
+            { TechnologyType.wwan, new WwanDeviceInfo { DeviceName = "Stand-in WWAN", Manufacturer = "Stand-in", Model = "SI-1", Firmware = "1.0", IMEI = "350000000000001", IMSI = "001010000000001", MDN = "5550100", PID = "VID_0000&PID_0001", Technology = TechnologyMask.WWAN_GSM | TechnologyMask.WWAN_GPRS | TechnologyMask.WWAN_EDGE | TechnologyMask.WWAN_UMTS | TechnologyMask.WWAN_HSDPA } },
             { TechnologyType.gps, new GpsDeviceInfo { DeviceName = "Stand-in GPS", Manufacturer = "Stand-in", Model = "SI-G", Firmware = "1.0" } }
         };
 
@@ -77,6 +77,7 @@ namespace PelsaTor.ServiceStandIn
             return ProcessProfiles(request, key, param, reply, notifications, out code)
                 || ProcessSim(request, key, param, notifications, out code)
                 || ProcessSms(request, param, notifications, out code)
+                || ProcessWwanSettings(request, key, param, notifications, out code)
                 || ProcessOther(request, key, param, reply, notifications, out code);
         }
 
