@@ -60,8 +60,9 @@ namespace PelsaTor.Business
         protected override void CheckOperationStatus(List<WwanNetworkInfo> newStatus)
         {
             // An empty scan counts as failure, yet the empty list still replaces Networks.
-            OperationResult = newStatus.Count > 0 ? OperationResults.Success : OperationResults.Failure;
+            // Mended: the list is stored before the result, which wakes the thread that reports it.
             networks = newStatus;
+            OperationResult = newStatus.Count > 0 ? OperationResults.Success : OperationResults.Failure;
         }
 
         protected override void OnOperationFinished()

@@ -65,8 +65,9 @@ namespace PelsaTor.Business.Controllers
         {
             if (newStatus != null)
             {
-                OperationResult = OperationResults.Success;
+                // Mended: stored before the result, which wakes the thread that reports them.
                 _contacts = newStatus;
+                OperationResult = OperationResults.Success;
             }
             else
                 OperationResult = OperationResults.Failure;
