@@ -86,6 +86,8 @@ namespace PelsaTor.UI.ViewModel {
             // valid even though the lookup above depended on it.
             _curpage = _currentPage.GetType().ToString();
             _windowsCloseMethod = window.Close;
+            // Cancel and Esc (CloseCommand) close the window as OK does, without saving.
+            RequestClose += (sender, e) => { ClearData(); _windowsCloseMethod.Invoke(); OnDispose(); };
             _gps = ApplicationManager.DeviceManager.GetDeviceController<GpsDeviceController>();
             _gps.PhysicalStateChanged += new GenericEventHandler<EventArgs>(_gps_PhysicalStateChanged);
       }

@@ -831,8 +831,6 @@ namespace PelsaTor.UI.ViewModel
             settings.SizeToContent = System.Windows.SizeToContent.WidthAndHeight;
             settings.Owner = _window;
             var viewModel = new ApplicationSettingsContainerViewModel(settings);
-            // Cancel and Esc (CloseCommand) close the window without saving.
-            viewModel.RequestClose += (sender, e) => settings.Close();
             settings.Title = SR_VM.GetString("Settings_Title");
 
             // F1 inside the settings window opens the settings help, not the main window's help.

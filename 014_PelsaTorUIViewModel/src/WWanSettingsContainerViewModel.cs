@@ -31,6 +31,8 @@ namespace PelsaTor.UI.ViewModel
         public WWanSettingsContainerViewModel(System.Windows.Window window)
             : base(window)
         {
+            // The working settings are shared by every window: each starts from the saved ones, so a cancelled edit is dropped.
+            LoadCurrentSettings();
             _ProfileWizard = new WWanProfileWizardPanelViewModel();
             _CarrierPane = new WWanCarrierPaneViewModel(_window);
             _networkSettingsPane = new WWanNetworksPanelViewModel(_window);

@@ -145,9 +145,12 @@ namespace PelsaTor.Tests
         {
             Assert.True(_wwan.PowerProperties.SwitchPower(false));
             Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_POWEROFF));
+            // The power button then offers Power on.
+            Assert.True(Service.Eventually(() => _wwan.PowerProperties.ActiveStateCommand is PowerOnCommand), "power on offered");
             Assert.False(_wwan.RadioProperties.SwitchRadio(true));
             Assert.True(_wwan.PowerProperties.SwitchPower(true));
             Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
+            Assert.True(Service.Eventually(() => _wwan.PowerProperties.ActiveStateCommand is PowerOffCommand), "power off offered");
         }
     }
 }
