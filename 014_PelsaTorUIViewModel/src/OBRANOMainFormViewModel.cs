@@ -157,11 +157,11 @@ namespace PelsaTor.UI.ViewModel
         #region VpnController_VpnConnectionChanged
         private void VpnController_VpnConnectionChanged(object sender, GenericEventArgs<VpnConnectionEventArgs> e)
         {
-            // The first Connected event starts a two-second timer and later ones do not restart
-            // it, because a non-null _vpnDelayTimer means one is already running. Until it fires,
-            // the Start/Stop VPN button stays blocked by _isCanClickVpnActiveCommand, so a second
-            // click cannot undo a connection that has just come up.
-            if (e.Message.Connected == VpnConnectionEventArgs.VpnConnectionState.Connected && _vpnDelayTimer == null)
+            // A VPN state change (connected, or disconnected after Stop) starts a two-second timer
+            // and later ones do not restart it, because a non-null _vpnDelayTimer means one is
+            // already running. Until it fires, the Start/Stop VPN button stays blocked by
+            // _isCanClickVpnActiveCommand, so a second click cannot undo a change that has just happened.
+            if (_vpnDelayTimer == null)
             {
                 _vpnDelayTimer = new System.Timers.Timer(2000);
                 _vpnDelayTimer.Elapsed += timer_Elapsed;
@@ -553,7 +553,7 @@ namespace PelsaTor.UI.ViewModel
                     if (ApplicationManager.VpnController.ActionCommand.CommandType == StateCommandType.StopVpn)
                     {
                         SMTraceUtility.Info(3, "InvokeActiveVpnCommand; VPN STOP");
-                        // Stopping blocks further clicks until a Connected event starts the
+                        // Stopping blocks further clicks until the Disconnected event starts the
                         // two-second timer and it fires. Only timer_Elapsed sets the flag back to
                         // true.
                         this._isCanClickVpnActiveCommand = false;

@@ -119,10 +119,15 @@ namespace PelsaTor.Interop
 			_Disconnect(vpn);
 		}
 
-		/// <summary>Connects a profile the client has; either way the connected message tells the result.</summary>
+		/// <summary>
+		/// Connects a profile the client has (on Windows also a RAS phone-book entry, where the Microsoft client's settings
+		/// keep its profiles: 183 = the name exists); either way the connected message tells the result.
+		/// </summary>
 		public static void _Connect(Vpn* vpn, sbyte* clientName, sbyte* profileName, sbyte* serverIP, sbyte* username, sbyte* password, sbyte* domain, bool thirdParty)
 		{
-			if (profileName != null && Profiles(clientName).Contains(new string(profileName)))
+			string name = profileName != null ? new string(profileName) : null;
+			if (name != null && (Profiles(clientName).Contains(name)
+				|| Environment.OSVersion.Platform == PlatformID.Win32NT && PelsaTor.Common.RasController.CheckRasEntryName(name) == 183))
 				vpn->status = VpnStatus.Connected;
 			Post(vpn, ConnectedMessage, vpn->status == VpnStatus.Connected);
 		}

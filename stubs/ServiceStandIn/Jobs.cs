@@ -19,7 +19,7 @@ namespace PelsaTor.ServiceStandIn
         public readonly Dictionary<TechnologyType, BaseDeviceState> States = new Dictionary<TechnologyType, BaseDeviceState>
         {
             { TechnologyType.wwan, new WwanDeviceState { State = PhysicalState.STATE_IDLE, StateDesc = "STATE_IDLE", Activated = true, Carrier = "Stand-in", Protocol = "HSPA", SignalLevel = 4, Metric = 10 } },
-            { TechnologyType.gps, new GpsDeviceState { State = PhysicalState.STATE_RADIOOFF, StateDesc = "STATE_RADIOOFF", ComPort = "COM9" } }
+            { TechnologyType.gps, new GpsDeviceState { State = PhysicalState.STATE_IDLE, StateDesc = "STATE_IDLE", ComPort = "COM9" } }
         };
         public readonly Dictionary<TechnologyType, DeviceInfo> Infos = new Dictionary<TechnologyType, DeviceInfo>
         {

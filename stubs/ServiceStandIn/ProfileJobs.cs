@@ -56,6 +56,9 @@ namespace PelsaTor.ServiceStandIn
                         notifications.Add(Notification("ActivateLocation", null, new ActivateLocationEvent { LocationID = key }));
                     }
                     return true;
+                case "DisconnectLocationProfile":
+                    code = ActiveLocationProfiles.ProfileNames.Remove(key) ? Ok : Failed;
+                    return true;
                 case "GetConfigurationsOrder":
                     reply.Add((ParamClass)Order.Clone());
                     return true;

@@ -86,13 +86,13 @@ namespace PelsaTor.Tests
         }
 
         [Fact]
-        public void GpsRadioOnAndOff()
+        public void GpsRadioOffAndOn()
         {
             GpsDeviceController gps = ApplicationManager.DeviceManager.GetDeviceController<GpsDeviceController>();
-            Assert.True(gps.RadioProperties.SwitchRadio(true));
-            Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
             Assert.True(gps.RadioProperties.SwitchRadio(false));
             Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_RADIOOFF));
+            Assert.True(gps.RadioProperties.SwitchRadio(true));
+            Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
         }
 
         [Fact]

@@ -19,22 +19,14 @@ namespace PelsaTor.Tests
         public void GpsConnectDeliversFixesUntilDisconnect()
         {
             GpsDeviceController gps = ApplicationManager.DeviceManager.GetDeviceController<GpsDeviceController>();
-            Assert.True(gps.RadioProperties.SwitchRadio(true));
             Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
             object sender;
-            try
-            {
-                gps.StartRefreshData();
-                GpsLocationFix fix = JobsTests.Await<GpsLocationFix>(done => gps.LocationFixed += done, out sender);
-                Assert.Equal(Service.Host.State.Latitude, fix.Lattitude);
-                Assert.Equal(Service.Host.State.Satellites, gps.DeviceState.Satellites);
-                Assert.True(ApplicationManager.ProfileManager.Disconnect(gps.DefaultProfile.ID));
-                Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
-            }
-            finally
-            {
-                Assert.True(gps.RadioProperties.SwitchRadio(false));
-            }
+            gps.StartRefreshData();
+            GpsLocationFix fix = JobsTests.Await<GpsLocationFix>(done => gps.LocationFixed += done, out sender);
+            Assert.Equal(Service.Host.State.Latitude, fix.Lattitude);
+            Assert.Equal(Service.Host.State.Satellites, gps.DeviceState.Satellites);
+            Assert.True(ApplicationManager.ProfileManager.Disconnect(gps.DefaultProfile.ID));
+            Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
         }
 
         [Fact]

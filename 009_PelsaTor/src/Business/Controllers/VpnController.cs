@@ -536,6 +536,9 @@ namespace PelsaTor.Business.Controllers
                 case VpnWrapper.ClientType.Extended:
                     clientName = SR_AppController.GetString("InstalledVPNs_Extended");
                     break;
+                case VpnWrapper.ClientType.Microsoft: // the enum has other names for it, which ToString may give
+                    clientName = "Microsoft";
+                    break;
                 default:
                     clientName = clientType.ToString();
                     break;
