@@ -212,17 +212,18 @@ namespace PelsaTor.Business.Controllers
                 if (installedVpns != null)
                     return installedVpns;
 
-                installedVpns = new List<string>();
+                // Filled before it is cached, so another thread never enumerates a list still being filled.
+                List<string> list = new List<string>();
                 // The placeholder goes first so that index 0 always means "no VPN", ahead of the
                 // names the wrapper reports.
-                installedVpns.Add(SR_AppController.GetString("InstalledVPNs_None"));
+                list.Add(SR_AppController.GetString("InstalledVPNs_None"));
                 
                 string[] vpns = this.vpnManager.GetInstalledClient();
 
                 if (vpns != null)
-                    installedVpns.AddRange(vpns);
+                    list.AddRange(vpns);
 
-                return installedVpns;
+                return installedVpns = list;
             }
         }
 
