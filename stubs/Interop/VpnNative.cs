@@ -74,15 +74,11 @@ namespace PelsaTor.Interop
 			}
 		}
 
-		// The controller names a client by its ClientType, under any of that type's names (ctMSRasVPN is Microsoft).
+		// The profiles of a client, by the name the controller gives it (VpnController.GetClientNameFromClientType).
 		private static List<string> Profiles(sbyte* clientName)
 		{
-			VpnWrapper.ClientType type;
-			if (clientName != null && Enum.TryParse(new string(clientName), true, out type))
-				foreach (KeyValuePair<string, List<string>> client in clients)
-					if (type == (VpnWrapper.ClientType)Enum.Parse(typeof(VpnWrapper.ClientType), client.Key))
-						return client.Value;
-			return new List<string>();
+			List<string> profiles;
+			return clientName != null && clients.TryGetValue(new string(clientName), out profiles) ? profiles : new List<string>();
 		}
 
 		private static void Post(Vpn* vpn, string message, bool success)
