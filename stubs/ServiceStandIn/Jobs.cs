@@ -18,7 +18,9 @@ namespace PelsaTor.ServiceStandIn
         /// <summary>Device state and hardware details per technology (the key of GetDevicesState).</summary>
         public readonly Dictionary<TechnologyType, BaseDeviceState> States = new Dictionary<TechnologyType, BaseDeviceState>
         {
-            { TechnologyType.wwan, new WwanDeviceState { State = PhysicalState.STATE_IDLE, StateDesc = "STATE_IDLE", Activated = true, Carrier = "Stand-in", Protocol = "HSPA", SignalLevel = 4, Metric = 10 } },
+            // An HSPA network at signal level 4, which reads -73 dBm.
+            { TechnologyType.wwan, new WwanDeviceState { State = PhysicalState.STATE_IDLE, StateDesc = "STATE_IDLE", Activated = true, Carrier = "Stand-in", Protocol = "HSPA",
+                WwanTechnologyType = WwanTechnologyType.HSDPA, SignalLevel = 4, SignalRSSI = 73, Metric = 10 } },
             { TechnologyType.gps, new GpsDeviceState { State = PhysicalState.STATE_IDLE, StateDesc = "STATE_IDLE", ComPort = "COM9" } }
         };
         public readonly Dictionary<TechnologyType, DeviceInfo> Infos = new Dictionary<TechnologyType, DeviceInfo>
@@ -99,7 +101,7 @@ namespace PelsaTor.ServiceStandIn
             BaseDeviceState current = States[technology];
             current.State = state;
             current.StateDesc = Array.Find(Enum.GetNames(typeof(PhysicalState)),
-                name => name.StartsWith("STATE_") && (PhysicalState)Enum.Parse(typeof(PhysicalState), name) == state);
+                name => name.StartsWith("STATE_") && (PhysicalState)Enum.Parse(typeof(PhysicalState), name) == state) ?? state.ToString();
             SMApplicationMessage message = Notification(MessageType.NetworkDeviceStateNotification, current.Copy(), null);
             notifications.Add(message);
         }
@@ -146,8 +148,21 @@ namespace PelsaTor.ServiceStandIn
             if (!request.Enable && Is(state, PhysicalState.STATE_CONNECTED))
                 Connect(false, technology.ToString(), notifications);
             SetState(technology, request.Enable ? (radio ? PhysicalState.STATE_ENABLINGRADIO : PhysicalState.STATE_POWERINGON) : PhysicalState.STATE_DISABLINGRADIO, notifications);
-            SetState(technology, request.Enable ? Ready(technology) : PhysicalState.STATE_RADIOOFF, notifications);
+            // A SIM with its PIN enabled asks for it again each time the radio or the power comes on.
+            SimLocked |= request.Enable && technology == TechnologyType.wwan && PinEnabled;
+            if (request.Enable && !radio)
+                Settle(technology, notifications);
+            else
+                SetState(technology, request.Enable ? Ready(technology) : PhysicalState.STATE_RADIOOFF, notifications);
             return Ok;
+        }
+
+        // After power on or a SIM unlock, a WWAN device initialises its SIM before it settles.
+        private void Settle(TechnologyType technology, List<SMApplicationMessage> notifications)
+        {
+            if (technology == TechnologyType.wwan)
+                SetState(technology, PhysicalState.WaitingForSimInitialization, notifications);
+            SetState(technology, Ready(technology), notifications);
         }
 
         // The state a WWAN device settles in once on: locked while the SIM waits for its PIN, PIN-locked (blocked)

@@ -81,8 +81,7 @@ namespace PelsaTor.ServiceStandIn
                     if (status == null)
                         code = Failed;
                     else
-                        using (FileStream file = new FileStream(StatusFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
-                            file.Write(StatusRecord(DateTime.Now, status), 0, StatusRecordSize);
+                        AppendStatus(status);
                     return true;
                 case "ClearStatusLog":
                     File.WriteAllText(StatusFile, StatusLogHeader);
@@ -140,6 +139,13 @@ namespace PelsaTor.ServiceStandIn
                 new XElement("duration", (int)(DateTime.Now - _connectedAt).TotalSeconds),
                 new XElement("bytesIn", BytesIn),
                 new XElement("bytesOut", BytesOut)));
+        }
+
+        /// <summary>Appends a record to the status log; the host adds an Error one for each request it refuses.</summary>
+        public void AppendStatus(LogStatus status)
+        {
+            using (FileStream file = new FileStream(StatusFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                file.Write(StatusRecord(DateTime.Now, status), 0, StatusRecordSize);
         }
 
         // A new status log at each start, named in the registry.

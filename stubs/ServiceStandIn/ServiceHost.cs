@@ -155,7 +155,12 @@ namespace PelsaTor.ServiceStandIn
             int code;
             List<SMApplicationMessage> notifications;
             lock (State)
+            {
                 code = State.Process(request, keyed != null ? keyed.Key : null, reply.Params, out notifications);
+                // Like the service, a refused request leaves an Error record (StatusRecord.StatusTypes.Error) in the status log.
+                if (code != ServiceState.Ok)
+                    State.AppendStatus(new LogStatus { StatusType = 10, Details = entry + " failed with code " + code });
+            }
             // The client takes a reply whose text is "OK" as done; any other code goes back as its text.
             reply.Result = new ResponseResult { code = code, value = code == ServiceState.Ok ? "OK" : code.ToString() };
             // The client handles each message it reads on a pool thread, so notifications go out spaced

@@ -95,7 +95,12 @@ namespace PelsaTor.ServiceStandIn
         private void SimResult(CM_ERROR error, List<SMApplicationMessage> notifications)
         {
             if (Is(States[TechnologyType.wwan], PhysicalState.STATE_IDLE, PhysicalState.STATE_LOCKED, PhysicalState.STATE_PINLOCKED) && States[TechnologyType.wwan].State != Ready(TechnologyType.wwan))
-                SetState(TechnologyType.wwan, Ready(TechnologyType.wwan), notifications);
+            {
+                if (SimLocked)
+                    SetState(TechnologyType.wwan, Ready(TechnologyType.wwan), notifications);
+                else
+                    Settle(TechnologyType.wwan, notifications);
+            }
             notifications.Insert(0, Notification(MessageType.WwanError, null, new WWANError { ErrorID = error, ErrorIDStr = error.ToString() }));
         }
 

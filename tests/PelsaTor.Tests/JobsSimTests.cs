@@ -29,10 +29,10 @@ namespace PelsaTor.Tests
             return ((WWANError)sender).ErrorID;
         }
 
-        // The SIM asks for its PIN when the radio comes on.
+        // The SIM asks for its PIN when the radio comes on, once the PIN is enabled through the client.
         private void LockSim()
         {
-            Service.Host.State.PinEnabled = Service.Host.State.SimLocked = true;
+            Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.ToggleIsPinEnabledAsync(true, "1234", done)));
             Assert.True(_wwan.RadioProperties.SwitchRadio(false));
             Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_RADIOOFF));
             Assert.True(_wwan.RadioProperties.SwitchRadio(true));
@@ -40,17 +40,28 @@ namespace PelsaTor.Tests
         }
 
         [Fact]
-        public void UnlockWithPinAfterAWrongOne()
+        public void UnlockWithPinAfterAWrongOneThenConnect()
         {
-            LockSim();
-            CM_ERROR wrong = Sim(done => _wwan.UnlockSim("0000", done, false, null));
-            Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PIN, wrong);
-            Assert.NotEmpty(SR.GetString(Global.ToString(wrong)));
-            Assert.Equal(2, Service.Host.State.PinRetries);
-            Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
-            Assert.Equal(3, Service.Host.State.PinRetries);
-            Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
-            Service.Host.State.PinEnabled = false;
+            // The WWAN tab's profile list listens, so the locked SIM drops the profiles until the SIM is ready again.
+            ProfileItemEventHandler removed = item => { };
+            ApplicationManager.ProfileManager.ProfileRemoved += removed;
+            try
+            {
+                LockSim();
+                CM_ERROR wrong = Sim(done => _wwan.UnlockSim("0000", done, false, null));
+                Assert.Equal(CM_ERROR.CM_ERROR_INCORRECT_PIN, wrong);
+                Assert.NotEmpty(SR.GetString(Global.ToString(wrong)));
+                Assert.Equal(2, Service.Host.State.PinRetries);
+                Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.UnlockSim("1234", done, false, null)));
+                Assert.Equal(3, Service.Host.State.PinRetries);
+                Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
+                JobsTests.ConnectAndDisconnect(_wwan);
+            }
+            finally
+            {
+                ApplicationManager.ProfileManager.ProfileRemoved -= removed;
+                Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.ToggleIsPinEnabledAsync(false, "1234", done)));
+            }
         }
 
         [Fact]
@@ -68,7 +79,7 @@ namespace PelsaTor.Tests
             Assert.Equal(10, Service.Host.State.PukRetries);
             Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
             Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.ChangePinAsync("4321", "1234", done, false, null)));
-            Service.Host.State.PinEnabled = false;
+            Assert.Equal(CM_ERROR.CM_ERROR_SUCCESS, Sim(done => _wwan.ToggleIsPinEnabledAsync(false, "1234", done)));
         }
 
         [Fact]

@@ -114,6 +114,9 @@ namespace PelsaTor.Tests
             Assert.Equal("wwan-default", Service.Host.State.ActiveTechnologyProfiles.ProfileNames[0]);
             Assert.Null(BroadbandBranding.Provider);
             Assert.True(Service.Eventually(() => _wwan.ActiveStateCommand is DisconnectCommand), "default command");
+            // The connection panel shows the network's technology and its signal, not "No service".
+            Assert.Equal(WwanTechnologyType.HSDPA, _wwan.DeviceState.WwanTechnologyType);
+            Assert.Equal(73, _wwan.DeviceState.SignalRSSI);
             ManualResetEvent counted = new ManualResetEvent(false);
             ulong bytesIn = 0;
             EventHandler<ConnectionStatisticsUpdateEventArgs> onStatistics = (s, e) => { bytesIn = e.BytesIn; counted.Set(); };
@@ -140,17 +143,39 @@ namespace PelsaTor.Tests
             Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
         }
 
-        [Fact]
-        public void PowerOffAndOnAgain()
+        // Connects wwan-default once the profile list holds it again, then disconnects.
+        internal static void ConnectAndDisconnect(WwanDeviceController wwan)
         {
-            Assert.True(_wwan.PowerProperties.SwitchPower(false));
-            Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_POWEROFF));
-            // The power button then offers Power on.
-            Assert.True(Service.Eventually(() => _wwan.PowerProperties.ActiveStateCommand is PowerOnCommand), "power on offered");
-            Assert.False(_wwan.RadioProperties.SwitchRadio(true));
-            Assert.True(_wwan.PowerProperties.SwitchPower(true));
-            Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
-            Assert.True(Service.Eventually(() => _wwan.PowerProperties.ActiveStateCommand is PowerOffCommand), "power off offered");
+            Assert.True(Service.Eventually(() => ApplicationManager.ProfileManager["wwan-default"] != null), "profile listed");
+            Assert.True(ApplicationManager.ProfileManager.Connect("wwan-default"));
+            Assert.True(Service.Eventually(() => wwan.NetworkProperties.IsConnected), "connected");
+            Assert.True(wwan.NetworkProperties.Disconnect());
+            Assert.True(Service.Eventually(() => wwan.DeviceState.State == PhysicalState.STATE_IDLE), "idle");
+        }
+
+        [Fact]
+        public void PowerOffAndOnAgainThenConnect()
+        {
+            // The WWAN tab's profile list listens, so power off drops the profiles until the device is ready again.
+            ProfileItemEventHandler removed = item => { };
+            ApplicationManager.ProfileManager.ProfileRemoved += removed;
+            try
+            {
+                Assert.True(_wwan.PowerProperties.SwitchPower(false));
+                Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_POWEROFF));
+                // The power button then offers Power on.
+                Assert.True(Service.Eventually(() => _wwan.PowerProperties.ActiveStateCommand is PowerOnCommand), "power on offered");
+                Assert.Null(ApplicationManager.ProfileManager["wwan-default"]);
+                Assert.False(_wwan.RadioProperties.SwitchRadio(true));
+                Assert.True(_wwan.PowerProperties.SwitchPower(true));
+                Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
+                Assert.True(Service.Eventually(() => _wwan.PowerProperties.ActiveStateCommand is PowerOffCommand), "power off offered");
+                ConnectAndDisconnect(_wwan);
+            }
+            finally
+            {
+                ApplicationManager.ProfileManager.ProfileRemoved -= removed;
+            }
         }
     }
 }

@@ -30,14 +30,19 @@ namespace PelsaTor.Tests
         [Fact]
         public void StatusLogHoldsTheWrittenRecordsUntilCleared()
         {
+            StatusLogManager.ClearStatusLog();
+            // A request the service refuses leaves an Error record, which the diagnostics page exports.
+            Assert.Null(ApplicationManager.VpnController.GetProfile("Nowhere"));
             StatusLogManager.WriteStatusRecord(StatusRecord.StatusTypes.Error, "job error");
             StatusLogManager log = StatusLogManager.GetNewInstance();
             try
             {
                 // As the diagnostics tab reads it for its export.
                 log.SetFilter(StatusRecord.StatusTypes.Error, null, null);
-                Assert.True(Service.Eventually(() => log.RowsCount > 0), "rows");
-                Assert.Equal("job error", log.GetRow(0)[2]);
+                Assert.True(Service.Eventually(() => log.RowsCount > 1), "rows");
+                string details = (string)log.GetRow(0)[2] + "|" + log.GetRow(1)[2];
+                Assert.Contains("ProfiledAction_Get [Nowhere] failed", details);
+                Assert.Contains("job error", details);
                 StatusLogManager.ClearStatusLog();
                 Assert.Equal(0, log.RowsCount);
             }
