@@ -849,7 +849,7 @@ namespace PelsaTor.UI.ViewModel
             settings.Show();
             SMTraceUtility.Info(3, "OBRANOMainFormViewModel; after settings.Show");
             // The main window is disabled while settings are open. Settings is shown modelessly,
-            // so re-enabling the main window is left to code outside this method.
+            // and StyleWindow.OnClosed enables the main window again for a Simple window.
             _window.IsEnabled = false;            
         }
 

@@ -491,7 +491,7 @@ namespace hp.BRANEREX.UI.Controls
             ModalWithStandardChrome,
             NormalNonTransparent,
             PaletteNonTransparent,
-            Simple = Normal,
+            Simple,
         }
 
         public bool DockedPaletteMode
@@ -531,6 +531,7 @@ namespace hp.BRANEREX.UI.Controls
             switch((WindowTypes)e.NewValue)
             {
                 case WindowTypes.Normal:
+                case WindowTypes.Simple:
                     window.AllowsTransparency = true;
                     break;
                 case WindowTypes.Modal:
@@ -1020,8 +1021,8 @@ namespace hp.BRANEREX.UI.Controls
             // last child back to the first.
             Clear(this);
 
-            // The owner is enabled again only for the modal types, matching the ShowDialog
-            // variants that disabled it.
+            // The owner is enabled again for the modal types, matching the ShowDialog variants
+            // that disabled it, and for Simple, whose opener disables the owner itself.
             if(!this.WindowType.IsIn(WindowTypes.Normal, WindowTypes.NormalNonTransparent)
                 && Owner != null
             )
