@@ -229,5 +229,12 @@ namespace PelsaTor.SharedUI.WPF
 		{
 			_viewModel.UserPassword = EnterPassword.Password;
 		}
+
+		// Each prompt starts empty, as the view model's password does when it opens the prompt.
+		private void PopUpBeforeConnect_Opened(object sender, System.EventArgs e)
+		{
+			EnterPassword.Clear();
+			EnterPassword.Focus();
+		}
     }
 }

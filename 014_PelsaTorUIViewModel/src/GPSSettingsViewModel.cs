@@ -217,7 +217,12 @@ namespace PelsaTor.UI.ViewModel
             // Does nothing when settings could not be loaded.
             if (_programSettings != null)
             {
-                ApplicationManager.SettingsController.SetProgramSettings(_programSettings);
+                // Only this page's options go over the saved settings, which the other pages save too.
+                ProgramSettings saved = ApplicationManager.SettingsController.GetProgramSettings() ?? _programSettings;
+                saved.AutoSndRcvGpsDataToThirdPartyOnStartup = _programSettings.AutoSndRcvGpsDataToThirdPartyOnStartup;
+                saved.DownloadSatteliteCacheData = _programSettings.DownloadSatteliteCacheData;
+                saved.ShowGpsInformationTipOnGpsTab = _programSettings.ShowGpsInformationTipOnGpsTab;
+                ApplicationManager.SettingsController.SetProgramSettings(saved);
             }
         }
 

@@ -122,7 +122,15 @@ namespace PelsaTor.UI.ViewModel
             // the option getters would throw before this check matters.
             if (_programSettings != null)
             {
-                ApplicationManager.SettingsController.SetProgramSettings(_programSettings);
+                // Only this page's options go over the saved settings, which the other pages save too.
+                ProgramSettings saved = ApplicationManager.SettingsController.GetProgramSettings() ?? _programSettings;
+                saved.ShowTrayIcon = _programSettings.ShowTrayIcon;
+                saved.DisableNotifications = _programSettings.DisableNotifications;
+                saved.ShowAllNetworks = _programSettings.ShowAllNetworks;
+                saved.LaunchApplicationOnStartup = _programSettings.LaunchApplicationOnStartup;
+                saved.ShowCMUIOnLaunch = _programSettings.ShowCMUIOnLaunch;
+                saved.ShowMinimizedWarningDialog = _programSettings.ShowMinimizedWarningDialog;
+                ApplicationManager.SettingsController.SetProgramSettings(saved);
             }
         }
 

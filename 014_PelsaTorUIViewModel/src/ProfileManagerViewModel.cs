@@ -175,6 +175,8 @@ namespace PelsaTor.UI.ViewModel
         {
             WWanProfileIDList = WWanProfileIDs.ToArray();
             OnPropertyChanged("WWanProfileIDList");
+            // The active ID was picked again from the new list; the selector reads it after the list.
+            OnPropertyChanged("WWanActiveProfileID");
             SMTraceUtility.Info(SMTraceLevel.Normal, String.Format("[ProfileManagerViewModel]: ENTER:- OnWWanProfileIDsCollectionChanged() Count {0}", WWanProfileIDList.Length));
 
             System.Action handler = _WWanProfileIDsCollectionChanged;

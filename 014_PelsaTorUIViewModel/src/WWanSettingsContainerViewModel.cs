@@ -280,6 +280,8 @@ namespace PelsaTor.UI.ViewModel
             OnPropertyChanged("IsNetworksSettingsVisible");
             OnPropertyChanged("IsWwanCanExpand");
             OnPropertyChanged("IsProviderSettingsAvailable");
+            OnPropertyChanged("IsConnectionSettingsVisible");
+            OnPropertyChanged("IsSimSecurityEnabled");
         }
 
         #endregion

@@ -1,5 +1,6 @@
 // Stand-in for the native VPN layer (the C++/CLI native part behind VpnWrapper: Module1 and the Vpn manager).
-// It talks to no VPN client: it reports one installed client (Microsoft) with the profiles it keeps in memory,
+// It talks to no VPN client: it reports one installed client (Microsoft) with the profiles it keeps in memory
+// (on Windows also the RAS phone book's VPN entries),
 // "connects" a known profile of it, and posts the connected and disconnected window messages to its owner window.
 using System;
 using System.Collections.Generic;
@@ -74,11 +75,39 @@ namespace PelsaTor.Interop
 			}
 		}
 
-		// The profiles of a client, by the name the controller gives it (VpnController.GetClientNameFromClientType).
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+		private struct RASENTRYNAME
+		{
+			public int dwSize;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 257)] public string szEntryName;
+			public int dwFlags;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 261)] public string szPhonebookPath;
+		}
+
+		[DllImport("rasapi32.dll", CharSet = CharSet.Unicode)]
+		private static extern int RasEnumEntries(string reserved, string phonebook, [In, Out] RASENTRYNAME[] entries, ref int size, out int count);
+
+		// The profiles of a client, by the name the controller gives it (VpnController.GetClientNameFromClientType); on
+		// Windows the Microsoft client's also include the VPN entries of the RAS phone book, where the controller adds them.
 		private static List<string> Profiles(sbyte* clientName)
 		{
 			List<string> profiles;
-			return clientName != null && clients.TryGetValue(new string(clientName), out profiles) ? profiles : new List<string>();
+			string client = clientName != null ? new string(clientName) : null;
+			if (client == null || !clients.TryGetValue(client, out profiles))
+				return new List<string>();
+			if (client != "Microsoft" || Environment.OSVersion.Platform != PlatformID.Win32NT)
+				return profiles;
+			List<string> all = new List<string>(profiles);
+			RASENTRYNAME[] entries = new RASENTRYNAME[256];
+			entries[0].dwSize = Marshal.SizeOf(typeof(RASENTRYNAME));
+			int size = entries[0].dwSize * entries.Length, count;
+			PelsaTor.Common.RasController.RasEntryInfo info;
+			if (RasEnumEntries(null, null, entries, ref size, out count) == 0)
+				for (int i = 0; i < count; i++)
+					if (!all.Contains(entries[i].szEntryName) && PelsaTor.Common.RasController.GetRasEntryInfo(entries[i].szEntryName, out info)
+						&& info.EntryType == PelsaTor.Common.RasController.RasEntry.Vpn)
+						all.Add(entries[i].szEntryName);
+			return all;
 		}
 
 		private static void Post(Vpn* vpn, string message, bool success)

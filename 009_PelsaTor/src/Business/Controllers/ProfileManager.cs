@@ -2210,7 +2210,8 @@ namespace PelsaTor.Business.Controllers
         }
       else
       {
-        if ((e.PreviousState.State == PhysicalState.Unknown
+        // Disconnected names Idle too, so an Idle update that changes only other fields is no arrival at Idle.
+        if (e.PreviousState.State != e.CurrentState.State && (e.PreviousState.State == PhysicalState.Unknown
           || e.PreviousState.State == PhysicalState.DeviceNotPresent
           || e.PreviousState.State == PhysicalState.Disconnected
           || e.PreviousState.State == PhysicalState.WaitingForInsertion
