@@ -401,6 +401,7 @@ namespace PelsaTor.UI.ViewModel
             // NetworkProperties is not null-checked here, unlike IsConnected.
             WwanDevice.NetworkProperties.ConnectionStateChanged += NetworkProperties_ConnectionStateChanged;
             WwanDevice.DeviceDataUpdated += WwanDevice_DeviceDataUpdated;
+            ApplicationManager.SettingsController.BroadbandSettingsChanged += SettingsController_BroadbandSettingsChanged;
         }
 
         private void UnSubscribeNotifications()
@@ -410,6 +411,15 @@ namespace PelsaTor.UI.ViewModel
             WwanDevice.SimStatusChecked -= WwanDevice_SimStatusChecked;
             WwanDevice.NetworkProperties.ConnectionStateChanged -= NetworkProperties_ConnectionStateChanged;
             WwanDevice.DeviceDataUpdated -= WwanDevice_DeviceDataUpdated;
+            ApplicationManager.SettingsController.BroadbandSettingsChanged -= SettingsController_BroadbandSettingsChanged;
+        }
+
+        // The profile is picked through the profile list's own copy of the settings: the working copy takes it, so a
+        // later save from these pages keeps it.
+        private void SettingsController_BroadbandSettingsChanged(object sender, EntityChangedEventArgs<BroadbandSettings> e)
+        {
+            if (e.NewEntity != null && e.NewEntity != _broadbandSettings && _broadbandSettings != null && _savedBroadbandSettings != null)
+                _broadbandSettings.SelectedProfileID = _savedBroadbandSettings.SelectedProfileID = e.NewEntity.SelectedProfileID;
         }
 
         protected virtual void NetworkProperties_ConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e)
