@@ -133,8 +133,9 @@ namespace PelsaTor.SharedUI.WPF
         /// </summary>
         public void Uninit()
         {
-            // Writes the working copies back to the dependency properties. This is called only
-            // from HandleDone, so Cancel leaves the bound values alone.
+            // Writes the working copies back to the dependency properties: on Done, and when the
+            // owner's popup closes. Cancel resets the working copies first, so it leaves the bound
+            // values alone.
             this.BeginDate = _currentBeginDate;
             this.EndDate = _currentEndDate;
         }
@@ -525,8 +526,8 @@ namespace PelsaTor.SharedUI.WPF
         /// <param name="e">Arguments provided for the event</param>
         private void HandleDone(object sender, RoutedEventArgs e)
         {
-            // RaiseEvent runs its handlers synchronously, so DatePickerClose handlers still see
-            // the old BeginDate and EndDate; the new values are written only afterwards.
+            // RaiseEvent runs its handlers synchronously; an owner that closes its popup there
+            // (RangePicker) writes the new values through Uninit already, and this writes the same.
             this.RaiseEvent(new RoutedEventArgs(DatePicker.DatePickerCloseEvent, null));
             this.Uninit();
         }

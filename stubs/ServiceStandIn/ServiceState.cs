@@ -20,7 +20,7 @@ namespace PelsaTor.ServiceStandIn
             Settings["ProgramSettings"] = new ProgramSettings
             {
                 ShowTrayIcon = true, BroadbandSupport = true, GpsSupport = true, WifiSupport = true,
-                EthernetSupport = true, DialupSupport = true
+                EthernetSupport = true, DialupSupport = true, ShowGpsInformationTipOnGpsTab = true
             };
             Settings["BroadbandSettings"] = new BroadbandSettings();
         }
