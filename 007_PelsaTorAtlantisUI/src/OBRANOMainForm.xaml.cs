@@ -155,7 +155,11 @@ namespace PelsaTor.Atlantis.UI
             // returns here without opening another wizard.
             lock (_activationWizardLock) {
                 if (_isActivationWizardActive)
+                {
+                    // A reminder met by an open wizard leaves no flag for the next wizard.
+                    _isLaunchedByActivationReminder = false;
                     return;
+                }
 
                 _isActivationWizardActive = true;
             }

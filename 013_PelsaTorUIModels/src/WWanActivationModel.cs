@@ -488,6 +488,9 @@ namespace PelsaTor.UI.Models
 
         public void ActivateAutomatically()
         {
+            // Without a provider (no branding) no activation file is named, so there is nothing to run.
+            if (Provider == null)
+                return;
             DeviceInfo device = _wwanController.DeviceInfo;
 
             if (device.Manufacturer.ToLower().Contains("novatel") ||

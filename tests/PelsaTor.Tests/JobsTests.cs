@@ -5,6 +5,7 @@ using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Common;
 using PelsaTor.Presentation;
+using PelsaTor.UI.Models;
 using Xunit;
 
 namespace PelsaTor.Tests
@@ -141,6 +142,47 @@ namespace PelsaTor.Tests
             Assert.False(ApplicationManager.ProfileManager.Connect("wwan-default"));
             Assert.True(_wwan.RadioProperties.SwitchRadio(true));
             Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
+        }
+
+        [Fact]
+        public void UnactivatedDeviceOffersActivationAndItsReminderCanBePutOff()
+        {
+            WWanActivationModel model = WWanActivationModel.Instance;
+            // Its finalizer writes to the console, which the runner has closed by the time the test domain unloads.
+            GC.SuppressFinalize(model);
+            ManualResetEvent reminded = new ManualResetEvent(false);
+            GenericEventHandler<BroadbandActivationInfo> onReminder = (s, e) => reminded.Set();
+            _wwan.ActivationReminder += onReminder;
+            try
+            {
+                MoveWwan(PhysicalState.STATE_UNACTIVATED);
+                Assert.True(Service.Eventually(() => _wwan.ActiveStateCommand is ActivateWwanCommand), "activate offered");
+                model.RefreshActivationData();
+                // The wizard starts on its activation page and, with no provider, ends with activation by phone.
+                Assert.True(model.IsReadyToActivate());
+                Assert.False(model.CanActivateByWizard());
+                // A forced reminder runs the activation agent, which has nothing to run without a provider.
+                model.ActivateAutomatically();
+                Service.Host.Notify(ServiceStandIn.ServiceState.Notification(MessageType.BroadbandActivationReminder, new BroadbandActivationInfo(), null));
+                Assert.True(reminded.WaitOne(5000), "reminder");
+                model.SetReminder(TimeSpan.FromDays(30));
+                Assert.Equal(30, Service.Host.State.ReminderSuppressed);
+            }
+            finally
+            {
+                _wwan.ActivationReminder -= onReminder;
+                MoveWwan(PhysicalState.STATE_IDLE);
+                Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
+            }
+        }
+
+        // Moves the stand-in's modem to a state that no request reaches, as the service reports it.
+        private static void MoveWwan(PhysicalState state)
+        {
+            List<SMApplicationMessage> notifications = new List<SMApplicationMessage>();
+            lock (Service.Host.State)
+                Service.Host.State.SetState(TechnologyType.wwan, state, notifications);
+            notifications.ForEach(Service.Host.Notify);
         }
 
         // Connects wwan-default once the profile list holds it again, then disconnects.
