@@ -17,6 +17,6 @@ namespace PelsaTor.Presentation
         Pending = 0x003,
         [XmlEnum("4")]
         Sent = 0x004,
-        RECEIVED_UNREAD = Unread, RECEIVED_READ = Read, MobileTerminatedRead = Read
+        RECEIVED_UNREAD = Unread, RECEIVED_READ = Read
     }    
 }

@@ -425,8 +425,10 @@ namespace PelsaTor.Atlantis.UI
 
         private void Window1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // Every close request is cancelled and the window is hidden instead. The view model
-            // then shows its minimise warning.
+            // Every close request but the program's shutdown is cancelled and the window is hidden
+            // instead. The view model then shows its minimise warning.
+            if (Program.IsExiting)
+                return;
             e.Cancel = true;
             Hide();
 

@@ -53,6 +53,9 @@ namespace PelsaTor.Atlantis.UI
 
 		internal static Commands2Run ucmCommands2Run = Commands2Run.None;
 
+		/// <summary>Set once the program shuts down, whose closing of the main window is no hiding to the tray.</summary>
+		internal static bool IsExiting;
+
 		#endregion
 
 		//---------------------------------------------------------------------
@@ -798,6 +801,7 @@ namespace PelsaTor.Atlantis.UI
 
         public static void ShutDownProgram(bool isInError)
         {
+            IsExiting = true;
             if (_notifyIcon != null)
             {
                 // The tray icon is hidden first so it does not outlive the process.

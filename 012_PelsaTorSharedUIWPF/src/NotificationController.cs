@@ -359,7 +359,7 @@ namespace PelsaTor.SharedUI.WPF
 			var wwanDevice = ApplicationManager.DeviceManager.GetDeviceController<WwanDeviceController>();
 			foreach (SmsMessage sms in wwanDevice.SMS.Messages)
 			{
-				if (sms.MessageStatus == SmsMessageStatus.MobileTerminatedRead)
+				if (sms.MessageStatus == SmsMessageStatus.RECEIVED_UNREAD)
 				{
 					ShowNewSmsNotification();
 					break;
