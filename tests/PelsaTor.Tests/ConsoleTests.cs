@@ -6,6 +6,12 @@ namespace PelsaTor.Tests
     [Collection("service")]
     public class ConsoleTests
     {
+        public ConsoleTests()
+        {
+            // Every console run talks to the stand-in, whichever test starts it first.
+            Assert.NotNull(Service.Host);
+        }
+
         private static string Console(string args)
         {
             return Service.Run("ZentaVel", "ZentaVel.exe", args);
@@ -57,7 +63,7 @@ namespace PelsaTor.Tests
         [InlineData("/exportall /f", "An unknown parameter was specified")]
         [InlineData("/export /f /a", "An unknown parameter was specified")]
         [InlineData("/releasewwan /regainwwan", "/releasewwan and /regainwwan were issued")]
-        [InlineData("/regainwlan /releasewlan", "/releasewifi and /regainwifi were issued")]
+        [InlineData("/regainwlan /releasewlan", "/releasewlan and /regainwlan were issued")]
         [InlineData("/releasewan /regainwan", "/releasewan and /regainwan were issued")]
         [InlineData("/releaselan /regainlan", "/releaselan and /regainlan were issued")]
         public void ArgumentErrorsArePrinted(string args, string expected)

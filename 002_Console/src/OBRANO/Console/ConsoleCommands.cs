@@ -25,7 +25,7 @@ namespace OBRANO.Console
 
 		private const string _commandTestService = "/testservice";
 
-		internal const string HelpMessage = "\tUsage: ZentaVel[.exe] [/export [{profile1,profile2}] [/a] [/p] /f {output filename}] \n [/exportall] /f {output filename}] [{/releasewwan|/regainwwan}] [{/releasewlan|/regainwwan}] [{/releaselan|/regainlan}] [{/releasewan|/regainwan}] [/testservice]";
+		internal const string HelpMessage = "\tUsage: ZentaVel[.exe] [/export [{profile1,profile2}] [/a] [/p] /f {output filename}] \n [/exportall] /f {output filename}] [{/releasewwan|/regainwwan}] [{/releasewlan|/regainwlan}] [{/releaselan|/regainlan}] [{/releasewan|/regainwan}] [/testservice]";
 
 		/// <summary>
 		/// Steps run in this fixed order: miscellaneous, export, device control. The first failure

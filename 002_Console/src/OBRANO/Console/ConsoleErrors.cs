@@ -142,7 +142,7 @@ namespace OBRANO.Console
 
 			errorCodes.Add(_releaseFailedWifi, "OBRANO was unsuccessful in releasing control of the Wi-Fi device.");
 			errorCodes.Add(_regainFailedWifi, "Failed to regain control of the Wi-Fi device.");
-			errorCodes.Add(_paramConflictWifi, "Conflicting parameters: /releasewifi and /regainwifi were issued on the same command.");
+			errorCodes.Add(_paramConflictWifi, "Conflicting parameters: /releasewlan and /regainwlan were issued on the same command.");
 
 			errorCodes.Add(_releaseFailedLan, "OBRANO was unsuccessful in releasing control of the LAN device.");
 			errorCodes.Add(_regainFailedLan, "Failed to regain control of the LAN device.");
