@@ -702,7 +702,14 @@ namespace PelsaTor.UI.ViewModel
             OnPropertyChanged("IPAddress");
             OnPropertyChanged("PrimaryDNSIPAddress");
             OnPropertyChanged("SecondaryDNSIPAddress");
-            OnPropertyChanged("IsDNSAutoObtain");
+            // Automatic DNS follows the copied entries, as when a profile is loaded.
+            this.IsAutomaticDnsChecked = string.IsNullOrEmpty(this.PrimaryDNSIPAddress)
+                && string.IsNullOrEmpty(this.SecondaryDNSIPAddress);
+            OnPropertyChanged("IsAutomaticDnsEnabled");
+            OnPropertyChanged("IsPAP");
+            OnPropertyChanged("IsCHAP");
+            OnPropertyChanged("IsMSCHAP");
+            OnPropertyChanged("IsMSCHAPV2");
             OnPropertyChanged("UserName");
 
             OnPropertyChanged("CanEnableUserAndPwdControls");
