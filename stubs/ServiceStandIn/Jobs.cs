@@ -25,7 +25,7 @@ namespace PelsaTor.ServiceStandIn
         };
         public readonly Dictionary<TechnologyType, DeviceInfo> Infos = new Dictionary<TechnologyType, DeviceInfo>
         {
-            { TechnologyType.wwan, new WwanDeviceInfo { DeviceName = "Stand-in WWAN", Manufacturer = "Stand-in", Model = "SI-1", Firmware = "1.0", IMEI = "350000000000001", IMSI = "001010000000001", MDN = "5550100", PID = "VID_0000&PID_0001", Technology = TechnologyMask.WWAN_GSM | TechnologyMask.WWAN_GPRS | TechnologyMask.WWAN_EDGE | TechnologyMask.WWAN_UMTS | TechnologyMask.WWAN_HSDPA } },
+            { TechnologyType.wwan, new WwanDeviceInfo { DeviceName = "Stand-in WWAN", Manufacturer = "Stand-in", Model = "SI-1", Firmware = "1.0", IMEI = "350000000000001", IMSI = "001010000000001", MDN = "5550100", MobileNo = "5550100", PID = "VID_0000&PID_0001", Technology = TechnologyMask.WWAN_GSM | TechnologyMask.WWAN_GPRS | TechnologyMask.WWAN_EDGE | TechnologyMask.WWAN_UMTS | TechnologyMask.WWAN_HSDPA } },
             { TechnologyType.gps, new GpsDeviceInfo { DeviceName = "Stand-in GPS", Manufacturer = "Stand-in", Model = "SI-G", Firmware = "1.0" } }
         };
 
@@ -188,6 +188,8 @@ namespace PelsaTor.ServiceStandIn
                 BytesIn = BytesOut = 0;
                 LogConnection(true);
                 ((DeviceState)state).IP = "10.64.0.2";
+                ((DeviceState)state).Gateway = "10.64.0.1";
+                ((DeviceState)state).Alias = profileId;
                 SetState(TechnologyType.wwan, PhysicalState.STATE_CONNECTED, notifications);
             }
             else
@@ -197,7 +199,7 @@ namespace PelsaTor.ServiceStandIn
                 SetState(TechnologyType.wwan, PhysicalState.STATE_DISCONNECTING, notifications);
                 SetState(TechnologyType.wwan, PhysicalState.STATE_IDLE, notifications);
                 LogConnection(false);
-                ((DeviceState)state).IP = null;
+                ((DeviceState)state).IP = ((DeviceState)state).Gateway = ((DeviceState)state).Alias = null;
             }
             UpdateStatistics();
             return Ok;

@@ -56,6 +56,12 @@ namespace PelsaTor.ServiceStandIn
                 case "ServiceMode": // WWanSettingsContainerViewModel.SaveSettings, once the service mode changed
                 case "SaveServiceMode": // WWanConnectionPanelViewModel.SelectedServiceMode, after SetBroadbandSettings
                     ServiceMode = Broadband.ServiceMode;
+                    // The modem moves to the technology the mode allows (EDGE when only GPRS/EDGE, HSPA otherwise) and tells of it.
+                    WwanProtocol protocol = ServiceMode == ServiceModeEnum.Only_GPRS ? WwanProtocol.UmtsEdge : WwanProtocol.UmtsHspa;
+                    WwanDeviceState modem = (WwanDeviceState)States[TechnologyType.wwan];
+                    modem.Protocol = protocol == WwanProtocol.UmtsEdge ? "EDGE" : "HSPA";
+                    modem.WwanTechnologyType = protocol == WwanProtocol.UmtsEdge ? WwanTechnologyType.EDGE : WwanTechnologyType.HSDPA;
+                    notifications.Add(Notification(MessageType.WwanEvent, null, new WWANEvent { EventID = ConnectionManagerEvent.CONNMGR_EVENT_WCDMA_TECH, NumberParam = (int)protocol }));
                     return true;
                 case "SaveRoamingMode": // WWanConnectionPanelViewModel.SelectedRoamingMode, after SetBroadbandSettings
                     RoamingMode = Broadband.RoamingMode;
@@ -74,7 +80,7 @@ namespace PelsaTor.ServiceStandIn
                     if (Provisioning != null && Provisioning.Mode == 2) // manual activation; mode 4 (PRL update) carries only "0"s
                     {
                         WwanDeviceInfo info = (WwanDeviceInfo)Infos[TechnologyType.wwan];
-                        info.MDN = Provisioning.MDN;
+                        info.MDN = info.MobileNo = Provisioning.MDN;
                         info.MIN = Provisioning.MIN;
                     }
                     CM_ERROR result = Provisioning != null ? CM_ERROR.ERROR_VEN_SPECIFIC_CMD_RUN_PRL_UPDATE : CM_ERROR.ERROR_VEN_SPECIFIC_CMD_RUN_PRL_UPDATE_FAIL;

@@ -113,6 +113,7 @@ namespace PelsaTor.Tests
             Assert.True(ApplicationManager.ProfileManager.Connect("wwan-default"));
             Assert.True(Service.Eventually(() => _wwan.NetworkProperties.IsConnected));
             Assert.Equal("wwan-default", Service.Host.State.ActiveTechnologyProfiles.ProfileNames[0]);
+            Assert.True(Service.Eventually(() => ApplicationManager.ProfileManager["wwan-default"].State == ProfileState.Connected), "profile connected");
             Assert.Null(BroadbandBranding.Provider);
             Assert.True(Service.Eventually(() => _wwan.ActiveStateCommand is DisconnectCommand), "default command");
             // The connection panel shows the network's technology and its signal, not "No service".
