@@ -109,9 +109,9 @@ namespace PelsaTor.SharedUI.WPF
         /// </summary>
         public void Init()
         {
-            // Edits go to these working copies; BeginDate and EndDate stay unchanged until Done
-            // calls Uninit. Call Init before showing the picker, because BindDaysList reads
-            // CurrentViewingDate.
+            // Edits go to these working copies; BeginDate and EndDate stay unchanged until Uninit
+            // (on Done, or when the owner's popup closes). Call Init before showing the picker,
+            // because BindDaysList reads CurrentViewingDate.
             _currentBeginDate = this.BeginDate;
             _currentEndDate = this.EndDate;
             if (PickerType == PickerTypes.BeginningDate)

@@ -9,7 +9,8 @@ namespace PelsaTor.Resources.WPF
     public static class TechnologyTypeText
     {
         /// <summary>
-        /// The catalog holds "PhysicalState_&lt;name&gt;" for the STATE_* names; a state has several
+        /// The catalog holds "PhysicalState_&lt;name&gt;" for the STATE_* names and the other states the
+        /// service sends (WaitingForSimInitialization); a state has several
         /// spellings, so each name of the value is tried. Without an entry the name itself is shown.
         /// </summary>
         public static string GetStateDescription(PhysicalState state)

@@ -119,8 +119,7 @@ namespace PelsaTor.Tests
             Assert.Equal((int)ServiceStandIn.ServiceState.Ok, ApplicationManager.ServiceController.ClearConnectionLog().code);
             Assert.True(ApplicationManager.ProfileManager.Connect("wwan-default"));
             Assert.True(Service.Eventually(() => _wwan.NetworkProperties.IsConnected));
-            Assert.True(_wwan.NetworkProperties.Disconnect());
-            Assert.True(Service.Eventually(() => _wwan.DeviceState.State == PhysicalState.STATE_IDLE));
+            JobsTests.Disconnect(_wwan);
             string log = ApplicationManager.ServiceController.GetConnectionLog();
             Assert.Contains("<connectionType>64</connectionType>", File.ReadAllText(log));
             Assert.Contains("<IP>10.64.0.2</IP>", File.ReadAllText(log));

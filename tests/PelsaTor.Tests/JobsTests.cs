@@ -129,8 +129,7 @@ namespace PelsaTor.Tests
             _wwan.NetworkProperties.ConnectionStatisticsUpdate -= onStatistics;
             _wwan.NetworkProperties.ConnectionStatisticsUpdatePeriod = 0;
 
-            Assert.True(_wwan.NetworkProperties.Disconnect());
-            Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE), "idle");
+            Disconnect(_wwan);
             Assert.False(_wwan.NetworkProperties.IsConnected);
         }
 
@@ -192,8 +191,15 @@ namespace PelsaTor.Tests
             Assert.True(Service.Eventually(() => ApplicationManager.ProfileManager["wwan-default"] != null), "profile listed");
             Assert.True(ApplicationManager.ProfileManager.Connect("wwan-default"));
             Assert.True(Service.Eventually(() => wwan.NetworkProperties.IsConnected), "connected");
+            Disconnect(wwan);
+        }
+
+        // Disconnects, then waits until the modem is idle and the profile list holds no connected WWAN profile.
+        internal static void Disconnect(WwanDeviceController wwan)
+        {
             Assert.True(wwan.NetworkProperties.Disconnect());
-            Assert.True(Service.Eventually(() => wwan.DeviceState.State == PhysicalState.STATE_IDLE), "idle");
+            Assert.True(Service.Eventually(() => wwan.DeviceState.State == PhysicalState.STATE_IDLE
+                && !ApplicationManager.ProfileManager.GetProfileItemListByGroup(ProfileGroup.Wwan, false).Exists(p => p.State == ProfileState.Connected)), "idle");
         }
 
         [Fact]

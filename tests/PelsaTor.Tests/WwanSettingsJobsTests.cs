@@ -45,8 +45,7 @@ namespace PelsaTor.Tests
             Assert.True(ApplicationManager.ProfileManager.Connect("job-auth"));
             Assert.True(Service.Eventually(() => wwan.NetworkProperties.IsConnected), "connected");
             Assert.Contains(Service.Host.Log, entry => entry.StartsWith("ConnectTPwithUserPwd"));
-            Assert.True(wwan.NetworkProperties.Disconnect());
-            Assert.True(Service.Eventually(() => wwan.DeviceState.State == PhysicalState.STATE_IDLE), "idle");
+            JobsTests.Disconnect(wwan);
             Assert.True(ApplicationManager.ProfileManager.RemoveProfile(ApplicationManager.ProfileManager.GetProfileItemListByGroup(ProfileGroup.Wwan, false).Find(p => p.ID == "job-auth")));
 
             List<SIMContact> contacts = JobsTests.Await<List<SIMContact>>(done => wwan.GetSimContacts(true, done, false, null), out sender);
