@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using OBRANO.Console;
@@ -39,6 +40,24 @@ namespace OBRANO.Console
 			
 			Logger.Info("Cleanup done");
 		}
+
+		/// <summary>
+		/// Ends the process at once with the given exit code, without waiting for the communicator
+		/// that CleanUp stops in the background.
+		/// </summary>
+		private static void Terminate(int exitCode)
+		{
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+				_exit(exitCode);
+			else
+				TerminateProcess(Process.GetCurrentProcess().Handle, (uint)exitCode);
+		}
+
+		[DllImport("kernel32.dll")]
+		private static extern bool TerminateProcess(IntPtr hProcess, uint uExitCode);
+
+		[DllImport("libc")]
+		private static extern void _exit(int status);
 
 		/// <summary>
 		/// Writes the arguments to the log, each followed by a tab.
@@ -86,7 +105,7 @@ namespace OBRANO.Console
 						ConsoleErrors.PrintError(ConsoleErrors.UnknownParameter);
 							
 						Logger.Info("Zero length arg.");
-						return ConsoleErrors.UnknownParameter;
+						return result = ConsoleErrors.UnknownParameter;
 					}
 
 					LogCommand(args);
@@ -123,7 +142,7 @@ namespace OBRANO.Console
 						
 						ConsoleErrors.PrintError(ConsoleErrors.ServiceNotRunning);
 						CleanUp();
-						return ConsoleErrors.ServiceNotRunning;
+						return result = ConsoleErrors.ServiceNotRunning;
 					}
 					else
 					{
@@ -152,21 +171,22 @@ namespace OBRANO.Console
 				catch (Exception ex)
 				{
 					Logger.Error(string.Format("Exception in Main. {0}, {1}", ex.Message, ex.StackTrace)); 
+					result = ConsoleErrors.UnknownError;
 				}
 				finally
 				{
 					Logger.Info("Exiting main");
 					
-					// The logger is closed before the process is killed, so buffered log text is
+					// The logger is closed before the process is ended, so buffered log text is
 					// written out first.
 					Logger.Close();
 
 					#region Forcefully terminate the current process
 
-					// The process is always killed here, on both the success path and the
-					// exception path.
+					// The process is always ended here at once, as a kill does, with the result as
+					// exit code, on both the success path and the exception path.
 					Process.GetCurrentProcess().Close();
-					Process.GetCurrentProcess().Kill();
+					Terminate(result);
 
 					#endregion
 				}
