@@ -95,11 +95,14 @@ namespace PelsaTor.DataAccessLayer
 
         internal void ReleaseConnection(BaseDatabaseConnection connection)
         {
-            // Runs outside the lock that GetConnection takes. Only a connection that is listed as
+            // Runs under the same lock that GetConnection takes. Only a connection that is listed as
             // in use goes back to the queue, so a double Dispose does not queue it twice.
-            if ((connection != null) && (connection != null) && _inUseDatabaseConnections.Remove(connection))
+            lock (_lockObject)
             {
-                _avilableDatabaseConnections.Enqueue(connection);
+                if ((connection != null) && (connection != null) && _inUseDatabaseConnections.Remove(connection))
+                {
+                    _avilableDatabaseConnections.Enqueue(connection);
+                }
             }
         }
 
