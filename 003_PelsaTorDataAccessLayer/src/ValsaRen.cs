@@ -70,9 +70,8 @@ namespace PelsaTor.DataAccessLayer
             object result = null;
             using (BaseDatabaseConnection connection = _databaseConnectionManager.GetConnection)
             {
-                // No null check here, unlike the other methods, so an empty pool throws a
-                // NullReferenceException.
-                if (connection.IsOpen)
+                // The connection is null when all pooled connections are in use.
+                if (connection != null && connection.IsOpen)
                 {
                     using (DbCommand queryCommand = (DbCommand)connection.ActiveConnection.CreateCommand())
                     {
