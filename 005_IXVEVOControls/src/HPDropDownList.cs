@@ -148,9 +148,9 @@ namespace IXVEVO.Controls
     }
 
     /// <summary>
-    /// Index -1 means no item, and nothing is drawn. A set DisplayMember must name a public
-    /// property or field on every item type with a non-null value, or the lookup or ToString
-    /// throws; other member kinds leave the text empty.
+    /// Index -1 means no item, and nothing is drawn. A set DisplayMember that names no public
+    /// member of the item type falls back to the list's item text; a named property or field must
+    /// have a non-null value, or ToString throws; other member kinds leave the text empty.
     /// </summary>
     private void DrawItemText(Graphics g, Rectangle r, int Index)
     {
@@ -163,7 +163,11 @@ namespace IXVEVO.Controls
         }
         else
         {
-          MemberInfo mi = Items[Index].GetType().GetMember(DisplayMember)[0];
+          MemberInfo[] members = Items[Index].GetType().GetMember(DisplayMember);
+          MemberInfo mi = members.Length > 0 ? members[0] : null;
+          if (mi == null)
+            txt = GetItemText(Items[Index]);
+          else
           switch (mi.MemberType)
           {
             case MemberTypes.Property:

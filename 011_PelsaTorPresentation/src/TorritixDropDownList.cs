@@ -176,9 +176,13 @@ namespace PelsaTor.Presentation
                 }
                 else
                 {
-                    // DisplayMember must name a member of every item's type and that member's
-                    // value must be non-null. If not, [0] or ToString() throws.
-                    MemberInfo member = (Items[Index]).GetType().GetMember(this.DisplayMember)[0];
+                    // A DisplayMember that names no member of the item's type falls back to the
+                    // list's item text; a named member's value must be non-null, or ToString() throws.
+                    MemberInfo[] members = (Items[Index]).GetType().GetMember(this.DisplayMember);
+                    MemberInfo member = members.Length > 0 ? members[0] : null;
+                    if (member == null)
+                        text = GetItemText(Items[Index]);
+                    else
                     switch (member.MemberType)
                     {
                         case MemberTypes.Field:

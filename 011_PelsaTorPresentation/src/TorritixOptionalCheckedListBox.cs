@@ -408,10 +408,13 @@ namespace PelsaTor.Presentation
                 }
                 else
                 {
-                    // DisplayMember must name a public field or property on each item. No match
-                    // makes [0] throw, and any other member kind leaves the text empty.
-                    MemberInfo menberInfo = Items[index].GetType().GetMember(DisplayMember)[0];
-                    
+                    // DisplayMember names a public field or property on each item; no match falls
+                    // back to the list's item text, and any other member kind leaves the text empty.
+                    MemberInfo[] menberInfos = Items[index].GetType().GetMember(DisplayMember);
+                    MemberInfo menberInfo = menberInfos.Length > 0 ? menberInfos[0] : null;
+                    if (menberInfo == null)
+                        sShow = GetItemText(Items[index]);
+                    else
                     switch (menberInfo.MemberType)
                     {
                         case MemberTypes.Field:
