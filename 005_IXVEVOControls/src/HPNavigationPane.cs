@@ -53,7 +53,8 @@ namespace IXVEVO.Controls
                     if (activeButton != null)
                         activeButton.State = NavigationButtonState.Passive;
                     activeButton = value;
-                    activeButton.State = NavigationButtonState.Active;
+                    if (activeButton != null)
+                        activeButton.State = NavigationButtonState.Active;
                 }
             }
         }

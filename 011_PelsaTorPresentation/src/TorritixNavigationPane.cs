@@ -83,7 +83,8 @@ namespace PelsaTor.Presentation
                         activeButton.State = NavigationButtonState.Passive;
 
                     activeButton = value;
-                    activeButton.State = NavigationButtonState.Active;
+                    if (activeButton != null)
+                        activeButton.State = NavigationButtonState.Active;
                 }
             }
         }
