@@ -101,7 +101,7 @@ namespace IXVEVO.Controls
                 int width = (int)s.Width+1;
                 if (this.Left + width > MaxLength)
                 {
-                    width = MaxLength - this.Left;
+                    width = MaxLength - this.Left > 0 ? MaxLength - this.Left : Math.Min(width, MaxLength);
                     s = g.MeasureString(rtbText.Text, rtbText.Font, new Size(width, this.Height));
                     width = (int)s.Width+4;
                 }
