@@ -77,7 +77,7 @@ namespace IXVEVO.Controls
             public static Font LeftNavActiveFont = new Font(SeltaRel.__DEFAULT_FONT_NAME, SeltaRel.__LARGE_FONT_SIZE, FontStyle.Regular, GraphicsUnit.Pixel); 
             public static Font LeftNavNormalFont = new Font(SeltaRel.__DEFAULT_FONT_NAME, SeltaRel.__LARGER_FONT_SIZE, FontStyle.Regular, GraphicsUnit.Pixel); 
 
-            public static Color LeftNavActiveFontColor = Color.FromArgb(6588925);
+            public static Color LeftNavActiveFontColor = Color.FromArgb(255, Color.FromArgb(6588925));
             public static Color LeftNavNormalFontColor = SeltaRel.__DEFAULT_COLOR;        
         }
 
