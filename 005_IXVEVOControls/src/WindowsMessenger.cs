@@ -125,8 +125,11 @@ namespace IXVEVO.Controls
 			// Release unmanaged resources.
 			if (!Handle.Equals(IntPtr.Zero))
 			{
-				// Detaches this object from the window handle.
-				ReleaseHandle();
+				// Destroys the window on Dispose; the finalizer thread can only detach from it.
+				if (disposing)
+					DestroyHandle();
+				else
+					ReleaseHandle();
 			}
 
 			disposed = true;

@@ -102,7 +102,11 @@ namespace PelsaTor.UI.ViewModel
             {
                 if (!this.Handle.Equals(IntPtr.Zero))
                 {
-                    this.ReleaseHandle();
+                    // Destroys the window on Dispose; the finalizer thread can only detach from it.
+                    if (disposing)
+                        this.DestroyHandle();
+                    else
+                        this.ReleaseHandle();
                 }
             }
             this.disposed = true;
