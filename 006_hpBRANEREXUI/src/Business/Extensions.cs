@@ -151,11 +151,13 @@ namespace hp.BRANEREX.UI.Business
             if (((FrameworkElement)element).Name == name)
                 return (FrameworkElement)element;
 
-            // Only the first child at each level is followed, so a named element under any later
-            // sibling is not found.
+            // Children are searched depth-first in index order; the first match is returned.
             int count = VisualTreeHelper.GetChildrenCount(element);
-            if (count > 0)
-                return TryFindChild(VisualTreeHelper.GetChild(element, 0), name);
+            for (int i = 0; i < count; i++)
+            {
+                FrameworkElement found = TryFindChild(VisualTreeHelper.GetChild(element, i), name);
+                if (found != null) return found;
+            }
 
             return null;
         }
@@ -200,7 +202,7 @@ namespace hp.BRANEREX.UI.Business
                 // example virtualized ones), and items must be ListBoxItem or the cast throws.
                 ListBoxItem item = (ListBoxItem)listbox.ItemContainerGenerator.ContainerFromIndex(i);
 
-                if (IsMouseOverTarget(item, getPosition))
+                if (item != null && IsMouseOverTarget(item, getPosition))
                 {
                     index = i;
 
