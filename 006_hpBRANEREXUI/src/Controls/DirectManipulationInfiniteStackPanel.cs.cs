@@ -127,7 +127,7 @@ namespace hp.BRANEREX.UI.Controls
                 _startPosition = _lastPosition = Mouse.GetPosition(this);
                 _moved = false;
                 // Per-frame updates start on press and stay on until the glide settles below 0.1
-                // px.
+                // px, or until release when nothing is left to glide.
                 if (!_handlerAssigned)
                 {
                     _handlerAssigned = true;
@@ -176,6 +176,12 @@ namespace hp.BRANEREX.UI.Controls
                         this.TargetOffset = new Point(this.TargetOffset.X, this.LocationOffset.Y);
                     }
                     
+                }
+                // Nothing left to glide on the scrolling axis: the per-frame updates stop.
+                if ((this.Orientation == Orientation.Horizontal ? this.TargetOffset.X : this.TargetOffset.Y) == 0)
+                {
+                    _handlerAssigned = false;
+                    CompositionTarget.Rendering -= CompositionTarget_RenderingHandler;
                 }
 
             }
@@ -304,7 +310,7 @@ namespace hp.BRANEREX.UI.Controls
             switch (this.Orientation)
             {
                 case Orientation.Horizontal:
-                    _centerPoint = availableSize.Width * 0.5;
+                    _centerPoint = Double.IsInfinity(availableSize.Width) ? InternalChildren.Count * _w * 0.5 : availableSize.Width * 0.5;
                     // Left edge of a slot centred in the view: width 300 and _w 100 give a centre
                     // of 150 and an edge of 100.
                     _offsetCenterPoint = _centerPoint - _w * 0.5;
@@ -323,7 +329,7 @@ namespace hp.BRANEREX.UI.Controls
                     }
                     break;
                 case Orientation.Vertical:
-                    _centerPoint = availableSize.Height * 0.5;
+                    _centerPoint = Double.IsInfinity(availableSize.Height) ? InternalChildren.Count * _h * 0.5 : availableSize.Height * 0.5;
                     _offsetCenterPoint = _centerPoint - _h * 0.5;
                     if (InternalChildren.Count * _h > availableSize.Height)
                     {
@@ -344,11 +350,11 @@ namespace hp.BRANEREX.UI.Controls
 			/// 
             if (Double.IsInfinity(availableSize.Width))
             {
-                availableSize.Width = _panelWidth = _w;
+                availableSize.Width = _panelWidth = this.Orientation == Orientation.Horizontal ? InternalChildren.Count * _w : _w;
             }
             if (Double.IsInfinity(availableSize.Height))
             {
-                availableSize.Height = _panelHeight = _h;
+                availableSize.Height = _panelHeight = this.Orientation == Orientation.Vertical ? InternalChildren.Count * _h : _h;
             }
 
             return availableSize;
@@ -394,7 +400,7 @@ namespace hp.BRANEREX.UI.Controls
             {
                 IndexOffset++;
 				//if the internalChildren Count and the Selected Index is 0 or the same make it 0.
-                if (i == InternalChildren.Count - 1)
+                if (i >= InternalChildren.Count - 1)
                 {
                     i = 0;
                 }
@@ -418,7 +424,7 @@ namespace hp.BRANEREX.UI.Controls
             {
                 IndexOffset++;
                 //if the internalChildren Count and the Selected Index is 0 or the same make it 0.
-                if (i == InternalChildren.Count - 1)
+                if (i >= InternalChildren.Count - 1)
                 {
                     i = 0;
                 }
@@ -433,6 +439,14 @@ namespace hp.BRANEREX.UI.Controls
 		/// Determines the index that should be used to place all the elements in their visible position
         private void ComputeSelectedIndex(double value)
         {
+            double slot = this.Orientation == Orientation.Horizontal ? _w : _h;
+            // Moves of a slot or more are passed on in half-slot steps, so no whole slot is lost.
+            while (slot > 0 && Math.Abs(value) >= slot)
+            {
+                double step = Math.Sign(value) * slot * 0.5;
+                ComputeSelectedIndex(step);
+                value -= step;
+            }
             switch (this.Orientation)
             {
                 case Orientation.Horizontal:
