@@ -120,12 +120,12 @@ namespace hp.BRANEREX.UI.Controls
                             {
                                 TargetOffset = 0;
                             }
-                            else if (snapLocation < DesiredSize.Width - _totalItemExtent)
+                            else if (snapLocation < Math.Min(0, DesiredSize.Width - _totalItemExtent))
                             {
                                 // The most negative allowed offset is the panel size minus the
                                 // content extent, which puts the last item flush with the far
                                 // edge. Example: panel 400, content 1000 gives -600.
-                                TargetOffset = DesiredSize.Width - _totalItemExtent;
+                                TargetOffset = Math.Min(0, DesiredSize.Width - _totalItemExtent);
                             }
                             else
                             {
@@ -153,9 +153,9 @@ namespace hp.BRANEREX.UI.Controls
                             {
                                 TargetOffset = 0;
                             }
-                            else if (snapLocation < DesiredSize.Height - _totalItemExtent)
+                            else if (snapLocation < Math.Min(0, DesiredSize.Height - _totalItemExtent))
                             {
-                                TargetOffset = DesiredSize.Height - _totalItemExtent;
+                                TargetOffset = Math.Min(0, DesiredSize.Height - _totalItemExtent);
                             }
                             else
                             {
@@ -267,11 +267,11 @@ namespace hp.BRANEREX.UI.Controls
                             {
                                 LocationOffset -= LocationOffset * Inertia;
                             }
-                            else if (LocationOffset < DesiredSize.Width - _totalItemExtent - 0.05)
+                            else if (LocationOffset < Math.Min(0, DesiredSize.Width - _totalItemExtent) - 0.05)
                             {
                                 // Springs back toward the end limit (panel size minus content
-                                // extent) when the offset has passed the far edge.
-                                LocationOffset = LocationOffset - (LocationOffset - (DesiredSize.Width - _totalItemExtent)) * Inertia;
+                                // extent, at most 0) when the offset has passed the far edge.
+                                LocationOffset = LocationOffset - (LocationOffset - Math.Min(0, DesiredSize.Width - _totalItemExtent)) * Inertia;
                             }
                             else
                             {
@@ -287,9 +287,9 @@ namespace hp.BRANEREX.UI.Controls
                             {
                                 LocationOffset -= LocationOffset * Inertia;
                             }
-                            else if (LocationOffset < DesiredSize.Height - _totalItemExtent - 0.05)
+                            else if (LocationOffset < Math.Min(0, DesiredSize.Height - _totalItemExtent) - 0.05)
                             {
-                                LocationOffset = LocationOffset - (LocationOffset - (DesiredSize.Height - _totalItemExtent)) * Inertia;
+                                LocationOffset = LocationOffset - (LocationOffset - Math.Min(0, DesiredSize.Height - _totalItemExtent)) * Inertia;
                             }
                             else
                             {
@@ -481,11 +481,11 @@ namespace hp.BRANEREX.UI.Controls
                             // Children whose stored location falls outside the final size are not
                             // arranged in this pass.
                             if (max.X + elem.DesiredSize.Width > 0 && max.X < finalSize.Width)
-                                elem.Arrange(new Rect(LocationOffset + max.X, max.Y, elem.DesiredSize.Width + elem.Margin.Left + elem.Margin.Right, _dimensionExtent));
+                                elem.Arrange(new Rect(LocationOffset + max.X, max.Y, elem.DesiredSize.Width, _dimensionExtent));
                             break;
                         case Orientation.Vertical:
                             if (max.Y + elem.DesiredSize.Height > 0 && max.Y < finalSize.Height)
-                                elem.Arrange(new Rect(max.X, LocationOffset + max.Y, _dimensionExtent, elem.DesiredSize.Height + elem.Margin.Top + elem.Margin.Bottom));
+                                elem.Arrange(new Rect(max.X, LocationOffset + max.Y, _dimensionExtent, elem.DesiredSize.Height));
                             break;
                     }
                 }
@@ -494,10 +494,10 @@ namespace hp.BRANEREX.UI.Controls
                     switch (Orientation)
                     {
                         case Orientation.Horizontal:
-                            elem.Arrange(new Rect(LocationOffset + max.X, max.Y, elem.DesiredSize.Width + elem.Margin.Left + elem.Margin.Right, _dimensionExtent));
+                            elem.Arrange(new Rect(LocationOffset + max.X, max.Y, elem.DesiredSize.Width, _dimensionExtent));
                             break;
                         case Orientation.Vertical:
-                            elem.Arrange(new Rect(max.X, LocationOffset + max.Y, _dimensionExtent, elem.DesiredSize.Height + elem.Margin.Top + elem.Margin.Bottom));
+                            elem.Arrange(new Rect(max.X, LocationOffset + max.Y, _dimensionExtent, elem.DesiredSize.Height));
                             break;
                     }
                 }
@@ -760,7 +760,7 @@ namespace hp.BRANEREX.UI.Controls
             double addedWidth = 0;
             DirectManipulationStackPanel panel = d as DirectManipulationStackPanel;
             //check if the index is valid
-            if (panel.InternalChildren.Count > 0 && panel.SelectedIndex > -1)
+            if (panel.InternalChildren.Count > 0 && panel.SelectedIndex > -1 && panel.SelectedIndex < panel.InternalChildren.Count)
             {
                 // The newly added element is taken to be the last child. It is measured here so
                 // that the drag check below can count it before layout has run.
@@ -915,12 +915,12 @@ namespace hp.BRANEREX.UI.Controls
             switch (Orientation)
             {
                 case Orientation.Horizontal:
-                    // This gives a positive offset, while the drag and snap logic uses a negative
-                    // offset to scroll toward the end.
-                    LocationOffset = _totalItemExtent - ((FrameworkElement)this.Parent).ActualWidth;
+                    // This gives a negative offset (0 when all fits), matching the drag and snap logic, which uses a
+                    // negative offset to scroll toward the end.
+                    LocationOffset = Math.Min(0, ((FrameworkElement)this.Parent).ActualWidth - _totalItemExtent);
                     break;
                 case Orientation.Vertical:
-                    LocationOffset = _totalItemExtent - ((FrameworkElement)this.Parent).ActualHeight;
+                    LocationOffset = Math.Min(0, ((FrameworkElement)this.Parent).ActualHeight - _totalItemExtent);
                     break;
             }
         }
