@@ -168,7 +168,7 @@ namespace hp.BRANEREX.UI.Controls{
                             }
                             else if (TargetOffset == 0)
                             {
-                                TargetOffset = -_h;
+                                TargetOffset = 0;
                             }
                         }
                         else
@@ -307,11 +307,11 @@ namespace hp.BRANEREX.UI.Controls{
                             {
                                 LocationOffset = LocationOffset - (LocationOffset * Inertia);
                             }
-                            else if (LocationOffset < this.ActualHeight - _numRows * _h - 0.05)
+                            else if (LocationOffset < Math.Min(0, this.ActualHeight - _numRows * _h) - 0.05)
                             {
                                 // Overscrolled past the end: decays toward ActualHeight -
-                                // _numRows*_h.
-                                LocationOffset = LocationOffset - ((LocationOffset - (this.ActualHeight - (_numRows * _h))) * Inertia);
+                                // _numRows*_h, at most 0.
+                                LocationOffset = LocationOffset - ((LocationOffset - Math.Min(0, this.ActualHeight - (_numRows * _h))) * Inertia);
                             }
                             else
                             {
@@ -328,9 +328,9 @@ namespace hp.BRANEREX.UI.Controls{
                             {
                                 LocationOffset = LocationOffset - (LocationOffset * Inertia);
                             }
-                            else if (LocationOffset < this.ActualWidth - _numColumns * _w - 0.05)
+                            else if (LocationOffset < Math.Min(0, this.ActualWidth - _numColumns * _w) - 0.05)
                             {
-                                LocationOffset = LocationOffset - ((LocationOffset - (this.ActualWidth - (_numColumns * _w))) * Inertia);
+                                LocationOffset = LocationOffset - ((LocationOffset - Math.Min(0, this.ActualWidth - (_numColumns * _w))) * Inertia);
                             }
                             else
                             {
@@ -451,7 +451,7 @@ namespace hp.BRANEREX.UI.Controls{
 
             // SelectedIndex is used directly as an index into InternalChildren, so it must be
             // below the child count.
-            if (Chp.InternalChildren.Count > 0 && Chp.SelectedIndex > -1)
+            if (Chp.InternalChildren.Count > 0 && Chp.SelectedIndex > -1 && Chp.SelectedIndex < Chp.InternalChildren.Count)
             {
                 FrameworkElement child = Chp.InternalChildren[Chp.SelectedIndex] as FrameworkElement;
 
@@ -818,10 +818,10 @@ namespace hp.BRANEREX.UI.Controls{
             switch (this.Orientation)
             {
                 case Orientation.Horizontal:
-                    LocationOffset = ((SelectedIndex / _numColumns) * child.ActualHeight) + child.ActualHeight - Math.Abs(TargetOffset) - (this.Parent as FrameworkElement).ActualWidth;
+                    LocationOffset = ((SelectedIndex / _numColumns) * child.ActualHeight) + child.ActualHeight - Math.Abs(TargetOffset) - (this.Parent as FrameworkElement).ActualHeight;
                     break;
                 case Orientation.Vertical:
-                    LocationOffset = ((SelectedIndex / _numRows) * child.ActualWidth) + child.ActualWidth - Math.Abs(TargetOffset) - (this.Parent as FrameworkElement).ActualHeight;
+                    LocationOffset = ((SelectedIndex / _numRows) * child.ActualWidth) + child.ActualWidth - Math.Abs(TargetOffset) - (this.Parent as FrameworkElement).ActualWidth;
                     break;
             }
         }
