@@ -714,23 +714,26 @@ namespace hp.BRANEREX.UI.Controls
                 User32.GetMonitorInfo(monitor, monitorInfo);
                 var rcWorkArea = monitorInfo.rcWork;
                 var rcMonitor = monitorInfo.rcMonitor;
+                var source = HwndSource.FromHwnd(hwnd);
+                var toDevice = (source != null && source.CompositionTarget != null) ? source.CompositionTarget.TransformToDevice : Matrix.Identity;
                 mmi.ptMaxPosition.x = Math.Abs(rcWorkArea.Left - rcMonitor.Left);
                 mmi.ptMaxPosition.y = Math.Abs(rcWorkArea.Top - rcMonitor.Top);
                 // When only height may change, the maximized width is held at the current
                 // ActualWidth. The cast to int truncates fractional pixels.
                 if(IsHeightResizeOnly)
                 {
-                    mmi.ptMaxSize.x = (int)ActualWidth;
+                    mmi.ptMaxSize.x = (int)(ActualWidth * toDevice.M11);
                 }
                 else
                 {
                     mmi.ptMaxSize.x = Math.Abs((rcWorkArea.Right - rcWorkArea.Left));
                 }
                 mmi.ptMaxSize.y = Math.Abs((rcWorkArea.Bottom - rcWorkArea.Top));
-                // The track minimum is at least MinWidth/MinHeight, cast to whole pixels, so
-                // dragging an edge with the system size loop cannot go below the WPF minimums.
-                mmi.ptMinTrackSize.x = Math.Max((int)this.MinWidth, mmi.ptMinTrackSize.x);
-                mmi.ptMinTrackSize.y = Math.Max((int)this.MinHeight, mmi.ptMinTrackSize.y);
+                // The track minimum is at least MinWidth/MinHeight in device pixels, cast to whole
+                // pixels, so dragging an edge with the system size loop cannot go below the WPF
+                // minimums.
+                mmi.ptMinTrackSize.x = Math.Max((int)(this.MinWidth * toDevice.M11), mmi.ptMinTrackSize.x);
+                mmi.ptMinTrackSize.y = Math.Max((int)(this.MinHeight * toDevice.M22), mmi.ptMinTrackSize.y);
             }
 
             // The edited struct must be written back into lParam, otherwise Windows never sees the
