@@ -66,13 +66,13 @@ namespace PelsaTor.Presentation
                 return string.Empty;
 
             // Only the first argument with the prefix counts. Its value is the text after the
-            // first ':': "-page:Settings" gives "Settings", and "-location:C:\x" gives "C".
+            // first ':': "-page:Settings" gives "Settings", and "-location:C:\x" gives "C:\x".
             // Without a ':' the result is empty.
             foreach (string arg in args)
             {
                 if (arg.StartsWith(match))
                 {
-                    string[] tokens = arg.Split(':');
+                    string[] tokens = arg.Split(new[] { ':' }, 2);
 
                     if (tokens.Length > 1)
                         return tokens[1];
