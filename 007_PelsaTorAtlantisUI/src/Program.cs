@@ -711,7 +711,7 @@ namespace PelsaTor.Atlantis.UI
             {
                 try
                 {
-                    return AppDomain.CurrentDomain.Load(args.Name);
+                    return Assembly.LoadFrom(Path.GetFullPath(fileName));
                 }
                 catch (Exception excep)
                 {
