@@ -192,7 +192,7 @@ namespace PelsaTor.Atlantis.UI
 
 			// The user is asked to confirm only while connected. Answering No cancels the exit and
 			// keeps the connection.
-			if (wifiController.NetworkProperties.IsConnected)
+			if (wifiController != null && wifiController.NetworkProperties.IsConnected)
 			{
 				if (MessageBoxResult.Yes != MessageBoxViewModel.Show(MessageBoxTypeEnum.ALERT, Properties.Resources.Dash_ReallyExitWhileConnected, MessageBoxButton.YesNo))
 				{
