@@ -60,10 +60,10 @@ namespace PelsaTor.Business
             {
                 case PoundPoundCommandType.PP_RESET:
                     {
-                        // After a successful submit Param holds the response object; otherwise it
-                        // may still be the request, and this cast would throw.
+                        // After a successful submit Param holds the reply; a reply of another type,
+                        // or none, gives an empty response.
                         if (operation.operationCommand != null)
-                            output = (PoundPoundCommandResponseRESET)operation.operationCommand.Param;
+                            output = operation.operationCommand.Param as PoundPoundCommandResponseRESET ?? new PoundPoundCommandResponseRESET();
                         else
                             output = new PoundPoundCommandResponseRESET();
                         break;
@@ -71,7 +71,7 @@ namespace PelsaTor.Business
                 case PoundPoundCommandType.PP_LDF:
                     {
                         if (operation.operationCommand != null)
-                            output = (PoundPoundCommandResponseLDF)operation.operationCommand.Param;
+                            output = operation.operationCommand.Param as PoundPoundCommandResponseLDF ?? new PoundPoundCommandResponseLDF();
                         else
                             output = new PoundPoundCommandResponseLDF();
                         break;
@@ -105,7 +105,7 @@ namespace PelsaTor.Business
                 if (commandStatus == CommandStatus.Success)
                 {
                     if (operationCommand != null)
-                        ldfResponse = (PoundPoundCommandResponseLDF)operationCommand.Param;
+                        ldfResponse = operationCommand.Param as PoundPoundCommandResponseLDF;
                 }
             }
             else if (operationCommand.Param is PoundPoundCommandRequestRESET)
@@ -115,7 +115,7 @@ namespace PelsaTor.Business
                 if (commandStatus == CommandStatus.Success)
                 {
                     if (operationCommand != null)
-                        resetResponse = (PoundPoundCommandResponseRESET)operationCommand.Param;
+                        resetResponse = operationCommand.Param as PoundPoundCommandResponseRESET;
                 }
             }
 
