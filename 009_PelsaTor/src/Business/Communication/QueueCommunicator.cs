@@ -222,10 +222,19 @@ namespace PelsaTor.Business.Communication
                                 _transmitLock.ReleaseWriterLock();
                         }
 
-                        // A send failure leaves this loop and ends the thread through the outer
-                        // catch, so later messages are never sent.
+                        // A send failure is traced and the remaining messages are still sent.
                         while (messagesToSendQueue.Count > 0)
-                            _innerCommunicator.SendMessage(messagesToSendQueue.Dequeue());
+                        {
+                            try
+                            {
+                                _innerCommunicator.SendMessage(messagesToSendQueue.Dequeue());
+                            }
+                            catch (Exception ex)
+                            {
+                                SMTraceUtility.Info(1, string.Format("\nCOMMUNICATION\n\tType:\t{0}\n\tMess:\t{1}", GetType().Name, "QueueCommunicator.OutputThreadStart() send failed!"));
+                                SMTraceUtility.Trace(0, ex);
+                            }
+                        }
                     }
                     finally
                     {
