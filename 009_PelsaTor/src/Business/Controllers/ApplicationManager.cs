@@ -143,6 +143,11 @@ namespace PelsaTor.Business.Controllers
             if (IsInitializationCompleted)
                 return;
 
+            // Clear the previous cycle's result and any signal left from it before waiting again.
+            _communicationResult = null;
+            connectionWaitHandle.Reset();
+            communicationErrorHandle.Reset();
+
             WaitHandle[] waitHandles = new WaitHandle[]
                                        {
                                            connectionWaitHandle, communicationErrorHandle
