@@ -241,11 +241,12 @@ namespace PelsaTor.Business.Controllers
                 IsConnecting = false;
                 IsCancellingConnect = false;
 
-                // Reports the end of a transition only when the controller already holds the same
-                // state, since no DeviceStateChanged would fire for it.
-                if ((conected || disconnecting) &&
-                    !cancellingConnect &&
-                    (Controller.DeviceState.State == newState.State))
+                // Reports the end of a transition when the controller already holds the same
+                // state, or when a cancel ends outside the connection states, since no
+                // DeviceStateChanged reports it then.
+                var current = Controller.DeviceState;
+                if (((conected || disconnecting || cancellingConnect) && current.State == newState.State) ||
+                    (cancellingConnect && !IsInConnectionState(current) && !IsInConnectionState(newState)))
                 {
                     RaiseConnectionStateChangedEvent(GetConnectionState(newState.State));
                 }
