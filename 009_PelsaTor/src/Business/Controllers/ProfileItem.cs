@@ -67,13 +67,14 @@ namespace PelsaTor.Business.Controllers
         {
             if (profile == null) throw new NullReferenceException("UI Profile Manager (Item):IProfile is NULL!");
             // The replacement must belong to the same group, and it is swapped in only when its ID
-            // matches. Gps items always fail this check.
+            // matches.
             if (!_profileObject.Equals(profile))
             {
                 if((_profileGroup != ProfileGroup.Location || !(profile is LocationProfile))
                     && (_profileGroup != ProfileGroup.Wan || !(profile is WanTechnologyProfile))
                     && (_profileGroup != ProfileGroup.Wlan || !(profile is WlanTechnologyProfile))
-                    && (_profileGroup != ProfileGroup.Wwan || !(profile is WwanTechnologyProfile)))
+                    && (_profileGroup != ProfileGroup.Wwan || !(profile is WwanTechnologyProfile))
+                    && (_profileGroup != ProfileGroup.Gps || !(profile is GpsTechnologyProfile)))
                     throw new ArgumentException("UI Profile Manager (Item): Wrong ProfileItem Group: " + profile.ID);
 
                 if (_profileId == profile.ID) _profileObject = profile;
