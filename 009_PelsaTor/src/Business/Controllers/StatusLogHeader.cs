@@ -42,6 +42,7 @@ namespace PelsaTor.Business.Controllers
                 // Reaching the limit means no closing tag was found; defaults are kept.
                 if (headerBuffer.Length == maxHeaderLength)
                 {
+                    headerIsValid = false;
                     SMTraceUtility.Info(TraceLevel.Error, "[StatusLogHeader]: Cannot find Header in Status Log File");
                     SMTraceUtility.Trace(TraceLevel.Error, new StatusLogHeaderInvalidException());                
                 }
@@ -154,8 +155,8 @@ namespace PelsaTor.Business.Controllers
 
                 System.Text.ASCIIEncoding coding = new System.Text.ASCIIEncoding();
                 // GetBuffer returns the whole internal buffer, which can be longer than the
-                // written data; the unused part decodes as trailing zero characters.
-                return coding.GetString(memoryStream.GetBuffer());
+                // written data; only the written length is decoded.
+                return coding.GetString(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
             }
         }
 
