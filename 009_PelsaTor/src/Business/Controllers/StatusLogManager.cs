@@ -180,6 +180,21 @@ namespace PelsaTor.Business.Controllers
                     // The check is repeated on every call until the file shows up. The first time
                     // it is found, every open manager opens its streams.
                     statusLoggingEnabled = File.Exists(statusLogPath);
+                    if (statusLoggingEnabled && null == statusLogHeader)
+                    {
+                        try
+                        {
+                            using (FileStream fs = new FileStream(statusLogPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                            {
+                                statusLogHeader = new StatusLogHeader(fs);
+                            }
+                        }
+                        catch (StatusLogHeaderInvalidException ex)
+                        {
+                            SMTraceUtility.Trace(TraceLevel.TRACE_LOG_ERRORS, ex);
+                            statusLoggingEnabled = false;
+                        }
+                    }
                     if (statusLoggingEnabled)
                     {
                         foreach (StatusLogManager instance in openManagers)
@@ -248,7 +263,8 @@ namespace PelsaTor.Business.Controllers
                     FileInfo info = new FileInfo(statusLogPath);
                     if (openManagers.Count == 0)
                         return;
-                    for (int index = 0; index < (info.Length - this.watcherFileStream.Position) / statusLogHeader.StatusRecordSize; index++)
+                    long newRecordCount = (info.Length - this.watcherFileStream.Position) / statusLogHeader.StatusRecordSize;
+                    for (int index = 0; index < newRecordCount; index++)
                     {
                         StatusRecord record = new StatusRecord(this.watcherFileStream, this.watcherFileStream.Position, false, statusLogHeader.StatusRecordSize);
                         // A record newer than the requested end date ends live following, because
@@ -323,7 +339,7 @@ namespace PelsaTor.Business.Controllers
                         // The scan goes from the newest record back to the header, adding rows in
                         // time order from newest to oldest. It stops early if the filter changes
                         // again.
-                        long i = GetRecordAlignedOffset(this.updaterFileStream.Length);
+                        long i = GetRecordAlignedOffset(this.updaterFileStream.Length) - statusLogHeader.StatusRecordSize;
                         DateTime timestamp = this.updatingEndDate;
                         while ((!filterChanged) && i >= statusLogHeader.HeaderLength && !abortUpdate && !stopUpdate)
                         {
@@ -357,15 +373,15 @@ namespace PelsaTor.Business.Controllers
         {
             if (StatusLoggingEnabled)
             {
-                DataTable table = statusTables[this.requestedStatusType];
-                int rc = table.Rows.Count;
-                if (rc > rowIndex)
-                    return statusTables[this.requestedStatusType].Rows[rowIndex];
-                else
+                lock (updateTableSync)
                 {
-                    SMTraceUtility.Trace(TraceLevel.TRACE_LOG_WARNINGS, new StatusLogIvalidRowException());
-                    return null;
+                    DataTable table = statusTables[this.requestedStatusType];
+                    int rc = table.Rows.Count;
+                    if (rc > rowIndex)
+                        return statusTables[this.requestedStatusType].Rows[rowIndex];
                 }
+                SMTraceUtility.Trace(TraceLevel.TRACE_LOG_WARNINGS, new StatusLogIvalidRowException());
+                return null;
             }
             else
             {
@@ -384,6 +400,7 @@ namespace PelsaTor.Business.Controllers
         /// </summary>
         void AddRow(StatusRecord statusRecord, bool updaterIsAdding)
         {
+            bool countChanged;
             lock (updateTableSync)
             {
                 object[] allItems = new object[] { statusRecord.TimeStamp, (byte)statusRecord.StatusType, statusRecord.Details };
@@ -405,10 +422,12 @@ namespace PelsaTor.Business.Controllers
                 }
                 // The count event fires only when the row is visible under the current type
                 // filter.
-                if ((this.requestedStatusType == StatusRecord.StatusTypes.All || statusRecord.StatusType == this.requestedStatusType) &&
-                    null != this.filteredRowCountChanged)
-                    this.filteredRowCountChanged(this, new RowCountChangedEventArgs(this.RowsCount));
+                countChanged = this.requestedStatusType == StatusRecord.StatusTypes.All || statusRecord.StatusType == this.requestedStatusType;
             }
+            // Raised outside the lock, so a handler that reads rows through GetRow on another
+            // thread cannot deadlock.
+            if (countChanged && null != this.filteredRowCountChanged)
+                this.filteredRowCountChanged(this, new RowCountChangedEventArgs(this.RowsCount));
         }
 
         /// <summary>
