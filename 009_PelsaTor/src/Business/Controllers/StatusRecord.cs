@@ -155,10 +155,11 @@ namespace PelsaTor.Business.Controllers
                 data[6] = (byte)(timeStamp.Millisecond / 100 + 100);
                 data[7] = (byte)(timeStamp.Millisecond % 100 + 100);
                 data[8] = (byte)(statusType + 100);
-                data[9] = (byte)(details.Length / 100 + 100);
-                data[10] = (byte)(details.Length % 100 + 100);
+                int storedLength = Math.Min(details.Length, StatusRecordSize - 11);
+                data[9] = (byte)(storedLength / 100 + 100);
+                data[10] = (byte)(storedLength % 100 + 100);
                 byte[] messsageBytes = new ASCIIEncoding().GetBytes(details);
-                Array.Copy(messsageBytes, 0, data, 11, Math.Min(StatusRecordSize, messsageBytes.Length));
+                Array.Copy(messsageBytes, 0, data, 11, Math.Min(StatusRecordSize - 11, messsageBytes.Length));
 
                 return data;
             }
