@@ -895,6 +895,9 @@ namespace PelsaTor.Business.Controllers
             {
                 foreach (INetworkProperties device in DeviceManager.Instance.NetworkDevices)
                 {
+                    if (!device.NetworkProperties.IsConnected)
+                        continue;
+
                     TechnologyProfile technologyProfile = ProfileManager.Instance.GetTechnologyProfile(device.NetworkProperties.ActiveProfile);
 
                     if (technologyProfile != null && technologyProfile.UseVPN)
@@ -1045,12 +1048,13 @@ namespace PelsaTor.Business.Controllers
                     break;
                 case VpnWrapper.ClientType.Nortel:
                 case VpnWrapper.ClientType.Checkpoint:
-                    // The profile name must be a key of this dictionary, otherwise the indexer
-                    // throws KeyNotFoundException.
+                    // A profile name that is not a key of this dictionary is treated as not
+                    // saved.
                     Dictionary<string, bool> installedProfiles = GetProfiles(this.clientType);
 
                     // check whether requested profile is return from the vpn manager (e.g. exists in installed vpn client)
-                    bool saved = installedProfiles[vpnProfile.ProfileName];
+                    bool saved;
+                    installedProfiles.TryGetValue(vpnProfile.ProfileName, out saved);
 
                     // if profile doesn't exist then create it
                     if (!saved)
@@ -1091,9 +1095,12 @@ namespace PelsaTor.Business.Controllers
             }
 
             // Writes the field directly so that a successful connect does not replay a queued
-            // trigger. A failed connect leaves the status as Processing.
+            // trigger. A failed connect returns to Idle through the property, replaying a queued
+            // trigger.
             if (bConnected)
                 connectionTriggerStatus = ConnectionTriggerStatusType.Idle;
+            else
+                ConnectionTriggerStatus = ConnectionTriggerStatusType.Idle;
         }
 
         public event GenericEventHandler<OperationResults> ConnectionOperationFinished;
