@@ -62,10 +62,10 @@ namespace PelsaTor.Business.Controllers
             WwanPresentation.ResponseResult rsp = GetActivationInfo(out bbActInfo);
             // The cached value changes only on a success code. Failures are traced and leave it as
             // it was.
-            if (rsp != null && rsp.code == (int)WwanPresentation.SoapResult.Success)
+            if (rsp != null && rsp.code == (int)WwanPresentation.SoapResult.Success && bbActInfo != null)
             {
                 // The response can be null even on success (GetActivationInfo traces that case),
-                // and this line would then throw.
+                // so that case is handled as a failure.
                 _providerXml = bbActInfo.ProviderXml;
                 SMTraceUtility.Info(SMTraceLevel.Info, "_wwanController.Activation.UpdateProviderXml();_providerXml=" + _providerXml);
 
