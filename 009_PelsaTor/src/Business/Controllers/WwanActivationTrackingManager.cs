@@ -104,7 +104,7 @@ namespace PelsaTor.Business.Controllers
         /// </summary>
         public void TrackActivation(WwanDeviceInfo currentWwanDeviceInfo, string currentCarrierKey)
         {
-            if (isUploading) return;
+            if (isUploading || globalData == null) return;
 
             wwanDeviceInfo = currentWwanDeviceInfo;
             _carrierKey = currentCarrierKey;
