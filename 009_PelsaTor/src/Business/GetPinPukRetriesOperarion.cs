@@ -70,13 +70,13 @@ namespace PelsaTor.Business
         }
 
         /// <summary>
-        /// Any delivered value is stored, but the result is always marked Failure. The caller gets
+        /// Any delivered value is stored, and the result is marked Success. The caller gets
         /// the value through onFinished.
         /// </summary>
         protected override void CheckOperationStatus(PinPukRetries newStatus)
         {
             _pinPukRetries = newStatus;
-            OperationResult = OperationResults.Failure;
+            OperationResult = OperationResults.Success;
         }
 
         /// <summary>
