@@ -69,12 +69,22 @@ namespace PelsaTor.Presentation
 		}
 
 		/// <summary>
-		/// The finalizer calls Stop, which unhooks from the shared communicator and stops it. Any
-		/// Stop exception is traced and rethrown on the finalizer thread.
+		/// The finalizer calls Stop only while this is still the current instance, which unhooks
+		/// from the shared communicator and stops it. Any Stop exception is traced and not rethrown
+		/// on the finalizer thread.
 		/// </summary>
 		~ApplicationController()
 		{
-			Dispose();
+			if (instance == this)
+			{
+				try
+				{
+					Dispose();
+				}
+				catch (Exception)
+				{
+				}
+			}
 		}
 		#endregion
 
@@ -382,7 +392,7 @@ namespace PelsaTor.Presentation
 				// 200000 ms (about 3.3 minutes). Because Start runs Initialize on a pool thread,
 				// this wait never blocks the caller of Start.
 				bool sucess = connectionWaitHandle.WaitOne(CONNECTION_WAIT_TIMEOUT, false);
-				if (!sucess)
+				if (!sucess || _communicationResult != true)
 				{
                     SMTraceUtility.Info(TRACE.INFO, "UCM::ApplicationController Failed Initializing");
 					throw new ApplicationException("Failed to connect to service.");
@@ -467,8 +477,8 @@ namespace PelsaTor.Presentation
             _watch.Stop();
             SMTraceUtility.Info(TRACE.UCM, "UCM::ApplicationController Calling EndComunication in " + _watch.ElapsedMilliseconds);
 			CommunicateEventHandler asyncDelegate = (CommunicateEventHandler)result.AsyncState;
-			// The outcome of Communicate is stored here but not checked by Initialize. Initialize
-			// treats the handle being set as success even when every try failed.
+			// The outcome of Communicate is stored here and checked by Initialize once the handle
+			// is set.
 			_communicationResult = asyncDelegate.EndInvoke(result);
 			// Setting the handle releases the WaitOne in Initialize. AutoResetEvent lets only one
 			// waiter through per Set, and the event is static, so it is shared by every instance.
@@ -500,13 +510,21 @@ namespace PelsaTor.Presentation
         }
 		/// <summary>
 		/// EndInvoke rethrows any exception from Initialize, including the connect timeout, on this
-		/// callback thread. In that case neither InitializationComplete nor _isInitialized = true
-		/// is reached.
+		/// callback thread, where it is traced and not passed on. In that case neither
+		/// InitializationComplete nor _isInitialized = true is reached.
 		/// </summary>
 		private void EndInitialization(IAsyncResult ar)
 		{
 			MethodInvoker method = ar.AsyncState as MethodInvoker;
-			method.EndInvoke(ar);
+			try
+			{
+				method.EndInvoke(ar);
+			}
+			catch (Exception ex)
+			{
+				SMTraceUtility.Trace(TRACE.FATAL, ex);
+				return;
+			}
             // Subscribers are notified before _isInitialized is set. A handler that calls back
             // into Initialize during this notification would therefore not be short-circuited.
             if (_initializationComplete != null)
