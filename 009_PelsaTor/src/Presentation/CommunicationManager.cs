@@ -15,26 +15,25 @@ namespace PelsaTor.Presentation {
         private const int _connectRetries = 44;
 
         private static readonly object _locker = new object();
-        private static Communicator _communicator;
+        private static volatile Communicator _communicator;
 
         private static SocketCommunicator _innerSocketCommunicator;
 
         internal static Communicator GetCommunicator() {
-            // The outer checks are unlocked and _communicator is assigned outside the lock, so
-            // concurrent first calls may build more than one QueueCommunicator; only the socket
-            // communicator is created under the lock.
+            // The outer check is unlocked; both the socket communicator and the
+            // QueueCommunicator are created under the lock, so only one of each is built.
             if (_communicator == null) {
-                if (_innerSocketCommunicator == null) {
-                    lock (_locker) {
+                lock (_locker) {
+                    if (_communicator == null) {
                         SMTraceUtility.Info(TraceLevel.Normal, "UCM::CommunicationManager GetCommunicator functio");
                         if (_innerSocketCommunicator == null) {
                             _innerSocketCommunicator = new SocketCommunicator(_localhost, _port, _connectRetries);
                         }
                         SMTraceUtility.Info(TraceLevel.Normal, "UCM::CommunicationManager Created  SocketCommunicator");
+                        _communicator = new QueueCommunicator(_innerSocketCommunicator, true);
+                        SMTraceUtility.Info(TraceLevel.Normal, "UCM::CommunicationManager Created  Queue Communicator");
                     }
                 }
-                _communicator = new QueueCommunicator(_innerSocketCommunicator, true);
-                SMTraceUtility.Info(TraceLevel.Normal, "UCM::CommunicationManager Created  Queue Communicator");
             }
             return _communicator;
         }

@@ -14,41 +14,37 @@ namespace PelsaTor.Business.Communication
         private const int _connectRetries = 5;
         private static string _serviceHost = @"localhost";
         private static int _port = 3979;
-        private static Communicator _communicator;
+        private static volatile Communicator _communicator;
         private static SocketCommunicator _innerSocketCommunicator;
 
         internal static Communicator GetCommunicator()
         {
             if (_communicator == null)
             {
-                if (_innerSocketCommunicator == null)
+                // Checked again inside the lock so that two threads cannot build two socket
+                // communicators or two queue communicators.
+                lock (_locker)
                 {
-                    // Checked again inside the lock so that two threads cannot both build a socket
-                    // communicator.
-                    lock (_locker)
+                    if (_innerSocketCommunicator == null)
                     {
-                        if (_innerSocketCommunicator == null)
+                        string port = System.Configuration.ConfigurationManager.AppSettings["PortNumber"];
+                        if (!string.IsNullOrEmpty(port))
                         {
-                            string port = System.Configuration.ConfigurationManager.AppSettings["PortNumber"];
-                            if (!string.IsNullOrEmpty(port))
-                            {
-                                // Throws on a setting that is not a number; when the setting is
-                                // missing or empty, port 3979 is used.
-                                _port = int.Parse(port);
-                            }
-                            string address = System.Configuration.ConfigurationManager.AppSettings["IPAddress"];
-                            if (!string.IsNullOrEmpty(address))
-                            {
-                                _serviceHost = address;
-                            }
-
-                            _innerSocketCommunicator = new SocketCommunicator(_serviceHost, _port, _connectRetries);
+                            // Throws on a setting that is not a number; when the setting is
+                            // missing or empty, port 3979 is used.
+                            _port = int.Parse(port);
                         }
+                        string address = System.Configuration.ConfigurationManager.AppSettings["IPAddress"];
+                        if (!string.IsNullOrEmpty(address))
+                        {
+                            _serviceHost = address;
+                        }
+
+                        _innerSocketCommunicator = new SocketCommunicator(_serviceHost, _port, _connectRetries);
                     }
+                    if (_communicator == null)
+                        _communicator = new QueueCommunicator(_innerSocketCommunicator, true);
                 }
-                // Created outside the lock, so two threads racing here can each build a wrapper
-                // around the same socket communicator.
-                _communicator = new QueueCommunicator(_innerSocketCommunicator, true);
             }
             return _communicator;
         }
