@@ -180,9 +180,9 @@ namespace PelsaTor.Presentation
 				SMTraceUtility.Trace(0,
 					string.Format("\nCOMMUNICATION\n\tType:\t{0}\n\tMess:\t{1}\n\tException:\t{2}",
 					this.GetType().Name, "Communicator.Execute() execution failed!", SMTraceUtility.FormatException(ex)));
-				// Only the response handle is removed here; the send handle stays in its
-				// dictionary under this key.
+				// Both the response handle and the send handle are removed here.
 				KillResponceWaitHandle(key);
+				KillSendWaitHandle(key);
 				return null;
 			}
 
@@ -208,6 +208,7 @@ namespace PelsaTor.Presentation
 				_nonSentCommandCount++;
 				if (_nonSentCommandCount >= 3)
 				{
+					KillResponceWaitHandle(key);
 					throw new ApplicationException(exceptionMessage);
 				}
 			}
