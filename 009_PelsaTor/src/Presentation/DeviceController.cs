@@ -225,8 +225,8 @@ namespace PelsaTor.Presentation
         }
 
         /// <summary>
-        /// Builds one device per TechnologyType value except Unknown and Invalid. Every other enum
-        /// value, All included, is passed to NetworkDevice.Create.
+        /// Builds one device per TechnologyType value except Unknown, Invalid and All. Every other
+        /// enum value is passed to NetworkDevice.Create.
         /// </summary>
         private void InitDevicesInfo()
         {
@@ -235,6 +235,7 @@ namespace PelsaTor.Presentation
             foreach (TechnologyType technologyType in Enum.GetValues(typeof(TechnologyType))) {
                 switch (technologyType) {
                     case TechnologyType.Unknown:
+                    case TechnologyType.All:
                     case TechnologyType.Invalid: continue;
                 }
                 // Dictionary.Add throws on a duplicate key. That is possible only if two enum
@@ -792,9 +793,9 @@ namespace PelsaTor.Presentation
                 case RadioType.Wwan:
                     technologyType = TechnologyType.Wwan;
                     break;
-                // This case label is an arithmetic sum of two flags, so it matches only that exact
+                // This case label combines two flags, so it matches only that exact
                 // combination.
-                case RadioType.BluetoothRadio + RadioType.Wlan:
+                case RadioType.BluetoothRadio | RadioType.Wlan:
                     // cannot map in this case
                     break;
             }
@@ -1018,7 +1019,7 @@ namespace PelsaTor.Presentation
 
         /// <summary>
         /// True as soon as one radio device has its signal on. An unexpected key such as All
-        /// throws, and InitDevicesInfo does add that key.
+        /// throws, and InitDevicesInfo does not add that key.
         /// </summary>
         public bool IsAnyRadioDeviceEnabled()
         {
