@@ -11,7 +11,7 @@ namespace PelsaTor.Presentation
 	public sealed class DeviceLAN : NetworkDevice2
 	{
 		public DeviceLAN()
-			: base(TechnologyType.WIFI)
+			: base(TechnologyType.LAN)
 		{
 
 		}
