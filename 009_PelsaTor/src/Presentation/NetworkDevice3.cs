@@ -21,6 +21,7 @@ namespace PelsaTor.Presentation {
 
         protected NetworkDevice3(TechnologyType technologyType)
             : base(technologyType) {
+            this.connectionStartTimeStamp = this.invalidTimeStamp;
         }
 
         public TimeSpan UIObservedConnectionTimeSpan {
