@@ -1650,7 +1650,7 @@ namespace PelsaTor.Presentation.ProfileManagement
 				throw new Exception("LocationProfileController failed. Active Location Profile wasn't found, " +
 					"List is incorrect.");
 
-			else if (listActvProf.Length == 1)
+			else if (listActvProf.Length == 1 && listActvProf[0] != "_default_")
 			{
 				ProfileItem curProfileItem = this[listActvProf[0]];
 				if (curProfileItem == null)
