@@ -240,7 +240,14 @@ namespace PelsaTor.Presentation
                         while (messagesToBeSent.Count > 0)
                         {
                             QueueItem item = messagesToBeSent.Dequeue();
-                            _innerCommunicator.SendMessage(item.Message, item.OnMessageSent);
+                            try
+                            {
+                                _innerCommunicator.SendMessage(item.Message, item.OnMessageSent);
+                            }
+                            catch (Exception sendError)
+                            {
+                                PelsaTor.Common.SMTraceUtility.Trace(SeverityLevel.Fatal, sendError);
+                            }
                         }
                     }
                     finally
@@ -257,8 +264,8 @@ namespace PelsaTor.Presentation
             }
             catch (Exception e)
             {
-                // Any send exception ends the thread for good. Later messages stay queued until
-                // the next restart.
+                // An exception outside a single send ends the thread for good. Later messages stay
+                // queued until the next restart.
                 PelsaTor.Common.SMTraceUtility.Trace(SeverityLevel.Fatal, e);
             }
         }
