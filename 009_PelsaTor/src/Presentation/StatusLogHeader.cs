@@ -82,7 +82,7 @@ namespace PelsaTor.Presentation
                 XmlSerializer serializer = new XmlSerializer(this.GetType());
                 MemoryStream memoryStream = new MemoryStream();
                 serializer.Serialize(memoryStream, this);
-                return (new ASCIIEncoding()).GetString(memoryStream.GetBuffer());
+                return (new ASCIIEncoding()).GetString(memoryStream.ToArray());
             }
         }
 
