@@ -116,6 +116,19 @@ namespace PelsaTor.Presentation
                     statusLoggingEnabled = File.Exists(StatusLogManager.statusLogPath);
                     if (statusLoggingEnabled == true)
                     {
+                        try
+                        {
+                            using (FileStream logFile = new FileStream(statusLogPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                            {
+                                statusLogHeader = new StatusLogHeader(logFile);
+                            }
+                        }
+                        catch (Exception)
+                        {
+                            // A header not yet written whole is read again on the next check.
+                            statusLoggingEnabled = false;
+                            return false;
+                        }
                         foreach (StatusLogManager manager in openManagers)
                         {
                             // Opens the streams and starts an updater for each manager that was
@@ -140,7 +153,8 @@ namespace PelsaTor.Presentation
 
                         // Reads only whole records added since the last read; integer division
                         // drops a trailing partial record until a later size change completes it.
-                        for (int i = 0; i < (logFileInfo.Length - watcherFileStream.Position) / statusLogHeader.StatusRecordSize; i++)
+                        long newRecordCount = (logFileInfo.Length - watcherFileStream.Position) / statusLogHeader.StatusRecordSize;
+                        for (long i = 0; i < newRecordCount; i++)
                         {
                             StatusRecord record = new StatusRecord(watcherFileStream, watcherFileStream.Position, false, statusLogHeader.StatusRecordSize);
                             // Records newer than the requested end date stop the live feed for
@@ -202,7 +216,7 @@ namespace PelsaTor.Presentation
                             // Scanning runs backwards from the last whole record, so rows are
                             // appended newest first; a partial record at the tail is skipped by
                             // aligning down to the record boundary.
-                            long offset = GetRecordAlignedOffset(updaterFileStream.Length);
+                            long offset = GetRecordAlignedOffset(updaterFileStream.Length) - statusLogHeader.StatusRecordSize;
                             DateTime timeStamp = updatingEndDate;
                             // The loop stops early when a new filter arrives, when the log is
                             // being cleared, or when this manager is disposed, so a restart never
@@ -260,16 +274,19 @@ namespace PelsaTor.Presentation
 
             // A filter must be set first, since that call creates the tables; before it, this
             // lookup throws.
-            DataTable table = statusTables[requestedStatusType];
-            int count = table.Rows.Count;
+            lock (updateTableSync)
+            {
+                DataTable table = statusTables[requestedStatusType];
+                int count = table.Rows.Count;
 
-            if (count > rowIndex)
-            {
-                return statusTables[requestedStatusType].Rows[rowIndex];
-            }
-            else
-            {
-                throw new StatusLogIvalidRowException();
+                if (count > rowIndex)
+                {
+                    return statusTables[requestedStatusType].Rows[rowIndex];
+                }
+                else
+                {
+                    throw new StatusLogIvalidRowException();
+                }
             }
 
         }
@@ -277,6 +294,7 @@ namespace PelsaTor.Presentation
 
         private void AddRow(StatusRecord statusRecord, bool updaterIsAdding)
         {
+            bool countChanged;
             lock (updateTableSync)
             {
                 // Column order matches the three untyped columns: timestamp, status type as a
@@ -309,12 +327,12 @@ namespace PelsaTor.Presentation
 
                 // The count event fires only when the changed table is the one the current filter
                 // shows.
-                if (this.requestedStatusType == StatusRecord.StatusTypes.All || statusRecord.StatusType == requestedStatusType)
-                {
-                    if (FilteredRowCountChanged != null)
-                        FilteredRowCountChanged(this, new RowCountChangedEventArgs(this.RowsCount));
-                }
+                countChanged = this.requestedStatusType == StatusRecord.StatusTypes.All || statusRecord.StatusType == requestedStatusType;
             }
+            // Raised outside the lock, so a handler that reads rows through GetRow on another
+            // thread cannot deadlock.
+            if (countChanged && FilteredRowCountChanged != null)
+                FilteredRowCountChanged(this, new RowCountChangedEventArgs(this.RowsCount));
         }
 
         private long GetRecordAlignedOffset(long offset)
