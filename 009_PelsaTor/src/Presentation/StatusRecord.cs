@@ -68,7 +68,7 @@ namespace PelsaTor.Presentation
                     // Fields are stored plus 100 so no byte is zero or 0xFF; milliseconds are
                     // split in two, e.g. 457 ms is stored as 104 and 157.
                     timeStamp = new DateTime(buffer[0] + 1900, //Err, year is repreasented as byte offset from 1900. 
-                                             buffer[1] - 100+1, //month is normally from 1 to 12. encoded from 2 to 13.
+                                             buffer[1] - 100+1, //month is normally from 1 to 12. encoded from 100 to 111.
                                              buffer[2] - 100, buffer[3] - 100, buffer[4] - 100,
                                              buffer[5] - 100,
                                              (buffer[6] - 100) * 100 + (buffer[7] - 100)); // Values > 99ms most be encoded in two + bytes.
@@ -143,7 +143,7 @@ namespace PelsaTor.Presentation
                 object byteData = new byte[StatusRecordSize];
 
                 ((byte[])byteData)[0] = (byte)(timeStamp.Year - 1900);
-                ((byte[])byteData)[1] = (byte)(timeStamp.Month + 100);
+                ((byte[])byteData)[1] = (byte)(timeStamp.Month - 1 + 100);
                 ((byte[])byteData)[2] = (byte)(timeStamp.Day + 100);
                 ((byte[])byteData)[3] = (byte)(timeStamp.Hour + 100);
                 ((byte[])byteData)[4] = (byte)(timeStamp.Minute + 100);
@@ -153,13 +153,14 @@ namespace PelsaTor.Presentation
 
                 ((byte[])byteData)[8] = (byte)((int)statusType + 100);
 
-                ((byte[])byteData)[9] = (byte)((details.Length / 100) + 100);
-                ((byte[])byteData)[10] = (byte)((details.Length % 100) + 100);
+                int storedLength = Math.Min(details.Length, StatusRecordSize - 11);
+                ((byte[])byteData)[9] = (byte)((storedLength / 100) + 100);
+                ((byte[])byteData)[10] = (byte)((storedLength % 100) + 100);
 
                 byte[] recordDetail = new System.Text.ASCIIEncoding().GetBytes(details);
 
-                // Text longer than the space after the 11-byte header is cut, but the stored
-                // length is not reduced to match.
+                // Text longer than the space after the 11-byte header is cut, and the stored
+                // length is reduced to match.
                 Array.Copy(recordDetail, 0, (byte[])byteData, 11, Math.Min(StatusRecordSize - 11, recordDetail.Length) );
 
                 return (byte[])byteData;
