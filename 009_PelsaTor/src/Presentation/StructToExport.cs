@@ -12,7 +12,7 @@ namespace PelsaTor.Presentation
     [XmlInclude(typeof(WlanTechnologyProfile))]
     [XmlInclude(typeof(WwanTechnologyProfile))]
     [XmlInclude(typeof(WanTechnologyProfile))]
-
+    [XmlInclude(typeof(GpsTechnologyProfile))]
     [XmlInclude(typeof(CatcherSettings))]
     [XmlInclude(typeof(ProgramSettings))]
     [XmlInclude(typeof(LocationSettings))]
