@@ -24,11 +24,13 @@ namespace PelsaTor.Common
 
 			if (!string.IsNullOrEmpty(settings.ActionMutexName))
 			{
-                mutex = new Mutex(true, settings.ActionMutexName, out createdNew);
+                Mutex newMutex = new Mutex(true, settings.ActionMutexName, out createdNew);
 				if (!createdNew)
 				{
+					newMutex.Close();
 					return false;
 				}
+				mutex = newMutex;
 			}
 			HttpUpload httpUpload = new HttpUpload(settings);
 			AsyncHttpUploadCaller caller = new AsyncHttpUploadCaller(httpUpload.Upload);
