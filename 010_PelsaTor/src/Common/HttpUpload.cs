@@ -59,6 +59,7 @@ namespace PelsaTor.Common
                 {
                     uploadResult.ExceptionSource = UploadExceptionSource.GettingResponseObj;
                     uploadResult.UploadException = e;
+                    if (e.Response != null) e.Response.Close();
                     return bRet;
                 }
                 uploadResult.StatusCode = response.StatusCode;
