@@ -41,7 +41,7 @@ namespace PelsaTor.Common.NetworkDetect
 			public const uint AF_INET = 2;
 
 			// IPV6 address family enumeration
-			public const uint AF_INET6 = 26;
+			public const uint AF_INET6 = 23;
 
 			// address family unspecified
 			public const uint AF_UNSPEC = 0;
@@ -215,6 +215,8 @@ namespace PelsaTor.Common.NetworkDetect
 			 public uint OperStatus;
 			 public uint Ipv6IfIndex;
 			 public uint ZoneIndices;
+			 [MarshalAs(UnmanagedType.ByValArray, SizeConst = 15)]
+			 private uint[] ZoneIndicesRemainder;
 			 public IntPtr FirstPrefix;
 		}
 
