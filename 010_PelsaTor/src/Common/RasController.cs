@@ -1386,6 +1386,7 @@ namespace PelsaTor.Common
 			// The buffer is sized from the reported entry size; if that is smaller than the
 			// managed RASENTRY, StructureToPtr would write past it.
 			IntPtr intPtrRasEntry = Marshal.AllocHGlobal((int)lpRasEntry.dwSize);
+			Marshal.Copy(new byte[(int)lpRasEntry.dwSize], 0, intPtrRasEntry, (int)lpRasEntry.dwSize);
 			Marshal.StructureToPtr(lpRasEntry, intPtrRasEntry, false);
 
 			UInt32 returnValue2 =
@@ -1473,8 +1474,13 @@ namespace PelsaTor.Common
 			uint lpcDevices = 0;
 			uint result = RasEnumDevices(lpRasDevInfo, ref lpcb, ref lpcDevices);
 
-			// The first buffer is freed before its result is checked, so on success with one
-			// device nothing is read and the list stays empty.
+			// On success with one device, that device is read before the first buffer is freed.
+			if (result == SUCCESS && lpcDevices != 0)
+			{
+				RASDEVINFO singleDevice = (RASDEVINFO)Marshal.PtrToStructure(lpRasDevInfo, typeof(RASDEVINFO));
+				if (string.Compare(singleDevice.szDeviceType, RASDT_Modem, true) == 0)
+					deviceItems.Add(singleDevice.szDeviceName);
+			}
 			Marshal.FreeHGlobal(lpRasDevInfo);
 
 			// retry if the buffer size is not enough
