@@ -113,10 +113,8 @@ namespace PelsaTor.Common
             try
             {
                 IntPtr result;
-                // retVal is true whenever no managed exception occurs, whatever result code the
-                // API returns.
-                RegAPI.RegCreateKey(hkey.DangerousGetHandle(), name, out result);
-                retVal = true;
+                // retVal is true only when the API reports success and no managed exception occurs.
+                retVal = RegAPI.RegCreateKey(hkey.DangerousGetHandle(), name, out result) == 0;
             }
             catch (Exception e) { SMTraceUtility.Trace((int)SMTrace.Category.UTIL, e.ToString()); }
 
@@ -212,16 +210,18 @@ namespace PelsaTor.Common
                     }
                 case (uint)RegistryValueKind.DWord:
                     {
-                        ret = RegAPI.RegQueryValueEx(hkey.DangerousGetHandle(), name, 0, out type, lpData, ref cbBytes);
+                        byte[] blob = new byte[cbBytes];
+                        ret = RegAPI.RegQueryValueEx(hkey.DangerousGetHandle(), name, 0, out type, blob, ref cbBytes);
                         if (ret == 0)
-                            return int.Parse(lpData.ToString());
+                            return BitConverter.ToInt32(blob, 0);
                         return defaultValue;
                     }
                 case (uint)RegistryValueKind.QWord:
                     {
-                        ret = RegAPI.RegQueryValueEx(hkey.DangerousGetHandle(), name, 0, out type, lpData, ref cbBytes);
+                        byte[] blob = new byte[cbBytes];
+                        ret = RegAPI.RegQueryValueEx(hkey.DangerousGetHandle(), name, 0, out type, blob, ref cbBytes);
                         if (ret == 0)
-                            return long.Parse(lpData.ToString());
+                            return BitConverter.ToInt64(blob, 0);
                         return defaultValue;
                     }
                 default:
