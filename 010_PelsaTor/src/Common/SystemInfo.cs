@@ -220,9 +220,13 @@ namespace PelsaTor.Common
 				p.Start();
 				outputText.Append(p.StandardOutput.ReadToEnd());
 				string outputString = outputText.ToString();
-				// Plain substring test over whoami's CSV group list, so any group whose name
-				// contains "Administrator" counts.
-				admin = outputString.Contains("Administrator");
+				// Checks the enabled, non-deny-only groups of the current token for the
+				// built-in Administrators SID, independent of the system language.
+				using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
+				{
+					admin = identity.Groups != null &&
+						identity.Groups.Contains(new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null));
+				}
 			}
 			catch (Exception e)
 			{
