@@ -21,7 +21,7 @@ namespace PelsaTor.Common
 						// OEM Smbios Type 208 is 0xD0
 						if (type == 0xD0)
 							return SmbiosTableD0Information(count, data);
-						byte len = data[count + 1];
+						int len = data[count + 1];
 						// The next block is "Structure Table-String-set"... Determine the end of the current block and then skip to its completion
 						while (data[count + len] != 0 || data[count + len + 1] != 0)
 							len++;
