@@ -129,7 +129,7 @@ namespace PelsaTor.Presentation
             // 300, the width becomes 150 and the text is re-measured so it wraps at that width.
             if (Left + RtbNewWidth > MaxLength)
             {
-                RtbNewWidth = MaxLength - Left;
+                RtbNewWidth = (Left < MaxLength) ? MaxLength - Left : MaxLength;
                 SizeRtb = gfx.MeasureString(rtbText.Text, rtbText.Font,
                             new Size(RtbNewWidth, this.Height));
                 RtbNewWidth = (int)SizeRtb.Width + 4;
