@@ -65,19 +65,23 @@ namespace PelsaTor.Controls
         {
             // Each rebuild discards all children and resets the measured maximum, so autosize
             // reflects only the current text and width.
+            for (int i = this.Controls.Count - 1; i >= 0; i--)
+                this.Controls[i].Dispose();
             this.Controls.Clear();
             _maxStringLength = 0f;
             if (string.IsNullOrEmpty(_text))
                 return;
             int labelLocationY = _padding.Top;
             string[] ss = _text.Replace("\r", "").Split('\n');
+            bool firstLine = true;
             foreach (string s in ss)
             {
                 int labelLocationX = _padding.Left;
                 // The first source line starts at the top padding. Each later one advances by
                 // LabelHeight on top of any wrap advances.
-                if (labelLocationY != _padding.Top)
+                if (!firstLine)
                     labelLocationY += _height;
+                firstLine = false;
                 string text = s;
                 // Horizontal margins plus 8 px are kept free. displayLength is a character count
                 // from GetMaxLength.
@@ -98,12 +102,12 @@ namespace PelsaTor.Controls
                         }
                         else
                             labelLocationX = l.Location.X + l.Width;
-                        // Replace throws on an empty search string, so an empty piece ends this
-                        // line.
+                        // An empty piece would remove nothing and be split again forever, so it
+                        // ends this line.
                         if (targetStrings[0].Length == 0)//first target string is empty
                             break;
 
-                        text = text.Trim().Replace(targetStrings[0], "").Trim();
+                        text = RemoveFirst(text.Trim(), targetStrings[0]).Trim();
                         displayLength = GetMaxLength(text, this.Width - Margin.Left - Margin.Right - 8 - labelLocationX);
                         // When the next word, with any link shown by its display part, does not
                         // fit in the remaining width, wrap now and re-measure at full width.
@@ -122,9 +126,10 @@ namespace PelsaTor.Controls
                         // one.
                         string link = text.Substring(0, text.IndexOf('}') + 1);
                         string f = link.Split('|')[0];
-                        // A link that does not fit is not placed here. The row advances by
-                        // LabelHeight and the same text is split again at full width.
-                        if (f.Length > displayLength)
+                        // A link that does not fit, and is not already at the row start, is not
+                        // placed here. The row advances by LabelHeight and the same text is split
+                        // again at full width.
+                        if (f.Length > displayLength && labelLocationX != _padding.Left)
                         {
                             labelLocationX = _padding.Left;
                             labelLocationY += _height;
@@ -142,7 +147,7 @@ namespace PelsaTor.Controls
                             }
                             else
                                 labelLocationX = l.Location.X + l.Width;
-                            text = text.Trim().Replace(link, "").Trim();
+                            text = RemoveFirst(text.Trim(), link).Trim();
                             displayLength = GetMaxLength(text, this.Width - Margin.Left - Margin.Right - 8 - labelLocationX);
                             if (GetPureString(text.Trim().Split(' ')[0]).Length > displayLength)
                             {
@@ -166,7 +171,7 @@ namespace PelsaTor.Controls
                         }
                         else
                             labelLocationX = l.Location.X + l.Width;
-                        text = text.Trim().Replace(tmps[0], "").Trim();
+                        text = RemoveFirst(text.Trim(), tmps[0]).Trim();
                         displayLength = GetMaxLength(text, this.Width - Margin.Left - Margin.Right - 8 - labelLocationX);
                         if (text.Trim().Split(' ')[0].Length > displayLength)
                         {
@@ -369,6 +374,7 @@ namespace PelsaTor.Controls
                 }
             }
             sf.Dispose();
+            gfx.Dispose();
             return i;
         }
 
@@ -396,6 +402,12 @@ namespace PelsaTor.Controls
         private void SMMultiLabel_SizeChanged(object sender, EventArgs e)
         {
             HandleTextChange();
+        }
+
+        private static string RemoveFirst(string source, string value)
+        {
+            int idx = source.IndexOf(value, StringComparison.Ordinal);
+            return idx < 0 ? source : source.Remove(idx, value.Length);
         }
 
         /// <summary>
