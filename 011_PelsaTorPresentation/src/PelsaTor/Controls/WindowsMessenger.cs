@@ -100,7 +100,7 @@ namespace PelsaTor.Controls
             {
                 if (!(Handle.Equals(IntPtr.Zero)))
                 {
-                    ReleaseHandle();
+                    DestroyHandle();
                 }
             }
 
