@@ -144,7 +144,11 @@ namespace PelsaTor.Presentation {
         private void HandleTextChange() {
 
             // Remove the current text labels
+            Control[] oldLabels = new Control[Controls.Count];
+            Controls.CopyTo(oldLabels, 0);
             Controls.Clear();
+            foreach (Control oldLabel in oldLabels)
+                oldLabel.Dispose();
 
             // reset the string length
             _maxStringLength = 0;
@@ -152,9 +156,9 @@ namespace PelsaTor.Presentation {
             if (String.IsNullOrEmpty(_text))
                 return;
 
-            // Paragraphs after the first move down by LabelHeight. A paragraph counts as later
-            // once yPosition has left the top padding.
+            // Paragraphs after the first move down by LabelHeight.
             int yPosition = _padding.Top;
+            bool firstParagraph = true;
 
             // The '\r' character seems to mess things up, so we just get rid of it
             string newText = _text.Replace("\r", "");
@@ -162,8 +166,9 @@ namespace PelsaTor.Presentation {
             // Break the text up into strings based on the carriage returns
             foreach (string paragraph in newText.Split('\n')) {
                 int xPosition = _padding.Left;
-                if (yPosition != _padding.Top)
+                if (!firstParagraph)
                     yPosition += _height;
+                firstParagraph = false;
 
                 string tempParagraph = paragraph;
 
@@ -194,7 +199,7 @@ namespace PelsaTor.Presentation {
                             break;
 
                         tempParagraph = tempParagraph.Trim();
-                        tempParagraph = tempParagraph.Replace(strings[0], "");
+                        tempParagraph = RemoveFirst(tempParagraph, strings[0]);
                         tempParagraph = tempParagraph.Trim();
 
                         // Determine the new max number of characters per string, so it fits in a the line
@@ -219,10 +224,10 @@ namespace PelsaTor.Presentation {
                         string text = tempParagraph.Substring(0, tempParagraph.IndexOf('}') + 1);
 
                         string[] linkChunks = text.Split(new char[] { '|' });
-                        // A link too long for the rest of the line is not placed on this pass. The
-                        // line wraps, the text is re-split, and the next pass retries it at the
-                        // left padding.
-                        if (linkChunks[0].Length > stringLength) {
+                        // A link too long for the rest of a partly filled line is not placed on this
+                        // pass. The line wraps, the text is re-split, and the next pass retries it
+                        // at the left padding.
+                        if (linkChunks[0].Length > stringLength && xPosition != _padding.Left) {
                             xPosition = _padding.Left;
                             yPosition += _height;
 
@@ -242,7 +247,7 @@ namespace PelsaTor.Presentation {
                                 xPosition = label.Location.X + label.Width;
 
                             tempParagraph = tempParagraph.Trim();
-                            tempParagraph = tempParagraph.Replace(text, "");
+                            tempParagraph = RemoveFirst(tempParagraph, text);
                             tempParagraph = tempParagraph.Trim();
 
                             // Determine the max number of characters per string, so it fits in a the line
@@ -273,7 +278,7 @@ namespace PelsaTor.Presentation {
                             xPosition = label.Location.X + label.Width;
 
                         tempParagraph = tempParagraph.Trim();
-                        tempParagraph = tempParagraph.Replace(linkChunks[0], "");
+                        tempParagraph = RemoveFirst(tempParagraph, linkChunks[0]);
                         tempParagraph = tempParagraph.Trim();
 
                         // Determine the new max number of characters per string, so it fits in a the line
@@ -302,6 +307,10 @@ namespace PelsaTor.Presentation {
                 Width = (int)_maxStringLength + _padding.Left + _padding.Right + Margin.Left + Margin.Right + 8;
                 SizeChanged += SMMultiLabel_SizeChanged;
             }
+        }
+        private static string RemoveFirst(string source, string value) {
+            int index = source.IndexOf(value, StringComparison.Ordinal);
+            return index < 0 ? source : source.Remove(index, value.Length);
         }
         /// <summary>
         /// Get string without format
@@ -407,18 +416,22 @@ namespace PelsaTor.Presentation {
 
                 // Get the bounds?
                 RectangleF measureRect1 = measurements[0].GetBounds(g);
+                foreach (Region region in measurements)
+                    region.Dispose();
 
                 // The comparison is strict, so a prefix exactly as wide as width still fits.
                 if ((measureRect1.Width > width))
                     break;
                 else {
-                    RectangleF measureRec = measurements[0].GetBounds(g);
+                    RectangleF measureRec = measureRect1;
                     if (measureRec.Width > _maxStringLength)
-                        _maxStringLength = measurements[0].GetBounds(g).Width;
+                        _maxStringLength = measureRec.Width;
 
                     continue;
                 }
             }
+            stringFormat.Dispose();
+            g.Dispose();
             return i;
         }
 
