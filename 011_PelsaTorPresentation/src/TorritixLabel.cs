@@ -20,9 +20,9 @@ namespace PelsaTor.Presentation
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 
-			// Until LabelType is assigned, the font stays the field font whatever labelType holds.
+			// Until LabelType is assigned, the font is the one for the default labelType.
 			this.FlatStyle = FlatStyle.Flat;
-			this.Font = TorritixStyles.FieldLabelFont;
+			this.Font = TorritixStyles.ValueLabelFont;
 		}
 
 		public TorritixLabel(IContainer container)
@@ -35,7 +35,7 @@ namespace PelsaTor.Presentation
 			InitializeComponent();
 
 			this.FlatStyle = FlatStyle.Flat;
-			this.Font = TorritixStyles.FieldLabelFont;
+			this.Font = TorritixStyles.ValueLabelFont;
 		}
 
 		/// <summary>
