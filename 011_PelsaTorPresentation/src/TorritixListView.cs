@@ -312,6 +312,7 @@ namespace PelsaTor.Presentation{
 					if (dllvi != null){
 						foreach (TorritixListViewItem.TorritixListViewSubItem dllvsi in dllvi.SubItems){
 							Controls.Remove(dllvsi.Control);
+							if (dllvsi.Control != null) dllvsi.Control.Dispose();
 						}
 					}
 					_objectItemHash.Remove(dataSourceObject);
