@@ -234,9 +234,17 @@ namespace PelsaTor.Presentation
 			var selectedButton = (TorritixNavigationButton1)state;
             // The timer callback runs on a thread-pool thread, so activation is marshalled to the
             // UI thread with Invoke.
-            Invoke(new MethodInvoker(selectedButton.SetActive));
-			// Stops the timer so it does not fire again for the same button.
-			_hoverTimer.Change(-1,-1);
+            try
+            {
+                Invoke(new MethodInvoker(selectedButton.SetActive));
+                // Stops the timer so it does not fire again for the same button.
+                _hoverTimer.Change(-1,-1);
+            }
+            catch (InvalidOperationException)
+            {
+                // The pane was disposed or its handle destroyed before the delay elapsed.
+                return;
+            }
 		}
 
         /// <summary>
