@@ -154,6 +154,7 @@ namespace PelsaTor.Presentation
                 {
                     _dropDownControl.LostFocus -= _dropDownControl_LostFocus;
                     _dropDownControl.Resize -= _dropDownControl_Resize;
+                    _controlPanel.Controls.Remove(_dropDownControl);
                     _isControlSubscribed = false;
                 }
                 _dropDownControl = value;
@@ -246,6 +247,7 @@ namespace PelsaTor.Presentation
         /// </summary>
         private void t_Tick(object sender, EventArgs e)
         {
+            timer.Stop();
             if (!IsDisposed)
             {
                 // bring droppeddown appearance back
@@ -302,6 +304,8 @@ namespace PelsaTor.Presentation
                 HookManager.MouseHook.MouseClick -= (MouseHook_MouseClick);
                 _isHandledHookManager = false;
             }
+            if (disposing)
+                timer.Dispose();
 
             base.Dispose(disposing);
         }
