@@ -69,7 +69,7 @@ namespace PelsaTor.Presentation
             /// The int overload reads 0xAARRGGBB: red 100, green 137, blue 253, with alpha taken
             /// from the top byte.
             /// </summary>
-            public static Color LeftNavActiveFontColor = Color.FromArgb(0x6489FD);
+            public static Color LeftNavActiveFontColor = Color.FromArgb(unchecked((int)0xFF6489FD));
             public static Color LeftNavNormalFontColor = Color.White;
         }
 
