@@ -295,6 +295,7 @@ namespace PelsaTor.Presentation
 
         protected override void OnMouseClick(MouseEventArgs e)
         {
+            base.OnMouseClick(e);
             // ReadOnly stops clicks from changing state. Code can still set State directly.
             if (readOnly)
             {
@@ -346,7 +347,7 @@ namespace PelsaTor.Presentation
         /// <summary>
         /// Sets the parent from its children: Checked if every child is Checked, UnChecked if no
         /// child is Checked or Indeterminated, otherwise Indeterminated. An Indeterminated child
-        /// clears allChecked only. The event fires only on an actual change, and the walk continues
+        /// clears both flags. The event fires only on an actual change, and the walk continues
         /// up to the root.
         /// </summary>
         private void CheckParent(TorritixThreeStateTreeNode node)
@@ -364,7 +365,7 @@ namespace PelsaTor.Presentation
                 {
                     allChecked = false;
                 }
-                else if (tn.State == NodeCheckState.Checked)
+                if (tn.State != NodeCheckState.UnChecked)
                 {
                     allUnchecked = false;
                 }
