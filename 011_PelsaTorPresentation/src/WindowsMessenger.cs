@@ -187,7 +187,7 @@ namespace PelsaTor.Presentation
 			{
 				if (!this.Handle.Equals(IntPtr.Zero))
 				{
-					this.ReleaseHandle();
+					this.DestroyHandle();
 				}
 			}
 			disposed = true;
