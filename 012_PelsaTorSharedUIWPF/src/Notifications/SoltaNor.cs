@@ -169,6 +169,7 @@ namespace PelsaTor.SharedUI.WPF.Notifications
                 // The raw title and text are passed here, not the escaped forms. The id is passed
                 // by reference, so the call may change it.
                 Notification.PopUp(ref notificationId, ApplicationDefaultIconFullPath, title, text, null, null);
+                return true;
             }
             catch
             {
