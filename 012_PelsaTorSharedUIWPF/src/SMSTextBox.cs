@@ -1,5 +1,6 @@
 namespace PelsaTor.SharedUI.WPF
 {
+    using System;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
@@ -109,6 +110,7 @@ namespace PelsaTor.SharedUI.WPF
                 if (e.Key == Key.Return && this.Text.Length != this.MaxLengthBinding)
                 {
                     this.MaxLength = this.MaxLengthBinding + 1;
+                    this.Dispatcher.BeginInvoke(new Action(() => this.MaxLength = this.MaxLengthBinding));
                 }
             }
 
