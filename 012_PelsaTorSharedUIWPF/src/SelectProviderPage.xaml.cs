@@ -79,7 +79,10 @@ namespace PelsaTor.SharedUI.WPF
 		/// </summary>
 		private void UserControl_Unloaded(object sender, RoutedEventArgs e)
 		{
-			_pageModel.IsFirmwareLoadingChanged -= new System.EventHandler(pageModel_IsFirmwareLoadingChanged);
+			if (_pageModel != null)
+			{
+				_pageModel.IsFirmwareLoadingChanged -= new System.EventHandler(pageModel_IsFirmwareLoadingChanged);
+			}
 		}
 
 		/// <summary>
