@@ -27,10 +27,7 @@ namespace PelsaTor.SharedUI.WPF
             {
                 case SidebarPosition.Left:
                     //pop-up will be opened from the top left corner
-                    if (!screen.Primary)
-                    {
-                        result = screen.WorkingArea.Left;
-                    }
+                    result = screen.WorkingArea.Left;
                     result += spaceToScreenBounds;
                     break;
                 case SidebarPosition.Hide:
@@ -58,10 +55,7 @@ namespace PelsaTor.SharedUI.WPF
             {
                 case SidebarPosition.Top:
                     //pop-up will be opened from the top left corner
-                    if (!screen.Primary)
-                    {
-                        result = screen.WorkingArea.Top;
-                    }
+                    result = screen.WorkingArea.Top;
                     result += spaceToScreenBounds;
                     break;
                 case SidebarPosition.Hide:
