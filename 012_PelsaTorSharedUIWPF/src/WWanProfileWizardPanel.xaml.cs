@@ -21,7 +21,7 @@ namespace PelsaTor.SharedUI.WPF
         }
 
         /// <summary>
-        /// Detaches on unload; attaching happens only in DataContextChanged, not on a later Loaded.
+        /// Detaches on unload; attaching happens in DataContextChanged and again on a later Loaded.
         /// </summary>
         void WWanProfileWizardPanel_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -66,6 +66,12 @@ namespace PelsaTor.SharedUI.WPF
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            _viewModel = DataContext as WWanProfileWizardPanelViewModel;
+            if (_viewModel != null)
+            {
+                _viewModel.OnShowUIWarningDialog -= _viewModel_OnShowUIWarningDialog;
+                _viewModel.OnShowUIWarningDialog += _viewModel_OnShowUIWarningDialog;
+            }
         }
 
         /// <summary>
