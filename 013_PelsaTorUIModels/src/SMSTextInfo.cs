@@ -122,6 +122,8 @@ namespace PelsaTor.UI.Models
                 _countLockingShift = 0;
                 _doubleCharacterIndexes.Clear();
 
+                _textLengthMultiSegment = _textLength;
+
                 // make sure we aren't over the limit ...
                 while (_maxSymbolCount * 16 / 7 > SMSListManager.Instance.MaxMessageLengthByProvider)
                 {
