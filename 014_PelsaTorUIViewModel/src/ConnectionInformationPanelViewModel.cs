@@ -567,14 +567,27 @@ namespace PelsaTor.UI.ViewModel
         {
             if (!_isDisposed)
             {
-                // These are the only subscriptions removed here; the device, settings and
-                // ProfilePropertiesChanged handlers stay attached to longer-lived objects.
+                // The profile list subscriptions are removed here; the device, settings and
+                // ProfilePropertiesChanged handlers are removed below when a controller exists.
                 ApplicationManager.ProfileManager.ProfileAdded -= ProfileManager_ProfileAdded;
                 ApplicationManager.ProfileManager.ProfileRemoved -= ProfileManager_ProfileRemoved;
 
                 if (_wwanDevice != null)
                 {
+                    _wwanDevice.NetworkProperties.ConnectionStateChanged -= WwanConnectionStateChanged;
+                    _wwanDevice.NetworkProperties.ConnectionStatisticsUpdate -= WwanDevice_ConnectionStatisticsUpdate;
+                    _wwanDevice.DeviceStateChanged -= WwanDeviceStateChanged;
+                    _wwanDevice.RadioProperties.RadioStateChanged -= WwanRadioStateChanged;
+                    _wwanDevice.PowerProperties.PowerStateChanged -= WwanPowerStateChanged;
+                    _wwanDevice.NetworkChanged -= _wwanDevice_NetworkChanged;
+                    _wwanDevice.ServiceProtocolChanged -= _wwanDevice_ServiceProtocolChanged;
+                    _wwanDevice.SignalRssiLevelChanged -= _wwanDevice_SignalRssiLevelChanged;
+                    ApplicationManager.SettingsController.BroadbandSettingsChanged -= SettingsController_BroadbandSettingsChanged;
+                    ApplicationManager.ProfileManager.ProfilePropertiesChanged -= ProfileManager_ProfilePropertiesChanged;
+
                     _timer.Stop();
+                    _timer.Elapsed -= _timer_Elapsed;
+                    _timer.Dispose();
                     // Setting the statistics period to 0 stops the per-second statistics updates
                     // that TurnStatisticsOn requests.
                     TurnStatisticsOff();

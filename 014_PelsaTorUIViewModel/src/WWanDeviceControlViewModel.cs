@@ -80,6 +80,7 @@ namespace PelsaTor.UI.ViewModel
                 _wwanDevice.NetworkProperties.ConnectionStateChanged -= NetworkProperties_ConnectionStateChanged;
                 _wwanDevice.PowerProperties.ActiveStateCommandChanged -= PowerProperties_ActiveStateCommandChanged;
                 _connectionInformation.Dispose();
+                _deviceInformation.Dispose();
                 base.Dispose();
                 _isDisposed = true;
                 GC.SuppressFinalize(this);
