@@ -47,8 +47,8 @@ namespace PelsaTor.UI.ViewModel
         {
             base.OnLostFocus(obj);
             // If the field was left empty, the placeholder is shown again. With the window
-            // constructor, randomPassword stays null, so Password becomes null here.
-            if (this.Password.Length == 0)
+            // constructor, randomPassword stays null, so no placeholder is put back.
+            if (this.randomPassword != null && this.Password.Length == 0)
             {
                 this.Password = this.randomPassword;
                 this.OnPropertyChanged("Password");
