@@ -108,8 +108,7 @@ namespace PelsaTor.UI.ViewModel
         }
 
         /// <summary>
-        /// The finalizer runs Dispose, which touches _gpsController without a null check and calls
-        /// the profile manager from the finalizer thread.
+        /// The finalizer runs Dispose, which calls the profile manager from the finalizer thread.
         /// </summary>
         ~GPSDeviceControlViewModel()
         {
@@ -128,14 +127,14 @@ namespace PelsaTor.UI.ViewModel
             if (!_isDisposed)
             {
                 SMTraceUtility.Trace(SMLogEntryType.Debug, "GpsDeviceControlViewModel:IsDisposed is false");
-                // Dispose assumes _gpsController is not null; the constructor tolerates null but
-                // this path does not.
-                if (_gpsController.DefaultProfile != null)
+                // _gpsController may be null, as the constructor tolerates a missing GPS controller.
+                if (_gpsController != null && _gpsController.DefaultProfile != null)
                 {
                     SMTraceUtility.Trace(SMLogEntryType.Debug, "GpsDeviceControlViewModel:About to execute Disconnect");
                     ApplicationManager.ProfileManager.Disconnect(_gpsController.DefaultProfile.ID);
                 }
-                _gpsController.PowerProperties.PowerStateChanged -= PowerProperties_PowerStateChanged;
+                if (_gpsController != null)
+                    _gpsController.PowerProperties.PowerStateChanged -= PowerProperties_PowerStateChanged;
                 // The LocationFixed, DeviceStateChanged and settings handlers stay subscribed
                 // here; only the power and timeout handlers are detached.
                 _connectionTimeoutTimer.Elapsed -= _connectionTimeoutTimer_Elapsed;
@@ -519,7 +518,7 @@ namespace PelsaTor.UI.ViewModel
         {
             get
             {
-                return _gpsController.PowerProperties.IsPowerOn;
+                return _gpsController != null && _gpsController.PowerProperties.IsPowerOn;
             }
         }
 
@@ -562,7 +561,7 @@ namespace PelsaTor.UI.ViewModel
                     }
 
                     // CR:219270 - show No GPS when WWAN not powered
-                    if (_gpsController.DeviceState.State == PhysicalState.DetectedHw && _wwanDevice.DeviceState.State == PhysicalState.PoweredDownWwan)
+                    if (_gpsController.DeviceState.State == PhysicalState.DetectedHw && _wwanDevice != null && _wwanDevice.DeviceState.State == PhysicalState.PoweredDownWwan)
                     {
                         return TechnologyTypeText.GetStateDescription(PhysicalState.PoweredDownWwan);
                     }
@@ -600,9 +599,8 @@ namespace PelsaTor.UI.ViewModel
         {
             get
             {
-                // This dereferences _wwanDevice without a null check, and it is tested before the
-                // GPS null check.
-                if (_wwanDevice.IsEricsson)
+                // The WWAN device is tested before the GPS null check.
+                if (_wwanDevice != null && _wwanDevice.IsEricsson)
                 {
                     return FIELD_NOT_SUPPORTED;
                 }
@@ -749,7 +747,7 @@ namespace PelsaTor.UI.ViewModel
                     return string.Empty;
                 }
 
-                if (!_wwanDevice.IsEricsson)
+                if (_wwanDevice == null || !_wwanDevice.IsEricsson)
                 {
                     if (_gpsController.DeviceState.LastFixTime == (int)FIELD_NOT_SUPPORTED)
                     {
@@ -855,11 +853,13 @@ namespace PelsaTor.UI.ViewModel
             _updateProcessingUITimer.Elapsed -= _updateProcessingUITimer_Elapsed;
             _updateProcessingUITimer = null;
 
-            // The cache is never cleared, so the last cached value is reapplied on each expiry.
+            // The cache is cleared once applied, so only a value set during this hold is applied.
             // Applying true here starts another 2-second hold.
             if (_isUpdateProcessingUICache != null)
             {
-                IsUpdateProcessingUI = (bool)_isUpdateProcessingUICache;
+                var cached = (bool)_isUpdateProcessingUICache;
+                _isUpdateProcessingUICache = null;
+                IsUpdateProcessingUI = cached;
             }
         }
 
