@@ -256,7 +256,12 @@ namespace PelsaTor.UI.ViewModel
                     // entry by its new name.
                     isError = !RasController.RenameRasEntry(_editingProfileEntry.EntryName, profile.ProfileName);
                     if (!isError)
+                    {
                         nameChanged = true;
+                        PelsaTor.Common.RasController.RasEntryInfo renamedEntry;
+                        if (RasController.GetRasEntryInfo(profile.ProfileName, out renamedEntry))
+                            _editingProfileEntry = renamedEntry;
+                    }
                 }
                 else
                     isError = true;
@@ -275,18 +280,18 @@ namespace PelsaTor.UI.ViewModel
                         profile.DeviceType,
                         ((EditVpnProfileViewModel)viewModel).RandomPassword != profile.Password);
 
+            if (nameChanged)
+            {
+                // Sets the backing field directly and raises the change by hand, so the
+                // selection follows the renamed entry.
+                _profileName = profile.ProfileName;
+                SMTraceUtility.Info(SMTrace.Category.UI, "Selected ProfileName=" + _profileName??"");
+                OnPropertyChanged("ProfileName");
+                UpdateProfileList();
+            }
+
             if(!isError)
             {
-                if (nameChanged)
-                {
-                    // Sets the backing field directly and raises the change by hand, so the
-                    // selection follows the renamed entry.
-                    _profileName = profile.ProfileName;
-                    SMTraceUtility.Info(SMTrace.Category.UI, "Selected ProfileName=" + _profileName??"");
-                    OnPropertyChanged("ProfileName");
-                    UpdateProfileList();
-                }
-
                 // Any failure leaves viewModel set, so the edit dialog stays open.
                 viewModel = null;
             }
