@@ -403,6 +403,9 @@ namespace PelsaTor.UI.ViewModel
                             catch (Exception ex)
                             {
                                 SMTraceUtility.Trace(SMTraceUtility.Level.ErrorLevel, ex);
+                                _isSendingSMS = false;
+                                _window.Cursor = null;
+                                CommandManager.InvalidateRequerySuggested();
                             }
                         },
                         (obj) => CanExecuteSendSmsCommand(obj)

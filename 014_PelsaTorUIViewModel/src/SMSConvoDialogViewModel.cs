@@ -624,7 +624,16 @@ namespace PelsaTor.UI.ViewModel
                         // makes the button state update at once.
                         _isSending = true;
                         CommandManager.InvalidateRequerySuggested();
-                        SMSListManager.Instance.SendSms(_smsMessagesGroup.MobileNumber, _smsTextInfo, _window, SendSms_finished);
+                        try
+                        {
+                            SMSListManager.Instance.SendSms(_smsMessagesGroup.MobileNumber, _smsTextInfo, _window, SendSms_finished);
+                        }
+                        catch (Exception ex)
+                        {
+                            SMTraceUtility.Trace(SMTraceUtility.Level.ErrorLevel, ex);
+                            _isSending = false;
+                            CommandManager.InvalidateRequerySuggested();
+                        }
                         return;
                     },
                       CanExecuteSendSmsCommand);
