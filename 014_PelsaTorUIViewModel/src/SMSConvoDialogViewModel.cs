@@ -151,8 +151,8 @@ namespace PelsaTor.UI.ViewModel
             lock (_locker)
             {
                 // The last shown item whose Key matches the old message is replaced by a view
-                // model of the new message, which is appended and later re-stamped; it is always
-                // built as a received item.
+                // model of the new message, which is built by its status, inserted in sorted
+                // order and later re-stamped.
                 ConvoContainerControlViewModelBase IsSMSMessage = null;
 
                 foreach (var message in _smsCollection)
@@ -165,8 +165,10 @@ namespace PelsaTor.UI.ViewModel
                 if (IsSMSMessage != null)
                 {
                     _smsCollection.Remove((ISMSMessage)IsSMSMessage);
-                    ConvoContainerControlViewModelBase ContainerForAdding = new ReceivedConvoContainerControlViewModel(newMessage, _window);
-                    _smsCollection.Add((ISMSMessage)ContainerForAdding);
+                    ConvoContainerControlViewModelBase ContainerForAdding = newMessage.MessageStatus == SmsMessageStatus.Sent
+                             ? (ConvoContainerControlViewModelBase)new SentConvoContainerControlViewModel(newMessage, _window)
+                             : new ReceivedConvoContainerControlViewModel(newMessage, _window);
+                    _smsMessagesGroup.AddWithSort(_smsCollection, (ISMSMessage)ContainerForAdding, SortOrder.Ascending);
                 }
             }
             // Stamps are recomputed over the whole list because a removal or replacement changes
@@ -285,10 +287,10 @@ namespace PelsaTor.UI.ViewModel
                 {
                     SMTraceUtility.Info(TraceFilter.UIInfo, "SMSConvoDialogViewModel start _smsMessagesGroup_SmsAdded");
                     WaitCallback smsMessageCallback = null;
-                    // A message that arrives already with status Read is still passed to
-                    // SetSmsMessageReaded on a pool thread so the group's own read tracking is
-                    // updated without blocking the dispatcher.
-                    if (smsMessage.MessageStatus == SmsMessageStatus.Read)
+                    // A message that arrives unread is passed to SetSmsMessageReaded on a
+                    // pool thread, since the open dialog shows it, so the group's own read
+                    // tracking is updated without blocking the dispatcher.
+                    if (smsMessage.MessageStatus == SmsMessageStatus.Unread)
                     {
                         if (smsMessageCallback == null)
                         {
