@@ -165,7 +165,7 @@ namespace PelsaTor.UI.ViewModel
                     // Steps back while the page starts past the last group. With 7 groups, page 3
                     // gives 15 - 7 = 8 >= 5, so it drops to page 2, where 10 - 7 = 3 stops the
                     // loop.
-                    while (_curSmsPage * _smsGroupPerPageCount - _groupedSmsList.Count >= _smsGroupPerPageCount)
+                    while (_curSmsPage > _minPageIndex && _curSmsPage * _smsGroupPerPageCount - _groupedSmsList.Count >= _smsGroupPerPageCount)
                     {
                         _curSmsPage--;
                         OnPropertyChanged("CurrentPageIndex"); 
