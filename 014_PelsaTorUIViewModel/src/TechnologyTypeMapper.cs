@@ -85,6 +85,10 @@ namespace PelsaTor.UI.ViewModel
             {
                 return PelsaTor.Common.TechnologyType.SmartCard;
             }
+            else if (typeText == SR_VM.GetString("TechnologyTypeText_Unknown"))
+            {
+                return PelsaTor.Common.TechnologyType.unknown;
+            }
             else
             {
                 throw new ApplicationException("TechnologyType " + typeText + " is not implemented");
