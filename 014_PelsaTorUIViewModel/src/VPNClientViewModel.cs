@@ -102,6 +102,10 @@ namespace PelsaTor.UI.ViewModel
 
         void VpnController_VpnProfilesChanged(object sender, GenericEventArgs<ClientType> e)
         {
+            if (e.Message != ClientType)
+            {
+                return;
+            }
             
             GetProfileNameList(e.Message);
         }
