@@ -78,8 +78,8 @@ namespace PelsaTor.UI.ViewModel
         PelsaTor.Business.Controllers.WwanDeviceController _wwanDevice;
 
         /// <summary>
-        /// This constructor never subscribes to the WWAN controller, so OnDispose would fail on a
-        /// null _wwanDevice for instances built this way.
+        /// This constructor never subscribes to the WWAN controller, so _wwanDevice stays null
+        /// for instances built this way.
         /// </summary>
         public VPNClientViewModelBase()
         {
@@ -87,16 +87,17 @@ namespace PelsaTor.UI.ViewModel
 
         protected override void OnDispose()
         {
-            _wwanDevice.NetworkProperties.ConnectionStateChanged -= NetworkProperties_ConnectionStateChanged;
-            base.Dispose();
+            if (_wwanDevice != null)
+                _wwanDevice.NetworkProperties.ConnectionStateChanged -= NetworkProperties_ConnectionStateChanged;
+            base.OnDispose();
         }
 
         private void NetworkProperties_ConnectionStateChanged(object sender, Business.Controllers.ConnectionStateChangedEventArgs e)
         {
-            // Any active, transitional or disconnected state disables auto-connect; only the
+            // Any active or transitional state disables auto-connect; only the
             // remaining states enable it.
             if (e.ConnectionState == Business.Controllers.ConnectionState.Connected || e.ConnectionState== Business.Controllers.ConnectionState.Connecting 
-                || e.ConnectionState == Business.Controllers.ConnectionState.Disconnecting || e.ConnectionState == Business.Controllers.ConnectionState.Disconnected 
+                || e.ConnectionState == Business.Controllers.ConnectionState.Disconnecting 
                 || e.ConnectionState == Business.Controllers.ConnectionState.CancellingConnect)
             {
                 Enable_AutoConnectVPN = false;
