@@ -163,7 +163,7 @@ namespace PelsaTor.UI.ViewModel
             {
                 // The list has no IPSec entries, so both IPSec types are shown as the default
                 // device at index 0.
-                if (value == VpnWrapper.DeviceType.IPSecOnly || value == VpnWrapper.DeviceType.IPSecIKEv2Only)
+                if (value == VpnWrapper.DeviceType.DefaultDevice || value == VpnWrapper.DeviceType.IPSecOnly || value == VpnWrapper.DeviceType.IPSecIKEv2Only)
                 {
                     value = VpnWrapper.DeviceType.DefaultDevice;
                     this.DeviceTypeSelectedIndex = 0;
