@@ -98,13 +98,14 @@ namespace PelsaTor.UI.ViewModel
         private void ResetNetworkListView()
         {
             // Passing null clears the list through UpdateNetworkList, which as a side effect sets
-            // ShowScanNetworkTimeoutError to true.
+            // ShowScanNetworkTimeoutError to true, so it is cleared again below.
             _uiThreadDispatcher.Invoke(
                 DispatcherPriority.Normal,
                 new Action<List<WwanNetworkInfo>>(UpdateNetworkList),
                 null
             );
             IsNetworkListVisible = false;
+            ShowScanNetworkTimeoutError = false;
         }
 
         public bool IsScanNetworkInProgress
