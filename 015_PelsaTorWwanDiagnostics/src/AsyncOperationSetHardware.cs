@@ -77,9 +77,9 @@ namespace PelsaTor.WwanDiagnostics
             switch (ti)
             {
                 case PoundPoundCommandType.PPC_RESET:
-                    // After submission, Param holds the response object. When no command survives,
+                    // After submission, Param holds the response object. When no response survives,
                     // an empty response is returned so the caller never gets null.
-                    if (ret.operationCommand != null)
+                    if (ret.operationCommand != null && ret.operationCommand.Param is PoundPoundCommandResponseRESET)
                         output = (PoundPoundCommandResponseRESET)ret.operationCommand.Param;
                     else
                         {
@@ -89,7 +89,7 @@ namespace PelsaTor.WwanDiagnostics
                     break;
 
                 case PoundPoundCommandType.PPC_LDF:
-                    if (ret.operationCommand != null)
+                    if (ret.operationCommand != null && ret.operationCommand.Param is PoundPoundCommandResponseLDF)
                         output = (PoundPoundCommandResponseLDF)ret.operationCommand.Param;
                     else
                     {
