@@ -20,6 +20,7 @@ namespace PelsaTor.WwanDiagnostics
 		public static     Color gscDefaultColor = Color.Black;
 		public static     Color gscNewColor = Color.Red;
 		private           long mlTimerInterval = 30000; // mseconds, == 30 seconds
+		private           Dictionary<string, string> mDictLastValues = new Dictionary<string, string>();
 
         public FormDBG()
         {
@@ -34,8 +35,8 @@ namespace PelsaTor.WwanDiagnostics
 			mlTimerInterval = 1000 * Convert.ToInt32(ConfigurationManager.AppSettings["POUNDPOUNDDEBUG_REFRESH_INERTERVAL"]);
 			mTimer          = new System.Timers.Timer();
 			mTimer.Interval = (double)mlTimerInterval;	// frequency
-			// Elapsed runs on a timer thread, not the UI thread, because no SynchronizingObject is
-			// set.
+			// SynchronizingObject marshals Elapsed onto the UI thread that owns this form.
+			mTimer.SynchronizingObject = this;
 			mTimer.Elapsed += new ElapsedEventHandler(mTimer_Elapsed);	
 			mTimer.Start();
 
@@ -186,8 +187,9 @@ namespace PelsaTor.WwanDiagnostics
 					}
 					else if(lbl.ForeColor == gscNewColor)
 					{
-						if( lbl.Text != null && 
-							lbl.Text.ToUpper() == strItem[1].ToUpper())
+						string strLastValue;
+						if( mDictLastValues.TryGetValue(strDataFieldName, out strLastValue) && strLastValue != null &&
+							strLastValue.ToUpper() == strItem[1].ToUpper())
 						{
 							lbl.ForeColor = gscDefaultColor;
 						}
@@ -199,6 +201,7 @@ namespace PelsaTor.WwanDiagnostics
 
 					// step 2: setting data
 					SetLabelText(ref lbl,strDataFieldName,strItem[1]);
+					mDictLastValues[strDataFieldName] = strItem[1];
 				}
 				strDataFieldName = string.Empty;
 			}
