@@ -43,7 +43,10 @@ namespace PelsaTor.Interop
 		private unsafe void DisposeManaged()
 		{
 			// Shutdown runs while the native manager still exists, before it is deleted.
-			Module1._Shutdown(this.vpnManager, false);
+			if (this.vpnManager != null)
+			{
+				Module1._Shutdown(this.vpnManager, false);
+			}
 			this.ReleaseNative();
 		}
 
@@ -54,6 +57,7 @@ namespace PelsaTor.Interop
 			if (manager != null)
 			{
 				Module1._Delete(manager, 1u);
+				this.vpnManager = null;
 			}
 		}
 
