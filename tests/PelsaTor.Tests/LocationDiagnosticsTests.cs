@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using PelsaTor.Business;
 using PelsaTor.Business.Controllers;
 using PelsaTor.Presentation;
@@ -43,6 +45,15 @@ namespace PelsaTor.Tests
                 string details = (string)log.GetRow(0)[2] + "|" + log.GetRow(1)[2];
                 Assert.Contains("ProfiledAction_Get [Nowhere] failed", details);
                 Assert.Contains("job error", details);
+                // Records that the service writes at once are all read.
+                int rows = log.RowsCount;
+                using (FileStream file = new FileStream(Service.Host.State.StatusFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                    for (int i = 0; i < 4; i++)
+                    {
+                        byte[] record = new StatusRecord(DateTime.Now, StatusRecord.StatusTypes.Error, "burst " + i).Data;
+                        file.Write(record, 0, record.Length);
+                    }
+                Assert.True(Service.Eventually(() => log.RowsCount == rows + 4), "burst");
                 StatusLogManager.ClearStatusLog();
                 Assert.Equal(0, log.RowsCount);
             }

@@ -25,6 +25,9 @@ namespace PelsaTor.Tests
             GpsLocationFix fix = JobsTests.Await<GpsLocationFix>(done => gps.LocationFixed += done, out sender);
             Assert.Equal(Service.Host.State.Latitude, fix.Lattitude);
             Assert.Equal(Service.Host.State.Satellites, gps.DeviceState.Satellites);
+            // The GPS settings are saved as a copy of the GPS profile, which replaces the listed one.
+            GpsTechnologyProfile copy = new GpsTechnologyProfile { ID = gps.DefaultProfile.ID, Alias = "GPS copy" };
+            Assert.True(ApplicationManager.ProfileManager.SaveProfile(copy));
             Assert.True(ApplicationManager.ProfileManager.Disconnect(gps.DefaultProfile.ID));
             Assert.True(Service.Eventually(() => gps.DeviceState.State == PhysicalState.STATE_IDLE));
         }
