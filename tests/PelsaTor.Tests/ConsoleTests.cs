@@ -22,6 +22,7 @@ namespace PelsaTor.Tests
         {
             Service.Host.State.Settings["BroadbandSettings"] = new BroadbandSettings();
             Assert.Contains("Operation Successful / No Errors.", Console("/testservice"));
+            Assert.Equal(0, Service.ExitCode);
             Assert.Contains("GetSettings [BroadbandSettings]", Service.Host.Log);
         }
 

@@ -60,6 +60,9 @@ namespace PelsaTor.Tests
             return condition();
         }
 
+        /// <summary>The exit code of the last program that Run started.</summary>
+        public static int ExitCode;
+
         /// <summary>Runs a program of the build under Mono as a user would and returns what it printed.</summary>
         public static string Run(string project, string exe, string args)
         {
@@ -72,6 +75,7 @@ namespace PelsaTor.Tests
             {
                 string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
                 process.WaitForExit(120000);
+                ExitCode = process.ExitCode;
                 return output;
             }
         }
