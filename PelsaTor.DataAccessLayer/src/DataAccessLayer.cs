@@ -34,7 +34,7 @@ namespace PelsaTor.DataAccessLayer
                         switch(_dalType)
                         {
                             case DalType.SqLite:
-                                _instance = new SMSDataStoreController(new ValsaRen(dbPath));
+                                _instance = new SMSDataStoreController(new DataStore(dbPath));
                                 // Only a known version that differs is rejected. An empty Version,
                                 // which can mean an unreadable table, is accepted.
                                 if (_instance.Version != SupportedDbVersion

@@ -69,7 +69,7 @@ namespace PelsaTor.SharedUI.WPF
                     var info = ctrl as ControlBubblePageInfo;
                     if (info != null)
                     {
-                        if (SoltaNor.Singleton.DispatchToaster(notificationId, null, info.Text, info.Image))
+                        if (CaslToaster.Singleton.DispatchToaster(notificationId, null, info.Text, info.Image))
                         {
                             return null;
                         }

@@ -1,6 +1,6 @@
 // STAND-IN: hpCasl.Notification is the pop-up service of a host (the vendor's notification
 // framework), which is not part of this project and is not rebuilt. This plain stand-in keeps the
-// member SoltaNor calls and only traces the request; no pop-up is shown.
+// member CaslToaster calls and only traces the request; no pop-up is shown.
 using PelsaTor.Common;
 
 namespace hpCasl

@@ -9,7 +9,7 @@ namespace PelsaTor.DataAccessLayer
     /// IDataStore over the pooled connections; every statement runs in its own transaction on a
     /// connection borrowed from the pool.
     /// </summary>
-    internal class ValsaRen : IDataStore, IDisposable
+    internal class DataStore : IDataStore, IDisposable
     {
         /// <summary>
         /// Appended by ExecuteScalar, so the scalar is from the caller's statement when that
@@ -19,7 +19,7 @@ namespace PelsaTor.DataAccessLayer
 
         private DatabaseConnectionManager _databaseConnectionManager;
 
-        public ValsaRen(string dbPath)
+        public DataStore(string dbPath)
         {
 
             // The manager is process-wide; a later dbPath is ignored while the first manager is

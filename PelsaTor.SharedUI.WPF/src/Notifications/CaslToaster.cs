@@ -17,14 +17,14 @@ namespace PelsaTor.SharedUI.WPF.Notifications
     using hpCasl;
 
     /// <summary>
-    /// SoltaNor::Window Notification mechanism.
+    /// CaslToaster::Window Notification mechanism.
     /// </summary>
-    public class SoltaNor
+    public class CaslToaster
     {
         /// <summary>
         /// Thread-safe lazy-initialize
         /// </summary>
-        private static SoltaNor _instance = null;
+        private static CaslToaster _instance = null;
         /// <summary>
         /// Taken only when the singleton may still need to be created.
         /// </summary>
@@ -69,7 +69,7 @@ namespace PelsaTor.SharedUI.WPF.Notifications
         /// <summary>
         /// Gets the normal singleton service instance.
         /// </summary>
-        public static SoltaNor Singleton
+        public static CaslToaster Singleton
         {
             get
             {
@@ -84,7 +84,7 @@ namespace PelsaTor.SharedUI.WPF.Notifications
                         {
                             // The constructor is public, so instances can still be made outside
                             // this property.
-                            _instance = new SoltaNor();
+                            _instance = new CaslToaster();
                         }
                     }
                 }
@@ -99,9 +99,9 @@ namespace PelsaTor.SharedUI.WPF.Notifications
         private Dictionary<uint, uint> _cache = new Dictionary<uint, uint>();
 
         /// <summary>
-        /// Initializes a new instance of the SoltaNor class.
+        /// Initializes a new instance of the CaslToaster class.
         /// </summary>
-        public SoltaNor()
+        public CaslToaster()
         {
             try
             {
@@ -161,7 +161,7 @@ namespace PelsaTor.SharedUI.WPF.Notifications
                 xmlToaster.LoadXml(initialXmlStrig);
 
                 // Logs the escaped form of the text, not the raw input.
-                SMTraceUtility.Info(SMTraceUtility.Toaster, string.Format("[TOASTER] : Request SoltaNor to show '{0}'", xmlToasterElmText.InnerXml));
+                SMTraceUtility.Info(SMTraceUtility.Toaster, string.Format("[TOASTER] : Request CaslToaster to show '{0}'", xmlToasterElmText.InnerXml));
 
                 // Toast on expirable
                 uint prevNotificationId = 0;
