@@ -174,7 +174,7 @@ namespace PelsaTor.Atlantis.UI
                                 BroadbandBranding.XmlFilePath = new FileInfo(Assembly.GetExecutingAssembly().Location).DirectoryName;
                                 _app.InitializeComponent();
 
-                                // Issue #1006. Fixing the minimum threadpool thread count...
+                                // Fixing the minimum threadpool thread count...
                                 ThreadPool.SetMinThreads(60, 5);
 
                                 // Subscribe before Init so a communication error during start-up
@@ -182,7 +182,7 @@ namespace PelsaTor.Atlantis.UI
                                 ApplicationManager.CommunicationError += ApplicationManager_CommunicationError;
                                 ApplicationManager.ReconnectionComplete += ApplicationManager_ReconnectionComplete;
 
-                                // Call Init before any filters are instantiated... Issue #219.
+                                // Call Init before any filters are instantiated...
                                 bool isCommunicationFail = false;
                                 using (StopwatchTracer sw = new StopwatchTracer("Init()"))
                                 {
@@ -281,7 +281,7 @@ namespace PelsaTor.Atlantis.UI
                             }
                             catch (Exception ex)
                             {
-                                // Issue #1321 - Pay special attention to IXVEVO.UCM production.
+                                // Pay special attention to IXVEVO.UCM production.
                                 //
                                 ShutDownProgramOnError(ex);
                             }
@@ -351,7 +351,7 @@ namespace PelsaTor.Atlantis.UI
             }
             else
             {
-                // Issue #1240. The MessageBox replaces the Console output. Need this
+                // The MessageBox replaces the Console output. Need this
                 //  message shown when IS not installed.
                 //
                 System.Windows.Forms.MessageBox.Show(
@@ -495,7 +495,7 @@ namespace PelsaTor.Atlantis.UI
                 }
                 else
                 {
-                    #region Issue 2563 - power on WWAN automatically failed when find that the radio is off.
+                    #region Power on WWAN automatically failed when find that the radio is off.
                     // if the radio is off, wait scheduler Power Management service ready, then power on wwan
                     if (wwanDeviceController.DeviceState.State == PhysicalState.DeviceInitializing ||
                         wwanDeviceController.DeviceState.State == PhysicalState.RadioSwitchInitializing)
@@ -688,7 +688,7 @@ namespace PelsaTor.Atlantis.UI
 			}
 		}
 
-        //Issue 360: Activation - Credentials; MDM
+        //Activation - Credentials; MDM
         static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             // Only names containing "pelsator." in any case are handled. Returning null leaves
@@ -817,13 +817,11 @@ namespace PelsaTor.Atlantis.UI
                 SMTraceUtility.Stop();
             }
 
-            // See Issue 257 and 277.
             _app.Shutdown();
         }
 
 		public static void BeforeShutDownProgram(bool isInError)
 		{
-			// See issue 169 - [OBRANO]wwan power 
 			SMTraceUtility.Info(TraceLevel.Verbose, "BeforeShutDownProgram: Trying to get programm settings on exit");
 			// On the error path the radio is left as it is, and only a normal exit honours
 			// PowerWWanOffOnExit.
@@ -862,7 +860,6 @@ namespace PelsaTor.Atlantis.UI
 				ApplicationManager.Instance.Stop();
 			}
 
-			// See Issue 314.
 			StatusLogManager.StopLogWaiting();
 		}
 

@@ -1076,7 +1076,6 @@ namespace PelsaTor.Business.Controllers
                 }
                 eventResult = true;
             }
-            //BEGIN Fix for issue 7901
             else
             {
                 if (PowerProperties.GetIsPowerOn(currentState.State) != PowerProperties.GetIsPowerOn(previousState.State))
@@ -1084,7 +1083,6 @@ namespace PelsaTor.Business.Controllers
                     eventResult = true;
                 }
             }
-            //END Fix for issue 7901
             if (eventResult)
             {
                 if (_providerUpdated != null)
@@ -1859,7 +1857,6 @@ namespace PelsaTor.Business.Controllers
             {
                 castedNewState.Carrier = string.Empty;
             }
-            // the following sections are re-write to fix issue 7596
             // Before, in some cases, the new state is overried by the old state.
             // but the old state may be string.empty or typedefaul
             // the cached DeviceState field was then lost..
@@ -2021,7 +2018,6 @@ namespace PelsaTor.Business.Controllers
         /// </summary>
         private void UpdateRoamingState(WwanRoamingState wwanRoamingState)
         {
-            //Fix for issue 7276
             if (DeviceState.Roaming == wwanRoamingState.IsRoaming && DeviceState.Carrier == wwanRoamingState.NetworkName)
             {
                 SMTraceUtility.Info(TraceLevel.Info, string.Format("WwanDeviceController;UpdateRoamingState ;DeviceState.Roaming==wwanRoamingState.IsRoaming={0};DeviceState.Carrier==wwanRoamingState.NetworkName={1} ", DeviceState.Roaming, DeviceState.Carrier));
