@@ -99,7 +99,7 @@ namespace PelsaTor.DataAccessLayer
             // in use goes back to the queue, so a double Dispose does not queue it twice.
             lock (_lockObject)
             {
-                if ((connection != null) && (connection != null) && _inUseDatabaseConnections.Remove(connection))
+                if ((connection != null) && _inUseDatabaseConnections.Remove(connection))
                 {
                     _avilableDatabaseConnections.Enqueue(connection);
                 }
