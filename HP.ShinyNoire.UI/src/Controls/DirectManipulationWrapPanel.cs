@@ -166,10 +166,6 @@ namespace hp.BRANEREX.UI.Controls{
                             {
                                 TargetOffset = this.ActualHeight - _numRows * _h;
                             }
-                            else if (TargetOffset == 0)
-                            {
-                                TargetOffset = 0;
-                            }
                         }
                         else
                         {
