@@ -49,7 +49,7 @@ namespace PelsaTor.Presentation
             LanDeviceState objState = obj as LanDeviceState;
             // This goes through the overloaded operator, which returns without calling Equals when
             // one side is null.
-            if (objState == (LanDeviceState)null) return false;
+            if (objState == null) return false;
 
             bool result = true;
 

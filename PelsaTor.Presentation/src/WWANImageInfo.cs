@@ -48,7 +48,7 @@ namespace PelsaTor.Presentation
         public override int GetHashCode()
         {
             // The hash is PackageCode itself, which keeps it consistent with Equals.
-            return (int)PackageCode;
+            return PackageCode;
         }
 
         public static bool operator ==(WWANImageInfo a, WWANImageInfo b)

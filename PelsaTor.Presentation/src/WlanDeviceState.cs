@@ -65,7 +65,7 @@ namespace PelsaTor.Presentation
 
         WlanDeviceState objState = obj as WlanDeviceState;
         // Any other type yields null here, a LanDeviceState included, and so compares unequal.
-        if (objState == (WlanDeviceState)null) return false;
+        if (objState == null) return false;
 
         bool result = true;
 

@@ -100,7 +100,7 @@ namespace PelsaTor.Presentation
             WwanDeviceInfo inp = obj as WwanDeviceInfo;
             // Uses the operator above, which returns true only when inp is null, so an argument of
             // another type ends here.
-            if (inp == (WwanDeviceInfo)null)
+            if (inp == null)
                 return false;
 
             bool result = true;

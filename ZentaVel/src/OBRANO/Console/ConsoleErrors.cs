@@ -60,7 +60,7 @@ namespace OBRANO.Console
 		/// 0xFFFF is 65535. PrintError also falls back to this code's text for any value not in the
 		/// table.
 		/// </summary>
-		private const int _unknownError = unchecked ((int)0xFFFF);		/* Unknown error is a result of an error condition which has not been properly handled or not existed at all.*/
+		private const int _unknownError = 0xFFFF;		/* Unknown error is a result of an error condition which has not been properly handled or not existed at all.*/
 	    #endregion ( surprises / exceptions )
 
 		private static Dictionary<int, string> errorCodes;
