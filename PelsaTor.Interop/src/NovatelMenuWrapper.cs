@@ -38,7 +38,6 @@ namespace PelsaTor.Interop
         /// </summary>
         public NovatelMenuWrapper(IntPtr s)
         {
-            Exception error = null;
             try
             {
                 // Load the MENULib.interop and the MenuClass from the references that were added to our project as a 
@@ -60,8 +59,7 @@ namespace PelsaTor.Interop
             }
             catch (Exception e)
             {
-                error = e;
-                SMTraceUtility.Trace(SMTraceLevel.Basic, "Failed to load MenuLib RCW for Menu.ocx from Novatel. ##Debug features are disabled.\n" + error.Message);
+                SMTraceUtility.Trace(SMTraceLevel.Basic, "Failed to load MenuLib RCW for Menu.ocx from Novatel. ##Debug features are disabled.\n" + e.Message);
             }
         }
         #endregion

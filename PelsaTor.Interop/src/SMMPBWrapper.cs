@@ -23,7 +23,6 @@ namespace PelsaTor.Interop
 
         public SMMPBWrapper()
         {
-            Exception error = null;
             try
             {
                 smpbComServerRCW = Assembly.Load("SMMPBComServerLib");
@@ -31,8 +30,7 @@ namespace PelsaTor.Interop
             }
             catch (Exception e)
             {
-                error = e;
-                SMTraceUtility.Trace(SMTraceLevel.Basic, "Failed to load SMMPBComServerLib RCW for SMMPBComServer. Phone book features are disabled.\n" + error.Message);
+                SMTraceUtility.Trace(SMTraceLevel.Basic, "Failed to load SMMPBComServerLib RCW for SMMPBComServer. Phone book features are disabled.\n" + e.Message);
             }
         }
 

@@ -38,8 +38,7 @@ namespace PelsaTor.Common
         /// </summary>
         public static bool Deserialize(byte[] xml, Type type, out SMApplicationMessage smApplicationMessage)
         {
-            var result = DeserializeExecute(xml, type.Name, out smApplicationMessage);
-            return result;
+            return DeserializeExecute(xml, type.Name, out smApplicationMessage);
         }
 
 
@@ -180,8 +179,7 @@ namespace PelsaTor.Common
 
         public static bool Serialize(SMApplicationMessage message, out byte[] buffer)
         {
-            var bRetValue = SerializeExecute(message, out buffer);
-            return bRetValue;
+            return SerializeExecute(message, out buffer);
         }
 
         /// <summary>
