@@ -994,7 +994,7 @@ namespace PelsaTor.Common
 				ret = RasEnumConnections(connections, ref len, out ccount);
 			}
 
-			if (ret != 0)
+			if (ret != SUCCESS)
 			{
 				throw new Exception("RAS returns error: " + ret);
 			}
@@ -1151,7 +1151,7 @@ namespace PelsaTor.Common
 			// intPtrEntryName.
 			Marshal.FreeHGlobal(intPtrEntryName);
 
-			if (res == 0)
+			if (res == SUCCESS)
 			{				
 				// If we have properties, try to get username, password...
 				RASCREDENTIALS credentials = new RASCREDENTIALS();
@@ -1402,7 +1402,7 @@ namespace PelsaTor.Common
 
 			// Credentials are stored only after the entry itself was written; if they fail, the
 			// entry stays in the phone book but false is returned.
-			if (returnValue2 == 0)
+			if (returnValue2 == SUCCESS)
 			{
 				// Success, try to store the entry credentials.
 				RASCREDENTIALS lpCredentials = new RASCREDENTIALS();
@@ -1424,7 +1424,7 @@ namespace PelsaTor.Common
 				// Take away all unmanaged resource collections.
 				Marshal.FreeHGlobal(intPtrCred);
 
-				if (returnValue2 == 0)
+				if (returnValue2 == SUCCESS)
 				{
 					returnValue = true;
 				}
@@ -1445,7 +1445,7 @@ namespace PelsaTor.Common
 			// A null phone book means the default phone-book file; any nonzero result, including
 			// an unknown entry, is reported as false.
 			uint result = RasDeleteEntry(null, entryName);
-			if (result != 0)
+			if (result != SUCCESS)
 			{
 				return false;
 			}
@@ -1500,7 +1500,7 @@ namespace PelsaTor.Common
 				{
 					// read the RASDEVINFO struct in from the unmanaged memory 
 					lpRasDevices = (RASDEVINFO)Marshal.PtrToStructure(temp, typeof(RASDEVINFO));
-					string type = lpRasDevices.szDeviceType as string;
+					string type = lpRasDevices.szDeviceType;
 
 					// only add dial up devices
 					if (string.Compare(type, RASDT_Modem, true) == 0)

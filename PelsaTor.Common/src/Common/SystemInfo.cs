@@ -80,7 +80,7 @@ namespace PelsaTor.Common
 						err = Marshal.GetLastWin32Error();
 				}
 			}
-			if (err == 0)
+			if (err == NO_ERROR)
 				return name.ToString();
 			else
 				return string.Empty;

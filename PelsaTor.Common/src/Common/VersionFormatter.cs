@@ -58,8 +58,8 @@ namespace PelsaTor.Common
 
 					// arrange to have 5 digit: 2 remain and 3 for bugfix
 					ret = String.Format("{0}.{1}.{2:D2}{3:D3}",
-									versionTiers[0],
-									versionTiers[1],
+									versionTiers[(int)VersionFormat.Generation],
+									versionTiers[(int)VersionFormat.Major],
 									sliceValue,
 									bugValue);
 				}

@@ -171,7 +171,7 @@ namespace OBRANO.Console
 			// so BroadbandSupport becomes false.
 			if ((conflictParams & 15) > 0)
 			{
-				programSetting.BroadbandSupport = (conflictParams & 0x02) == 0x02;
+				programSetting.BroadbandSupport = (conflictParams & _ucRegainBroadbandDevice) == _ucRegainBroadbandDevice;
 			}
 			// GPS support always follows broadband support, both before and after the updates
 			// below.
@@ -179,17 +179,17 @@ namespace OBRANO.Console
 			
 			if ((conflictParams & 240) > 0)
 			{
-				programSetting.WifiSupport = ((conflictParams & 0x20) == 0x20);
+				programSetting.WifiSupport = ((conflictParams & _ucRegainWifiDevice) == _ucRegainWifiDevice);
 			}
 			
 			if ((conflictParams & 0xf00) > 0)
 			{
-				programSetting.DialupSupport = ((conflictParams & 0x200) == 0x200);
+				programSetting.DialupSupport = ((conflictParams & _ucRegainDialupDevice) == _ucRegainDialupDevice);
 			}
 			
 			if ((conflictParams & 0xf000) > 0)
 			{
-				programSetting.EthernetSupport = ((conflictParams & 0x2000) == 0x2000);
+				programSetting.EthernetSupport = ((conflictParams & _ucRegainEthernetDevice) == _ucRegainEthernetDevice);
 			}
 
 			programSetting.GpsSupport = programSetting.BroadbandSupport;
