@@ -10,17 +10,17 @@ namespace PelsaTor.DataAccessLayer
         internal static BaseDatabaseConnection CreateDatabaseConnection(string connectionType,
                                                                         DatabaseConnectionManager manager)
         {
-            BaseDatabaseConnection linqConnection = null;
+            BaseDatabaseConnection connection = null;
             try
             {
                 // An unknown type name matches no case and returns null.
                 switch (connectionType)
                 {
                     case "LINQConnection":
-                        linqConnection = new LinqConnection(manager);
+                        connection = new LinqConnection(manager);
                         break;
                     case "SQLiteConnection":
-                        linqConnection = new SM_SQLiteConnection(manager);
+                        connection = new SM_SQLiteConnection(manager);
                         break;
 
                 }
@@ -29,9 +29,9 @@ namespace PelsaTor.DataAccessLayer
             {
                 // A constructor that throws gives null, not an exception; the manager queues that
                 // null as it is.
-                linqConnection = null;
+                connection = null;
             }
-            return linqConnection;
+            return connection;
         }
     }
 }
