@@ -836,11 +836,11 @@ namespace PelsaTor.Atlantis.UI
 					if (wwanDeviceController != null && wwanDeviceController.NetworkProperties != null &&
 						wwanDeviceController.PowerProperties.IsPowerOn)
 					{
-						bool isWwanPowerOn = wwanDeviceController.PowerProperties.SwitchPower(false);
+						bool isWwanPoweredOff = wwanDeviceController.PowerProperties.SwitchPower(false);
 
 						// This holds the result of SwitchPower(false): true means the switch-off
 						// call succeeded.
-						if (isWwanPowerOn)
+						if (isWwanPoweredOff)
 						{
 							SMTraceUtility.Trace(TraceLevel.Verbose, "BeforeShutDownProgram: power wwan off on exit");
 						}

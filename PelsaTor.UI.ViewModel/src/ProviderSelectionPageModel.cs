@@ -337,16 +337,16 @@ namespace PelsaTor.UI.ViewModel
             bool isCurrCarrAuto = model.CurrentCarrier == "auto-detect";
             // A negative loaded package code counts as not ready only on GOBI devices.
             bool isNotLoadCode = model.LoadedFirmwarePackageCode < 0;
-            // Despite its name, this flag is true when the power is off.
-            bool isPowerOn = !_wwanController.IsPowerOn;
+            // True when the power is off.
+            bool isPowerOff = !_wwanController.IsPowerOn;
 
             SMTraceUtility.Info(verboseMessageTraceLevel, strPrefix + "Is GOBI  = " + _wwanController.IsGOBI);
             SMTraceUtility.Info(verboseMessageTraceLevel, strPrefix + "SelectedProvider = " + SelectedProvider);
             SMTraceUtility.Info(verboseMessageTraceLevel, strPrefix + "Current Carrier = " + model.CurrentCarrier );
             SMTraceUtility.Info(verboseMessageTraceLevel, strPrefix + "Loaded Firmware Package Code = " + model.LoadedFirmwarePackageCode);
-            SMTraceUtility.Info(verboseMessageTraceLevel, strPrefix + "Is Power off  = " + isPowerOn );
+            SMTraceUtility.Info(verboseMessageTraceLevel, strPrefix + "Is Power off  = " + isPowerOff );
 
-            bool result = isSelectNull || isNullCurrCarr  || isCurrCarrAuto || isPowerOn;
+            bool result = isSelectNull || isNullCurrCarr  || isCurrCarrAuto || isPowerOff;
             if(_wwanController.IsGOBI)
                 result = result||isNotLoadCode;
           
