@@ -227,7 +227,7 @@ namespace PelsaTor.Atlantis.UI
                 {
                     if ((parameter as WWanDeviceControlViewModel).ActionCommandType == StateCommandType.SelectWwanProvider)
                     {
-                        startingRequest = "Select";
+                        startingRequest = WWanActivationWizardVM.SelectRequest;
                     }
                     else
                     {

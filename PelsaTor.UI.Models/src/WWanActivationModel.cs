@@ -417,7 +417,7 @@ namespace PelsaTor.UI.Models
         {
             get
             {
-                return ((int)_wwanController.DeviceInfo.Technology & 1) == 1;
+                return (_wwanController.DeviceInfo.Technology & TechnologyMask.WWAN_CDMA) == TechnologyMask.WWAN_CDMA;
             }
         }
 
@@ -562,13 +562,13 @@ namespace PelsaTor.UI.Models
 
         private void WwanDevice_WwanError(object sender, GenericEventArgs<WWANError> e)
         {
-            switch ((int)(e.Message.ErrorID))
+            switch (e.Message.ErrorID)
             {
-                case 1009:
+                case CM_ERROR.CM_ERROR_ACTIVATION_SUCCESS:
                     _attActivationConnectionWaitHandle.Set();
                     break;
 
-                case 1010:
+                case CM_ERROR.CM_ERROR_ACTIVATION_FAILED:
                     _attActivationConnectionWaitHandle.Set();
                     break;
             }

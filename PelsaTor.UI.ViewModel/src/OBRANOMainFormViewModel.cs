@@ -347,7 +347,7 @@ namespace PelsaTor.UI.ViewModel
 
                 // The profile counts as present if the client reported it, or, for the RAS dialer
                 // only, if the entry-name check returns 183.
-                if (e.Message.Contains(programSettings.VPNProfile) || (clientType == ClientType.RasDialer && RasController.CheckRasEntryName(programSettings.VPNProfile) == 183))
+                if (e.Message.Contains(programSettings.VPNProfile) || (clientType == ClientType.RasDialer && RasController.CheckRasEntryName(programSettings.VPNProfile) == RasController.ERROR_ALREADY_EXISTS))
                 {
                     if (e.Message.Contains(programSettings.VPNProfile) && clientType == ClientType.RasDialer) //indicate that last version before fix tried do not show vpn button
                         SMTraceUtility.Info(3, "OBRANOMainFormViewModel;OnGetVpnProfilesFinished last version before fix tried do not show vpn button=" );

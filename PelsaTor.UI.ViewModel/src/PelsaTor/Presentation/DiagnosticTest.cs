@@ -139,7 +139,7 @@ namespace PelsaTor.Presentation
                 // Bit 0 of the device technology value marks CDMA. For example, a value of 3 is
                 // CDMA and 2 is not. Activation tests are excluded for CDMA devices. This cast
                 // expects an MBB controller to be present.
-                var isCDMA = ((int)device.DeviceInfo.Technology & 1) == 1;
+                var isCDMA = (device.DeviceInfo.Technology & TechnologyMask.WWAN_CDMA) == TechnologyMask.WWAN_CDMA;
                 result = !isCDMA;
             }
 
