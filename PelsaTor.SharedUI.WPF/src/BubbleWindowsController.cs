@@ -139,7 +139,7 @@ namespace PelsaTor.SharedUI.WPF
                 _formsList.Remove(form);
                 Relocate(toRelocate);
             }
-            _nextYLocation = _nextYLocation + (int)System.Convert.ToDouble(_formSize.Height);
+            _nextYLocation = _nextYLocation + (int)_formSize.Height;
         }
 
         /// <summary>

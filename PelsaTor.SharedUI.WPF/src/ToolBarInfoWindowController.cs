@@ -21,7 +21,7 @@ namespace PelsaTor.SharedUI.WPF
         private int startXLocation(SidebarPosition sidebarPosition, int screenIndex, int width,
             int spaceToScreenBounds)
         {
-            var result = (int)0;
+            var result = 0;
             var screen = System.Windows.Forms.Screen.AllScreens[screenIndex];
             switch (sidebarPosition)
             {
@@ -35,7 +35,7 @@ namespace PelsaTor.SharedUI.WPF
                 case SidebarPosition.Right:
                 case SidebarPosition.Bottom:
                     //pop-up will be opened from the top right corner
-                    result = (int)screen.WorkingArea.Right - spaceToScreenBounds - width;
+                    result = screen.WorkingArea.Right - spaceToScreenBounds - width;
                     break;
             }
             return result;
@@ -49,7 +49,7 @@ namespace PelsaTor.SharedUI.WPF
         private int startYLocation(SidebarPosition sidebarPosition, int screenIndex, int height, 
             int spaceToScreenBounds)
         {
-            var result = (int)0;
+            var result = 0;
             var screen = System.Windows.Forms.Screen.AllScreens[screenIndex];
             switch (sidebarPosition)
             {

@@ -749,7 +749,7 @@ namespace PelsaTor.UI.ViewModel
 
                 if (_wwanDevice == null || !_wwanDevice.IsEricsson)
                 {
-                    if (_gpsController.DeviceState.LastFixTime == (int)FIELD_NOT_SUPPORTED)
+                    if (_gpsController.DeviceState.LastFixTime == FIELD_NOT_SUPPORTED)
                     {
                         return string.Empty;
                     }

@@ -275,7 +275,7 @@ namespace PelsaTor.UI.ViewModel
                 }
                 // A NotStarted result is not logged. When the queue is empty, command states are
                 // refreshed, and that enables Run again.
-                if ((int)data.DiagnosticsResult != (int)DiagnosticsResult.NotStarted && RunningQueue != null)
+                if (data.DiagnosticsResult != DiagnosticsResult.NotStarted && RunningQueue != null)
                 {
                     StatusLogManager.WriteStatusRecord(tcType, string.Format("Diagnostic test [{0}] {1}", test.Name, data.DiagnosticsResult));
                     int totalLeftover = RunningQueue.Count;

@@ -466,14 +466,14 @@ namespace PelsaTor.UI.ViewModel
             SMTraceUtility.Info(SMTraceLevel.Normal, "ProfileManagerViewModel;ProfileManager_ProfileAdded;profile=" + profileItem.ID);
             if (profile != null)
             {
-                SMTraceUtility.Info(SMTraceLevel.Normal, "ProfileManagerViewModel;ProfileManager_ProfileAdded;WwanTechnologyProfileID=" + ((TechnologyProfile)profile).ID);
+                SMTraceUtility.Info(SMTraceLevel.Normal, "ProfileManagerViewModel;ProfileManager_ProfileAdded;WwanTechnologyProfileID=" + profile.ID);
                 lock (icWWanProfileIDs.SyncRoot)
                 {
                     // check if the profile already exists in the currentWwanProfileItems list
                     // this is to prevent UMDC port going ABSENT, when Gobi is not connected and there are no Profiles available.
-                    if (_currentWWanProfileItems.FindIndex(delegate(ProfileItem profileitem) { return (profileitem.ID == ((TechnologyProfile)profile).ID); }) < 0)
+                    if (_currentWWanProfileItems.FindIndex(delegate(ProfileItem profileitem) { return (profileitem.ID == profile.ID); }) < 0)
                     {
-                        SMTraceUtility.Info(SMTraceLevel.Normal, String.Format("[ProfileManagerViewModel]: Adding  {0} again", ((TechnologyProfile)profile).ID));
+                        SMTraceUtility.Info(SMTraceLevel.Normal, String.Format("[ProfileManagerViewModel]: Adding  {0} again", profile.ID));
 
                         _currentWWanProfileItems.Add(profileItem);
 

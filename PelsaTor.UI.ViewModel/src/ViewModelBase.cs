@@ -103,8 +103,7 @@ namespace PelsaTor.UI.ViewModel
         bool IsCollectionProperty(string propertyName)
         {
             bool isItemSource = false;
-            var myObject = this;
-            PropertyDescriptor myProperty = TypeDescriptor.GetProperties(myObject)[propertyName];
+            PropertyDescriptor myProperty = TypeDescriptor.GetProperties(this)[propertyName];
             Type t = myProperty.PropertyType;
             // String implements IEnumerable but is excluded so text properties are not traced as
             // collections.
