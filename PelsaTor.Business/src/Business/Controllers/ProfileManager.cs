@@ -530,7 +530,7 @@ namespace PelsaTor.Business.Controllers
             int j = 0;
             for (int k = 0; k < value.Length; ++k)
               {
-              bool isOrderValid = true;
+              bool isUnknownId = true;
               foreach (ProfileItem item in _items)
                 {
                 if (item.Group != ProfileGroup.Location && item.ID == value[k])
@@ -539,12 +539,12 @@ namespace PelsaTor.Business.Controllers
                   // item count; a shorter order would make the index run out of range.
                   if (value[k] != _order[j++])
                     technologyOrderChanged = true;
-                  isOrderValid = false;
+                  isUnknownId = false;
                   break;
                   }
                 }
 
-              if (isOrderValid)
+              if (isUnknownId)
                 {
                 return;
                 }

@@ -241,9 +241,9 @@ namespace PelsaTor.Business.Controllers
         /// </summary>
         private string GetPhoneNumberHash(string phoneNum)
         {
-            byte[] encryptedPhoneNum = Encoding.Unicode.GetBytes(phoneNum);
+            byte[] phoneNumBytes = Encoding.Unicode.GetBytes(phoneNum);
             SHA1 sHA = new SHA1Managed();
-            byte[] hashData = sHA.ComputeHash(encryptedPhoneNum);
+            byte[] hashData = sHA.ComputeHash(phoneNumBytes);
             return Encoding.Unicode.GetString(hashData);
         }
 
