@@ -21,7 +21,7 @@ namespace PelsaTor.Business.Controllers
             var secondaryThreadId = Thread.CurrentThread.ManagedThreadId;
             System.Windows.Application.Current.Dispatcher.Invoke(
                 new System.Windows.Threading.DispatcherOperationCallback(
-                 delegate { throw new Exception("Original exception thread: " + secondaryThreadId, ex as Exception); }),
+                 delegate { throw new Exception("Original exception thread: " + secondaryThreadId, ex); }),
                 System.Windows.Threading.DispatcherPriority.Input,
                 null);
         }

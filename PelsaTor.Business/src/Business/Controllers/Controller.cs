@@ -303,15 +303,13 @@ namespace PelsaTor.Business.Controllers
         internal CommandStatus SendRequest(string Key, ProfileAction action, out SMApplicationMessage message,int timeout)
         {
             message = SMApplicationMessage.GenerateApplicationRequest(Key, action);
-            CommandStatus status = SubmitCommand(ref message, timeout);
-            return status;
+            return SubmitCommand(ref message, timeout);
         }
 
         internal CommandStatus SendRequest(SMApplicationRequest request)
         {
             SMApplicationMessage message = request;
-            CommandStatus result = SubmitCommand(ref message);
-            return result;
+            return SubmitCommand(ref message);
         }
 
         public CommandStatus SubmitCommand(ref SMApplicationMessage message)

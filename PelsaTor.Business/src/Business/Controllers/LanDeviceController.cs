@@ -46,15 +46,15 @@ namespace PelsaTor.Business.Controllers
         /// </summary>
         protected override void ProcessServiceNotification(SMApplicationMessage notificationMessage)
         {
-            Object notifObj = notificationMessage.Notification as LanConnectionStateChanged;
+            LanConnectionStateChanged notifObj = notificationMessage.Notification as LanConnectionStateChanged;
             if (notifObj != null)
             {
                 // The keys must match the state's field names, because UpdateDeviceStateFields
                 // looks the fields up by these strings.
                 var updateFields = new Dictionary<string, object>();
-                updateFields.Add("IP", ((LanConnectionStateChanged)notifObj).IPAddress);
-                updateFields.Add("Gateway", ((LanConnectionStateChanged)notifObj).Gateway);
-                updateFields.Add("DHCP", ((LanConnectionStateChanged)notifObj).DHCPEnabled);
+                updateFields.Add("IP", notifObj.IPAddress);
+                updateFields.Add("Gateway", notifObj.Gateway);
+                updateFields.Add("DHCP", notifObj.DHCPEnabled);
                 UpdateDeviceStateFields(updateFields);
             }
             base.ProcessServiceNotification(notificationMessage);

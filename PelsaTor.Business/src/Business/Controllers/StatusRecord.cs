@@ -94,7 +94,7 @@ namespace PelsaTor.Business.Controllers
                     // details keep their defaults.
                     if (!encodeDateTimeOnly)
                     {
-                        statusType = (StatusTypes)((int)(data[8] - 100));
+                        statusType = (StatusTypes)(data[8] - 100);
                         // The length is held as two base-100 digits, each plus 100. For example,
                         // bytes 103 and 145 give 345.
                         ushort nMessageLength = (ushort)((data[9] - 100) * 100 + data[10] - 100);

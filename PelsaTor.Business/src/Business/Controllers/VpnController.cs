@@ -108,8 +108,7 @@ namespace PelsaTor.Business.Controllers
 
                     if (clientType != VpnWrapper.ClientType.None)
                     {
-                        VpnWrapper.ClientType clientTypetoPass = clientType;
-                        GetVpnProfiles(clientTypetoPass,
+                        GetVpnProfiles(clientType,
                                 delegate { _vpnProfilesHandle.Set(); },
                                 (bool)parameter);
 
@@ -133,8 +132,7 @@ namespace PelsaTor.Business.Controllers
 
                         if (clientType != VpnWrapper.ClientType.None)
                         {
-                            VpnWrapper.ClientType clientTypetoPass = clientType;
-                            GetVpnProfiles(clientTypetoPass,
+                            GetVpnProfiles(clientType,
                                 delegate { _vpnProfilesHandle.Set(); },
                                 (bool)parameter);
                             bool bSignaled = _vpnProfilesHandle.WaitOne(VPN_WAIT_TIMEOUT);

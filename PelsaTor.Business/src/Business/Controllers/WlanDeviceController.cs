@@ -128,7 +128,7 @@ namespace PelsaTor.Business.Controllers
         {
             // Casting once with "as" yields null for any other notification type, so the WIFIEVENT
             // branch below is reached only when this is not a connection-state update.
-            Object notifObj = notificationMessage.Notification as WifiConnectionStateChanged;
+            WifiConnectionStateChanged notifObj = notificationMessage.Notification as WifiConnectionStateChanged;
             if (notifObj != null)
             {
                 // Without a state object there is nothing to compare against, so neither the level
@@ -136,20 +136,20 @@ namespace PelsaTor.Business.Controllers
                 if (DeviceState != null)
                 {
                     // Signal Level can be checked here also...
-                    if (!(((WifiConnectionStateChanged)notifObj).SignalLevel == DeviceState.SignalLevel))
+                    if (!(notifObj.SignalLevel == DeviceState.SignalLevel))
                     {
-                        UpdateDeviceStateField("SignalLevel", ((WifiConnectionStateChanged)notifObj).SignalLevel, false);
+                        UpdateDeviceStateField("SignalLevel", notifObj.SignalLevel, false);
 
                         if (_signalLevelChanged != null)
-                            _signalLevelChanged(this, new SignalLevelChangedEventArgs((((WifiConnectionStateChanged)notifObj).SignalLevel)));
+                            _signalLevelChanged(this, new SignalLevelChangedEventArgs((notifObj.SignalLevel)));
                     }
 
                     // Traffic figures are forwarded on every connection-state update, even when
                     // the signal level is unchanged.
                     _networkProperties.RaiseConnectionStatisticsUpdateEvent(new ConnectionStatisticsUpdateEventArgs(
-                        ((WifiConnectionStateChanged)notifObj).BytesReceived,
-                        ((WifiConnectionStateChanged)notifObj).BytesSent,
-                        ((WifiConnectionStateChanged)notifObj).SessionTime));
+                        notifObj.BytesReceived,
+                        notifObj.BytesSent,
+                        notifObj.SessionTime));
                 }
             }
 
