@@ -349,7 +349,7 @@ namespace PelsaTor.Business.Controllers
 
             int nValid = RasController.CheckRasEntryName(profile.ProfileName);
             // A check result of 0 is the only value treated as a usable new entry name.
-            if (nValid == 0) // it's valid entry
+            if (nValid == RasController.SUCCESS) // it's valid entry
             {
                 bResult = RasController.CreateRasEntry(
                     RasController.RasEntry.EntryType_PPTP,
@@ -979,7 +979,7 @@ namespace PelsaTor.Business.Controllers
             if ((clientType == VpnWrapper.ClientType.Microsoft)
                 // we need to validate entry if we have succesfully initialized Vpn profiles
                 // this allows to avoid vpn reconnect if entry was deleted
-                && (_vpnProfiles != null && _vpnProfiles.ContainsKey(clientType) && RasController.CheckRasEntryName(progSettings.VPNProfile) == 183))
+                && (_vpnProfiles != null && _vpnProfiles.ContainsKey(clientType) && RasController.CheckRasEntryName(progSettings.VPNProfile) == RasController.ERROR_ALREADY_EXISTS))
             {
                 if (_vpnProfiles != null && _vpnProfiles.ContainsKey(clientType) && !_vpnProfiles[clientType].Contains(progSettings.VPNProfile))
                 {

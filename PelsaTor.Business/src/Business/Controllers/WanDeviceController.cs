@@ -178,7 +178,7 @@ namespace PelsaTor.Business.Controllers
             // silently.
             switch (errorCode)
             {
-                case 680:
+                case RasController.ERROR_NO_DIALTONE:
                     if (_noDialToneError != null)
                         _noDialToneError(this, EventArgs.Empty);
                     break;

@@ -1603,7 +1603,7 @@ namespace PelsaTor.Business.Controllers
             if (isToConnect)
             {
                 WWANActivation wwanActive = new WWANActivation();
-                wwanActive.Mode = 8;
+                wwanActive.Mode = (int)ACTIVATION_MODE.PreActivationConnect;
                 SMApplicationMessage dataMsg = new SMApplicationMessage();
                 dataMsg.Param = wwanActive;
                 dataMsg.TypeId = "WWAN_Activate";
@@ -1614,7 +1614,7 @@ namespace PelsaTor.Business.Controllers
             else
             {
                 WWANActivation wwanActive = new WWANActivation();
-                wwanActive.Mode = 16;
+                wwanActive.Mode = (int)ACTIVATION_MODE.PostActivationDisconnect;
                 SMApplicationMessage dataMsg = new SMApplicationMessage();
                 dataMsg.Param = wwanActive;
                 dataMsg.TypeId = "WWAN_Activate";
