@@ -295,16 +295,16 @@ namespace PelsaTor.Presentation{
 				// is being enumerated.
 				ArrayList removeList = new ArrayList();
 				foreach (DictionaryEntry entry in _objectItemHash){
-					// foundItem stays true only when the key is absent from the source, which
+					// isStale stays true only when the key is absent from the source, which
 					// marks it for removal.
-					bool foundItem = true;
+					bool isStale = true;
 					foreach (object dataSourceObject in _dataSource){
 						if (dataSourceObject.Equals(entry.Key)){
-							foundItem = false;
+							isStale = false;
 							break;
 						}
 					}
-					if (foundItem) removeList.Add(entry.Key);
+					if (isStale) removeList.Add(entry.Key);
 				}
 
 				foreach (object dataSourceObject in removeList){

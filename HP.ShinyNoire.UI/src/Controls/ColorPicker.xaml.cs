@@ -103,16 +103,16 @@ namespace hp.BRANEREX.UI.Controls
             // Starting at 768, above the maximum distance of 765, means the first sample always
             // wins. A palette with any pixels therefore never leaves the handle unmoved at 0,0 by
             // default.
-            double low, off = 768;
+            double offset, lowest = 768;
             // Only every seventh pixel is sampled, so a 200-pixel width tests x = 0, 7, …, 196.
             // The handle lands near the colour, not on an exact match.
             for (int x = 0; x < bmi.Width; x += sampleResolution)
                 for (int y = 0; y < bmi.Height; y += sampleResolution)
                 {
-                    low = getColorOffset(x, y);
-                    if (low < off)
+                    offset = getColorOffset(x, y);
+                    if (offset < lowest)
                     {
-                        off = low;
+                        lowest = offset;
                         tx = x;
                         ty = y;
                     }
