@@ -178,7 +178,7 @@ namespace PelsaTor.WwanDiagnostics
 				if(gsHtDataField2ControlWrapper.ContainsKey(strDataFieldName))
 				{
 					cw  = (ControlWrapper) gsHtDataField2ControlWrapper[strDataFieldName];
-					lbl = (HPLabel)cw.lbl;
+					lbl = cw.lbl;
 				
 					// step 1: introduce color changing
 					if(lbl.ForeColor == gscDefaultColor)
@@ -425,9 +425,8 @@ namespace PelsaTor.WwanDiagnostics
 		{
 			 switch (e.KeyValue) 
              {
-                 // 27 is the Escape key code. Close then raises OnClosed, which runs
-                 // ExitHouseKeeping again.
-                 case (char)(27):
+                 // Close then raises OnClosed, which runs ExitHouseKeeping again.
+                 case (int)Keys.Escape:
 					 this.ExitHouseKeeping();
                      this.Close();
                      break;
