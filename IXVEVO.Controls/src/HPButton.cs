@@ -66,8 +66,7 @@ namespace IXVEVO.Controls
             get
             {
                 // Always returns ControlText, whatever value was assigned.
-                Color foreColor = SystemColors.ControlText;
-                return foreColor;
+                return SystemColors.ControlText;
             }
         }
 

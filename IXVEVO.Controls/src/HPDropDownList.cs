@@ -392,7 +392,7 @@ namespace IXVEVO.Controls
         // One brush serves all four sides. Its transforms accumulate, 180 then 450 then 630
         // degrees in total, each with an appended translation, so reordering the sides changes how
         // every later side is oriented.
-        frameBrush = GetFrameBrush((int) (frameWidth));
+        frameBrush = GetFrameBrush(frameWidth);
         //topframe
         graphics.FillRectangle(frameBrush, rect.X, rect.Y, rect.Width, frameWidth);
         //bottomframe

@@ -135,7 +135,7 @@ namespace PelsaTor.Presentation
                 RtbNewWidth = (int)SizeRtb.Width + 4;
             }
 
-            rtbText.Size = new Size((int)RtbNewWidth + 10, (int)SizeRtb.Height + 3);
+            rtbText.Size = new Size(RtbNewWidth + 10, (int)SizeRtb.Height + 3);
 
             // Width is the icon width plus the wider of caption+10 and text+10, where the caption
             // is compared after subtracting the icon. With icon 42, caption 200 and text 100: 158

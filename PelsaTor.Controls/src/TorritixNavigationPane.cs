@@ -269,8 +269,7 @@ namespace PelsaTor.Presentation
                     var mouseHoverDelayString = subKey.GetValue("MouseHoverDelay", defaultMouseHoverDelay.ToString()).ToString();
                     // The default is used only when the key or value is missing. A non-numeric
                     // stored value throws here.
-                    var delay = int.Parse(mouseHoverDelayString, System.Globalization.NumberStyles.Integer);
-                    return delay;
+                    return int.Parse(mouseHoverDelayString, System.Globalization.NumberStyles.Integer);
                 }                
             }
             return defaultMouseHoverDelay;

@@ -160,8 +160,7 @@ namespace PelsaTor.Presentation
 
         public OptionalCheckState GetItemOptionalCheckState(string item)
         {
-            int iReturn = Items.IndexOf(item);
-            return GetItemOptionalCheckState(iReturn);
+            return GetItemOptionalCheckState(Items.IndexOf(item));
         }
 
         /// <summary>

@@ -443,7 +443,7 @@ namespace hp.BRANEREX.UI.Controls
                     case Orientation.Horizontal:
                         for (int i = 0; i < InternalChildren.Count; i++)
                         {
-                            UIElement uiElement = InternalChildren[i] as UIElement;
+                            UIElement uiElement = InternalChildren[i];
                             if (uiElement != null)
                             {
                                 uiElement.SetValue(ChildLocationProperty, new Point(mark, 0));
@@ -454,7 +454,7 @@ namespace hp.BRANEREX.UI.Controls
                     case Orientation.Vertical:
                         for (int i = 0; i < InternalChildren.Count; i++)
                         {
-                            UIElement uiElement = InternalChildren[i] as UIElement;
+                            UIElement uiElement = InternalChildren[i];
                             if (uiElement != null)
                             {
                                 uiElement.SetValue(ChildLocationProperty, new Point(0, mark));

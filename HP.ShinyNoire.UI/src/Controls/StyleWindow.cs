@@ -695,7 +695,7 @@ namespace hp.BRANEREX.UI.Controls
                     handled = true;
                     break;
             }
-            return (IntPtr)0;
+            return IntPtr.Zero;
         }
 
         /// <summary>
