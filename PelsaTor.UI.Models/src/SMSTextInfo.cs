@@ -113,7 +113,7 @@ namespace PelsaTor.UI.Models
 
             if (_curentDcc == SMSDataCodingCombinations.SMSDataCodingCombinationsEnum.Unicode)
             {
-                // for TE bug 1178, use LOWER limit on Unicode
+                // use LOWER limit on Unicode
                 _maxSymbolCount = (int)System.Math.Truncate(SMSListManager.Instance.MaxMessageLengthByProvider * 7 / 16.0);
                 // Each segment of a multi-segment Unicode message gives up three characters.
                 _maxSymbolCountMultiSegment = _maxSymbolCount - 3;

@@ -176,7 +176,7 @@ namespace PelsaTor.Business.Controllers
 		/// </returns>
 		private bool ConnectDisconnectProfile(string id, bool Connect)
 		{
-			#region Bug 34618 - Connect/Disconnect of WWAN profile not working with Auth credentials
+			#region Connect/Disconnect of WWAN profile not working with Auth credentials
 
 				// Check if connection profile.
 				// Get Technology Profile

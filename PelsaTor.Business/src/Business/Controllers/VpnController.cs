@@ -866,7 +866,7 @@ namespace PelsaTor.Business.Controllers
                     Disconnect();
                 }
 
-                // Fix BUG#31161 - VPN should go down when all devices go down
+                // VPN should go down when all devices go down
                 if ((vpnManager.GetStatus() == VpnWrapper.ConnectionStatus.CS_CONNECTED) && (ApplicationManager.DeviceManager.ConnectedCount == 0))
                     Disconnect();
             }

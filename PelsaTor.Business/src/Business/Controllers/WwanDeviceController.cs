@@ -1837,7 +1837,7 @@ namespace PelsaTor.Business.Controllers
         /// </summary>
         protected override bool CoerceDeviceState(ref PelsaTor.Presentation.BaseDeviceState newState)
         {
-            // logging for defect 8721:
+            // logging:
             SMTraceUtility.Info(TraceLevel.Info, string.Format("[DEVICE STATE CHANGED]: {0}", newState.State));
 
             var castedNewState = newState as WwanDeviceState;
