@@ -4,7 +4,7 @@ The original images are not in the tree. Needs Mono's resgen. Use:
   python3 make_placeholders.py OUT.resources NAME...
 Made with it (run from /work/main):
   PelsaTor.Controls/Resources/PelsaTor.Presentation.Properties.Resources.resources: the getters of src/Properties/Resources.cs
-  IXVEVO.Controls/Resources/IXVEVO.Controls.Resources.Resources.resources: the getters of 005 src/Properties/Resources.cs
+  IXVEVO.Controls/Resources/IXVEVO.Controls.Resources.Resources.resources: the getters of IXVEVO.Controls/src/Properties/Resources.cs
     that the controls use: brushed_metal_bkg iconapp_control_point leftnav1_active leftnav1_active_ar leftnav1_static
     leftnav1_static_ar leftnav_child_active leftnav_child_static
   IXVEVO.Controls/Resources/IXVEVO.Controls.UCM_NetworkStatus_Template.resources: connectionButton.BackgroundImage radioButton.BackgroundImage
