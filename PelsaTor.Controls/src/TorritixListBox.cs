@@ -1,7 +1,7 @@
 namespace PelsaTor.Presentation
 {
     /// <summary>
-    /// Torritix name of the HPListBox (005 HPListBox.cs, compiled into this assembly).
+    /// Torritix name of the HPListBox (IXVEVO.Controls/src/HPListBox.cs, compiled into this assembly).
     /// </summary>
     public class TorritixListBox : IXVEVO.Controls.HPListBox
     {

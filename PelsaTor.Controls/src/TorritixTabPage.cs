@@ -1,7 +1,7 @@
 namespace PelsaTor.Presentation
 {
     /// <summary>
-    /// Torritix name of the HPTabPage (005 IXVEVO.Controls.TabPage.cs, compiled into this assembly).
+    /// Torritix name of the HPTabPage (IXVEVO.Controls/src/IXVEVO.Controls.TabPage.cs, compiled into this assembly).
     /// </summary>
     public class TorritixTabPage : IXVEVO.Controls.HPTabPage
     {

@@ -1,4 +1,4 @@
 using System.Runtime.CompilerServices;
 
-// SeltaRel (005 SeltaRel.cs) is built here; the HP controls read its internal UccStyles and UcmStyles.
+// SeltaRel (IXVEVO.Controls/src/SeltaRel.cs) is built here; the HP controls read its internal UccStyles and UcmStyles.
 [assembly: InternalsVisibleTo("IXVEVO.Controls")]
