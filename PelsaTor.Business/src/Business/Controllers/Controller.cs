@@ -189,7 +189,7 @@ namespace PelsaTor.Business.Controllers
             SMApplicationMessage outMessage = _communicator.Execute(inMessage);
             // Written params are cached only when the service reports result code 0, so a later
             // read returns them without a round trip. inMessage.Params must not be null.
-            if (null != outMessage && null != outMessage.Result && 0 == outMessage.Result.code
+            if (null != outMessage && null != outMessage.Result && (int)SoapResult.Success == outMessage.Result.code
                 && inMessage.Params.Count > 0)
                 SetCachedData(inMessage.Params.ToArray());
 

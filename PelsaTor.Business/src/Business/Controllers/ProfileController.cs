@@ -239,7 +239,7 @@ namespace PelsaTor.Business.Controllers
 
 			// Success means a response carrying a result with code 0; any other code counts as
 			// failure.
-			return (response != null && response.Result != null && response.Result.code == 0);
+			return (response != null && response.Result != null && response.Result.code == (int)SoapResult.Success);
 		}
 
 		/// <summary>
@@ -380,7 +380,7 @@ namespace PelsaTor.Business.Controllers
 			appRequest.Params.Add(profile);
 
 			SMApplicationMessage response = ExecuteWrite(appRequest);
-			bool result = (response != null) && (response.Result != null) && response.Result.code == 0;
+			bool result = (response != null) && (response.Result != null) && response.Result.code == (int)SoapResult.Success;
 
 			// ProfileChanged is raised only on success; the cache is not updated here.
 			if (result)
@@ -414,7 +414,7 @@ namespace PelsaTor.Business.Controllers
             appRequest.Params.Add(profile);
 
             SMApplicationMessage response = ExecuteWrite(appRequest);
-            bool result = (response != null) && (response.Result != null) && response.Result.code == 0;
+            bool result = (response != null) && (response.Result != null) && response.Result.code == (int)SoapResult.Success;
 
             if (result)
             {
@@ -443,7 +443,7 @@ namespace PelsaTor.Business.Controllers
 			                                  	};
 
 			SMApplicationMessage response = ExecuteWrite(appRequest);
-			bool result = (response != null) && (response.Result != null) && response.Result.code == 0;
+			bool result = (response != null) && (response.Result != null) && response.Result.code == (int)SoapResult.Success;
 
 			// Cache removal and ProfileDeleted happen only after the service confirms the delete.
 			if (result)

@@ -1880,7 +1880,7 @@ namespace PelsaTor.Business.Controllers
 
       foreach (LocationProfile location in locations)
         {
-        if (location.ID == "_default_")
+        if (location.ID == Global.DefaultLocationProfileID)
           continue;
 
         if (!location.Global)

@@ -344,7 +344,7 @@ namespace PelsaTor.Business.Controllers
             // A write counts as successful only when there is a non-null result whose code is 0.
             bool commandResult = result != null
                                  && result.Result != null
-                                 && result.Result.code == 0;
+                                 && result.Result.code == (int)SoapResult.Success;
 
 
             // The event runs synchronously on the calling thread and receives the caller's own

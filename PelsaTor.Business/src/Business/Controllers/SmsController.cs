@@ -306,7 +306,7 @@ namespace PelsaTor.Business.Controllers
             };
             if (_wwanDevice.SubmitCommand(ref messageToUX) == CommandStatus.Successful)
             {
-                if (messageToUX.Result.code == 0)
+                if (messageToUX.Result.code == (int)SoapResult.Success)
                 {
                     return true;
                 }

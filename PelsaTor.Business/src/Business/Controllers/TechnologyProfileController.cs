@@ -204,7 +204,7 @@ namespace PelsaTor.Business.Controllers
             if (SendRequest("", ProfileAction.GetConfigurationsOrder, out resultResponseMessage) ==
                 CommandStatus.Success)
             {
-                if (resultResponseMessage != null && resultResponseMessage.Result.code == 0)
+                if (resultResponseMessage != null && resultResponseMessage.Result.code == (int)SoapResult.Success)
                 {
                     profileOrder = resultResponseMessage.Param as ProfileOrder;
 
