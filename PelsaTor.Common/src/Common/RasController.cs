@@ -1127,13 +1127,13 @@ namespace PelsaTor.Common
 			bool returnValue = false;
 			rasEntryInfo = new RasController.RasEntryInfo();
 
-			uint entryNameSize = 0;
+			uint entryPropertiesSize = 0;
 			// The first call passes no buffer, so it fails and only reports the size needed for
 			// this entry's properties; its return code is ignored on purpose.
-			RasGetEntryProperties(null, entryName, IntPtr.Zero, ref entryNameSize, IntPtr.Zero, IntPtr.Zero);
+			RasGetEntryProperties(null, entryName, IntPtr.Zero, ref entryPropertiesSize, IntPtr.Zero, IntPtr.Zero);
 			// A size of zero means the probe reported nothing usable, for example because the
 			// entry does not exist, so there is nothing to read.
-			if (entryNameSize == 0)
+			if (entryPropertiesSize == 0)
 			{
 				return false;
 			}
@@ -1141,15 +1141,15 @@ namespace PelsaTor.Common
 			// The buffer is sized by the first call, which may be larger than RASENTRY; only
 			// dwSize is stamped so the API knows which structure version the caller expects, and
 			// the rest of the buffer is left as allocated.
-			IntPtr intPtrEntryName = Marshal.AllocHGlobal((int)entryNameSize);
-			Marshal.WriteInt32(intPtrEntryName, Marshal.SizeOf(typeof(RASENTRY)));
-			uint res = RasGetEntryProperties(null, entryName, intPtrEntryName, ref entryNameSize, IntPtr.Zero, IntPtr.Zero);
+			IntPtr intPtrEntryProperties = Marshal.AllocHGlobal((int)entryPropertiesSize);
+			Marshal.WriteInt32(intPtrEntryProperties, Marshal.SizeOf(typeof(RASENTRY)));
+			uint res = RasGetEntryProperties(null, entryName, intPtrEntryProperties, ref entryPropertiesSize, IntPtr.Zero, IntPtr.Zero);
 			// The structure is read back before the result code is checked, so on failure
 			// entryProperties holds whatever was in the buffer; it is only used when res is zero.
-			RASENTRY entryProperties = (RASENTRY)Marshal.PtrToStructure(intPtrEntryName, typeof(RASENTRY));
+			RASENTRY entryProperties = (RASENTRY)Marshal.PtrToStructure(intPtrEntryProperties, typeof(RASENTRY));
 			// The unmanaged buffer is freed right after copying, so nothing below may touch
-			// intPtrEntryName.
-			Marshal.FreeHGlobal(intPtrEntryName);
+			// intPtrEntryProperties.
+			Marshal.FreeHGlobal(intPtrEntryProperties);
 
 			if (res == SUCCESS)
 			{				
