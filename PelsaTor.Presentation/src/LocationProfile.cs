@@ -54,7 +54,7 @@ namespace PelsaTor.Presentation
         {
             get
             {
-                return ID == "_default_";
+                return ID == PelsaTor.Presentation.Global.DefaultLocationProfileID;
             }
             set
             {
