@@ -72,7 +72,7 @@ namespace PelsaTor.UI.ViewModel
                     fistMsg = false;
                 }
                 lasTimeStamp = smsMessage.LocalTimestamp;
-                _smsCollection.Add((ISMSMessage)vm);
+                _smsCollection.Add(vm);
             }
 
             // Messages on the loaded page are marked read on a pool thread so the constructor does
@@ -159,16 +159,16 @@ namespace PelsaTor.UI.ViewModel
                 {
                     if (message.Key == oldMessage.Key)
                     {
-                        IsSMSMessage = (ConvoContainerControlViewModelBase)(object)message;
+                        IsSMSMessage = (ConvoContainerControlViewModelBase)message;
                     }
                 }
                 if (IsSMSMessage != null)
                 {
-                    _smsCollection.Remove((ISMSMessage)IsSMSMessage);
+                    _smsCollection.Remove(IsSMSMessage);
                     ConvoContainerControlViewModelBase ContainerForAdding = newMessage.MessageStatus == SmsMessageStatus.Sent
                              ? (ConvoContainerControlViewModelBase)new SentConvoContainerControlViewModel(newMessage, _window)
                              : new ReceivedConvoContainerControlViewModel(newMessage, _window);
-                    _smsMessagesGroup.AddWithSort(_smsCollection, (ISMSMessage)ContainerForAdding, SortOrder.Ascending);
+                    _smsMessagesGroup.AddWithSort(_smsCollection, ContainerForAdding, SortOrder.Ascending);
                 }
             }
             // Stamps are recomputed over the whole list because a removal or replacement changes
@@ -195,15 +195,15 @@ namespace PelsaTor.UI.ViewModel
                     {
                         if (message.Key == smsMessage.Key)
                         {
-                            viewModel2Remove = (ConvoContainerControlViewModelBase)(object)message;
+                            viewModel2Remove = (ConvoContainerControlViewModelBase)message;
                         }
                     }
 
                     // After removal the count falls below the page size, which is what lets the
                     // refill loop below run.
-                    if (viewModel2Remove != null && this._smsCollection.Contains((ISMSMessage)viewModel2Remove))
+                    if (viewModel2Remove != null && this._smsCollection.Contains(viewModel2Remove))
                     {
-                        this._smsCollection.Remove((ISMSMessage)viewModel2Remove);
+                        this._smsCollection.Remove(viewModel2Remove);
 
                         // If anything in the refill throws, the page is rebuilt from the group by
                         // LoadEarlier instead of being left partly filled.
@@ -233,10 +233,10 @@ namespace PelsaTor.UI.ViewModel
                                         ISMSMessage viewModel = smsMsg.MessageStatus == SmsMessageStatus.Sent
                                                                     ? (ISMSMessage)
                                                                       new SentConvoContainerControlViewModel(
-                                                                          (SmsMessage)(object)smsMsg,
+                                                                          (SmsMessage)smsMsg,
                                                                           _window)
                                                                     : new ReceivedConvoContainerControlViewModel(
-                                                                          (SmsMessage)(object)smsMsg,
+                                                                          (SmsMessage)smsMsg,
                                                                           _window);
                                         _smsMessagesGroup.AddWithSort(_smsCollection, viewModel, SortOrder.Ascending);
                                     }
@@ -299,7 +299,7 @@ namespace PelsaTor.UI.ViewModel
                                 try
                                 {
                                     SMTraceUtility.Info(TraceFilter.UIInfo, "SMSConvoDialogViewModel start _smsMessagesGroup_SmsAdded ThreadPool SetSmsMessageReaded");
-                                    _smsMessagesGroup.SetSmsMessageReaded((ISMSMessage)smsMessage);
+                                    _smsMessagesGroup.SetSmsMessageReaded(smsMessage);
                                     SMTraceUtility.Info(TraceFilter.UIInfo, "SMSConvoDialogViewModel exit _smsMessagesGroup_SmsAdded ThreadPool SetSmsMessageReaded");
                                 }
                                 catch (Exception ex)
@@ -796,7 +796,7 @@ namespace PelsaTor.UI.ViewModel
                                 isFirstMessage = false;
                             }
                             lasTimeStamp = smsMessage.LocalTimestamp;
-                            _smsCollection.Add((ISMSMessage)vm);
+                            _smsCollection.Add(vm);
                         }
                     }
                     SMTraceUtility.Info(TraceFilter.UIInfo, "SMSConvoDialogViewModel exit LoadEarlier");

@@ -398,10 +398,9 @@ namespace PelsaTor.UI.ViewModel
            }
            set
            {
-               bool value1 = value;
                // Set and clear affect only this bit, e.g. mode 0x000B with this cleared becomes
                // 0x0003.
-               if (value1)
+               if (value)
                {
                    profile.AuthenticationMode = profile.AuthenticationMode | this.WWAN_AUTH_TYPE_MSCHAPV2;
                }
@@ -430,8 +429,7 @@ namespace PelsaTor.UI.ViewModel
            }
            set
            {
-               bool value1 = value;
-               if (value1)
+               if (value)
                {
                    profile.AuthenticationMode = profile.AuthenticationMode | this.WWAN_AUTH_TYPE_MSCHAP;
                }
@@ -455,8 +453,7 @@ namespace PelsaTor.UI.ViewModel
            }
            set
            {
-               bool value1 = value;
-               if (value1)
+               if (value)
                {
                    profile.AuthenticationMode = profile.AuthenticationMode | this.WWAN_AUTH_TYPE_PAP;
                }
@@ -481,8 +478,7 @@ namespace PelsaTor.UI.ViewModel
            }
            set
            {
-               bool value1 = value;
-               if (value1)
+               if (value)
                {
                    profile.AuthenticationMode = profile.AuthenticationMode | this.WWAN_AUTH_TYPE_CHAP;
                }
