@@ -434,7 +434,7 @@ namespace hp.BRANEREX.UI.Controls
         protected override Size ArrangeOverride(Size finalSize)
         {
             double mark = 0;
-            Point max = new Point(0, 0);
+            Point location = new Point(0, 0);
             //get location of elements
             if (_childLocationInvalidated)
             {
@@ -474,18 +474,18 @@ namespace hp.BRANEREX.UI.Controls
                 //and are encapsulated in a Point structure
                 if (elem.ReadLocalValue(ChildLocationProperty) != DependencyProperty.UnsetValue)
                 {
-                    max = (Point)elem.ReadLocalValue(ChildLocationProperty);
+                    location = (Point)elem.ReadLocalValue(ChildLocationProperty);
                     switch (Orientation)
                     {
                         case Orientation.Horizontal:
                             // Children whose stored location falls outside the final size are not
                             // arranged in this pass.
-                            if (max.X + elem.DesiredSize.Width > 0 && max.X < finalSize.Width)
-                                elem.Arrange(new Rect(LocationOffset + max.X, max.Y, elem.DesiredSize.Width, _dimensionExtent));
+                            if (location.X + elem.DesiredSize.Width > 0 && location.X < finalSize.Width)
+                                elem.Arrange(new Rect(LocationOffset + location.X, location.Y, elem.DesiredSize.Width, _dimensionExtent));
                             break;
                         case Orientation.Vertical:
-                            if (max.Y + elem.DesiredSize.Height > 0 && max.Y < finalSize.Height)
-                                elem.Arrange(new Rect(max.X, LocationOffset + max.Y, _dimensionExtent, elem.DesiredSize.Height));
+                            if (location.Y + elem.DesiredSize.Height > 0 && location.Y < finalSize.Height)
+                                elem.Arrange(new Rect(location.X, LocationOffset + location.Y, _dimensionExtent, elem.DesiredSize.Height));
                             break;
                     }
                 }
@@ -494,10 +494,10 @@ namespace hp.BRANEREX.UI.Controls
                     switch (Orientation)
                     {
                         case Orientation.Horizontal:
-                            elem.Arrange(new Rect(LocationOffset + max.X, max.Y, elem.DesiredSize.Width, _dimensionExtent));
+                            elem.Arrange(new Rect(LocationOffset + location.X, location.Y, elem.DesiredSize.Width, _dimensionExtent));
                             break;
                         case Orientation.Vertical:
-                            elem.Arrange(new Rect(max.X, LocationOffset + max.Y, _dimensionExtent, elem.DesiredSize.Height));
+                            elem.Arrange(new Rect(location.X, LocationOffset + location.Y, _dimensionExtent, elem.DesiredSize.Height));
                             break;
                     }
                 }
