@@ -832,7 +832,7 @@ namespace hp.BRANEREX.UI.Controls
                 // Top 表示此 window 的 Location 的 absolute 座標
                 // ActualHeight: Final size that was determined during layout. The actual height (in user-provided numbers, not device-oriented).
                 // 如果螢幕放大 125 %, 則 User pixel 1px = Device pixel 1.25 px
-                double actualHeight = (Top + ActualHeight) * SystemDpiScale.Dy;
+                double bottomInDevicePixels = (Top + ActualHeight) * SystemDpiScale.Dy;
 
                 // Space in user pixels from the window's top to the bottom of the work area, minus
                 // the TopBottomSpaceFree margin. Top is scaled into device pixels so it can be
@@ -848,7 +848,7 @@ namespace hp.BRANEREX.UI.Controls
 
                 // The window only shrinks when its bottom is past the work area and there is still
                 // positive room below its top. At exactly equal it neither shrinks nor grows.
-                if(actualHeight > s.WorkingArea.Bottom && restTopBottomSpace > 0)
+                if(bottomInDevicePixels > s.WorkingArea.Bottom && restTopBottomSpace > 0)
                 {
                     switch(reason)
                     {
@@ -871,7 +871,7 @@ namespace hp.BRANEREX.UI.Controls
                             break;
                     }
                 }
-                else if(actualHeight < s.WorkingArea.Bottom && !double.IsPositiveInfinity(this.MaxHeight))
+                else if(bottomInDevicePixels < s.WorkingArea.Bottom && !double.IsPositiveInfinity(this.MaxHeight))
                 {
                     double stretchedHeightToTop;
                     // If the window's top is above the work area, the part hidden above is
@@ -947,8 +947,8 @@ namespace hp.BRANEREX.UI.Controls
             // device pixels, which is Top 232.
             var s = Screen.FromHandle(new WindowInteropHelper(this).Handle);
             double newTop;
-            double actualHeight = (Top + this.ActualHeight) * SystemDpiScale.Dy;
-            if(actualHeight > s.WorkingArea.Bottom)
+            double bottomInDevicePixels = (Top + this.ActualHeight) * SystemDpiScale.Dy;
+            if(bottomInDevicePixels > s.WorkingArea.Bottom)
             {
                 newTop = s.WorkingArea.Bottom - this.ActualHeight * SystemDpiScale.Dy;
                 if(newTop > 0)
