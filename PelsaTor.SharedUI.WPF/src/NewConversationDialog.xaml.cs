@@ -61,7 +61,7 @@ namespace PelsaTor.SharedUI.WPF
         #region Listview events
         /// <summary>
         /// Handles a click on a contact row's template grid and passes that row's item to
-        /// ListViewBinding2 on the enclosing ListView.
+        /// ListViewBinding on the enclosing ListView.
         /// </summary>
         private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
         {
@@ -84,7 +84,7 @@ namespace PelsaTor.SharedUI.WPF
                 {
                     // Finding a ListView ends the loop at the next check, so only the nearest one
                     // is updated.
-                    ListViewBinding2.SetSelectedListViewItem(listView, listViewItem.Content);
+                    ListViewBinding.SetSelectedListViewItem(listView, listViewItem.Content);
                 }
             }
         }

@@ -5,7 +5,7 @@ namespace PelsaTor.SharedUI.WPF
 {
     /// <summary>
     /// Attached SelectionStart/SelectionLength for a TextBox, so a view model can follow and move
-    /// the caret and selection through bindings (like ListViewBinding2 and ScrollViewerBinding).
+    /// the caret and selection through bindings (like ListViewBinding and ScrollViewerBinding).
     /// </summary>
     public class TextBoxBinding
     {

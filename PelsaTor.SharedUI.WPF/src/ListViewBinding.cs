@@ -8,7 +8,7 @@ namespace PelsaTor.SharedUI.WPF
     /// This class is to add support for requering the scroll to selected item in a ListBox as a side effect 
     /// of it's SelectedItem being modified.
     /// </summary>
-    public class ListViewBinding2
+    public class ListViewBinding
     {
         #region Attached Property  
 
@@ -19,14 +19,14 @@ namespace PelsaTor.SharedUI.WPF
         /// stops there.
         /// </summary>
         public static readonly DependencyProperty ScrollToItemProperty =
-            DependencyProperty.RegisterAttached("ScrollToItem", typeof(ICommand), typeof(ListViewBinding2),
+            DependencyProperty.RegisterAttached("ScrollToItem", typeof(ICommand), typeof(ListViewBinding),
             new PropertyMetadata(new RelayCommand((object param) => { }), OnScrollToEndPropertyChanged));
 
         /// <summary>
         /// Stored only; no change callback is attached.
         /// </summary>
         public static readonly DependencyProperty SelectedListViewItemProperty = 
-            DependencyProperty.RegisterAttached("SelectedListViewItem", typeof(object), typeof(ListViewBinding2));
+            DependencyProperty.RegisterAttached("SelectedListViewItem", typeof(object), typeof(ListViewBinding));
 
         #endregion
 
