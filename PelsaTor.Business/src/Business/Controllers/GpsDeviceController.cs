@@ -102,8 +102,7 @@ namespace PelsaTor.Business.Controllers
         {
             get
             {
-                double latitude = (double)DeviceState.Latitude;
-                return latitude;
+                return (double)DeviceState.Latitude;
             }
         }
         public string LatitudeFormatted
@@ -149,8 +148,7 @@ namespace PelsaTor.Business.Controllers
         {
             get
             {
-                double longitude = (double)DeviceState.Longtitude;
-                return longitude;
+                return (double)DeviceState.Longtitude;
             }
         }
         public string LongitudeFormatted

@@ -785,12 +785,10 @@ namespace PelsaTor.Business.Controllers
                 // MyProfile.Disconnect communication message from the AF client.
                 // if yes then connect should not be performed or performed in different way (Disconnect or disconnect vpn)
                 bool senderIsTimer = false;
-                System.Timers.Timer timerSender;
                 if (sender != null)
                 {
                     if (sender is System.Timers.Timer)
                     {
-                        timerSender = ((System.Timers.Timer)sender);
                         senderIsTimer = true;
                     }
                 }
