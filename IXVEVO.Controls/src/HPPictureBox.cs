@@ -44,12 +44,12 @@ namespace IXVEVO.Controls
         public HPPictureBox()
         {
             InitializeComponent();
+            this.EnabledChanged += new EventHandler(HPPictureBox_EnabledChanged);
         }
 
         public HPPictureBox(IContainer container):this() 
         {
             container.Add(this);
-            this.EnabledChanged += new EventHandler(HPPictureBox_EnabledChanged); 
         }
 
         private void HPPictureBox_EnabledChanged(object sender, EventArgs e)

@@ -14,14 +14,12 @@ namespace PelsaTor.Presentation
         public TorritixPictureBox()
         {
             InitializeComponent();
+            EnabledChanged += new EventHandler(TorritixPictureBox_EnabledChanged);
         }
 
         public TorritixPictureBox(IContainer container) : this()
         {
             container.Add(this);
-            // Only instances built with a container follow later Enabled changes. Instances from
-            // the parameterless constructor update only when either image is assigned.
-            EnabledChanged += new EventHandler(TorritixPictureBox_EnabledChanged);
         }
 
         void TorritixPictureBox_EnabledChanged(object sender, EventArgs e)

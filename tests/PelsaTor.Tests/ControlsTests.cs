@@ -1,4 +1,7 @@
+using System.Drawing;
+using System.Windows.Forms;
 using IXVEVO.Controls;
+using PelsaTor.Presentation;
 using Xunit;
 
 namespace PelsaTor.Tests
@@ -22,6 +25,20 @@ namespace PelsaTor.Tests
             box.UseSystemPasswordChar = true;
             box.Text = string.Empty;
             Assert.False(box.IsTextInitiallyHident);
+        }
+
+        [Fact]
+        public void PictureBoxShowsTheImageOfItsEnabledState()
+        {
+            Bitmap enabled = new Bitmap(1, 1), disabled = new Bitmap(1, 1);
+            foreach (PictureBox box in new PictureBox[] { new HPPictureBox { ImageEnabled = enabled, ImageDisabled = disabled },
+                                                          new TorritixPictureBox { ImageEnabled = enabled, ImageDisabled = disabled } })
+            {
+                box.Enabled = false;
+                Assert.Same(disabled, box.Image);
+                box.Enabled = true;
+                Assert.Same(enabled, box.Image);
+            }
         }
     }
 }
