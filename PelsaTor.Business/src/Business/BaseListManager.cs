@@ -140,10 +140,11 @@ namespace PelsaTor.Business
             get
             {
                 T res = default(T);
-                // An out-of-range index returns default(T) instead of throwing.
-                if (_list != null && Count > index && index >= 0)
+                // An out-of-range index returns default(T) instead of throwing. The check runs
+                // under the lock, so a Remove on another thread cannot make it stale.
+                lock (_listAccessLocker)
                 {
-                    lock (_listAccessLocker)
+                    if (_list != null && Count > index && index >= 0)
                     {
                         res = _list[index];
                     }
