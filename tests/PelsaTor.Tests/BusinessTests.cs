@@ -72,6 +72,18 @@ namespace PelsaTor.Tests
         }
 
         [Fact]
+        public void ActivationHistoryCopyTakesEditsThatTheLiveHistoryDoesNot()
+        {
+            WwanActivationTrackingManager.ActivationHistoryRecords live = new WwanActivationTrackingManager.ActivationHistoryRecords(string.Empty);
+            live.Add("_", "old");
+            WwanActivationTrackingManager.ActivationHistoryRecords copy = (WwanActivationTrackingManager.ActivationHistoryRecords)live.Clone();
+            copy["_"] = "new";
+            copy.Add("gobi", "first");
+            Assert.Equal("old", live["_"]);
+            Assert.Single(live);
+        }
+
+        [Fact]
         public void ReplyStatusSuccessCountsAsOk()
         {
             Assert.True(SettingsController.Instance.SetGlobalAppData(new GlobalData { CurrentUser = "bob" }));

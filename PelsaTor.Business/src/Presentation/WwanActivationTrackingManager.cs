@@ -296,12 +296,17 @@ namespace PelsaTor.Presentation
             #region ICloneable Members
 
             /// <summary>
-            /// MemberwiseClone copies the reference to the dictionary's internal storage. The copy
-            /// therefore shares buckets with the original, and writes to one show up in the other.
+            /// The copy has its own storage, so writes to it do not show up in the original.
             /// </summary>
             public object Clone()
             {
-                return this.MemberwiseClone();
+                ActivationHistoryRecords copy = new ActivationHistoryRecords(string.Empty);
+                foreach (KeyValuePair<string, string> record in this)
+                {
+                    copy.Add(record.Key, record.Value);
+                }
+
+                return copy;
             }
 
             #endregion

@@ -543,12 +543,14 @@ namespace PelsaTor.Business.Controllers
             }
 
             /// <summary>
-            /// MemberwiseClone is shallow: the clone shares the base dictionary's storage, so edits
-            /// to it also reach the original.
+            /// The copy has its own storage, so edits to it do not reach the original.
             /// </summary>
             public object Clone()
             {
-                return this.MemberwiseClone();
+                ActivationHistoryRecords copy = new ActivationHistoryRecords(String.Empty);
+                foreach (KeyValuePair<string, string> record in this)
+                    copy.Add(record.Key, record.Value);
+                return copy;
             }
         }
 
