@@ -423,7 +423,7 @@ namespace PelsaTor.Presentation
         {
             _carrierKey = carrierKey;
             // If global data is missing, the constructor returns early. httpActionSettings and the
-            // server URL stay unset in that case, and a later upload would run without them.
+            // server URL stay unset in that case, and TrackActivation sends nothing.
             globalData = ApplicationController.Instance.GetGlobalAppData() as GlobalData;
 
             #region Parse Global Record
@@ -470,7 +470,7 @@ namespace PelsaTor.Presentation
         {
             // Only ProcessUploadResult clears this flag. Until the callback arrives, further calls
             // are ignored, so those changes are not reported.
-            if (isUploading)
+            if (isUploading || null == globalData)
             {
                 // one upload at one time
                 return; 
