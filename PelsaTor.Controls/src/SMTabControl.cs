@@ -34,7 +34,7 @@ namespace PelsaTor.Presentation
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
         MergableProperty(false)]
-        new public TabPageCollection TabPages
+        new public SMTabPageCollection TabPages
         {
             get { return _smTabPageCollection; }
         }

@@ -28,6 +28,16 @@ namespace PelsaTor.Tests
         }
 
         [Fact]
+        public void TabControlTakesOnlyItsOwnPages()
+        {
+            SMTabControl tabs = new SMTabControl();
+            tabs.TabPages.Add("key", "Text");
+            Assert.IsType<SMTabPage>(tabs.TabPages[0]);
+            Assert.Throws<System.Exception>(() => tabs.TabPages.Add(new TabPage()));
+            Assert.Equal(1, tabs.TabPages.Count);
+        }
+
+        [Fact]
         public void PictureBoxShowsTheImageOfItsEnabledState()
         {
             Bitmap enabled = new Bitmap(1, 1), disabled = new Bitmap(1, 1);
