@@ -526,10 +526,11 @@ namespace PelsaTor.SharedUI.WPF
         /// <param name="e">Arguments provided for the event</param>
         private void HandleDone(object sender, RoutedEventArgs e)
         {
-            // RaiseEvent runs its handlers synchronously; an owner that closes its popup there
-            // (RangePicker) writes the new values through Uninit already, and this writes the same.
-            this.RaiseEvent(new RoutedEventArgs(DatePicker.DatePickerCloseEvent, null));
+            // The new values are written before RaiseEvent runs its handlers, so the owner's close
+            // handler reads them; an owner that closes its popup there (RangePicker) writes the
+            // same through Uninit again.
             this.Uninit();
+            this.RaiseEvent(new RoutedEventArgs(DatePicker.DatePickerCloseEvent, null));
         }
         #endregion
 
