@@ -56,13 +56,14 @@ namespace PelsaTor.UI.Models
             _wwanController.Activation.UpdateProviderXml();
             SMTraceUtility.Info((int)(SMTraceLevel.Info), "CurrentCarrier=_wwanController.Activation.ProviderXml=" + _wwanController.Activation.ProviderXml);
             CurrentCarrier = _wwanController.Activation.ProviderXml;
-            if (string.IsNullOrEmpty(CurrentCarrier))
+            // The setter turns an empty name into the default one.
+            if (CurrentCarrier == DefaultProviderFileName)
             {
                 SMTraceUtility.Info((int)(SMTraceLevel.Info), "String.IsNullOrEmpty(CurrentCarrier)==True");
                 CurrentCarrier = _wwanController.DeviceState.ProviderXML;
             }
 
-            if (string.IsNullOrEmpty(CurrentCarrier))
+            if (CurrentCarrier == DefaultProviderFileName)
                 SMTraceUtility.Info((int)(SMTraceLevel.Info), "Missing MBB Provider File Name");
 
 

@@ -157,7 +157,13 @@ namespace PelsaTor.Tests
             {
                 MoveWwan(PhysicalState.STATE_UNACTIVATED);
                 Assert.True(Service.Eventually(() => _wwan.ActiveStateCommand is ActivateWwanCommand), "activate offered");
+                // With no provider file named by the activation, the one the device state names is taken.
+                lock (Service.Host.State)
+                    Service.Host.State.Activation.ProviderXml = string.Empty;
+                _wwan.Activation.ProviderXml = null;
+                _wwan.DeviceState.ProviderXML = "carrier.xml";
                 model.RefreshActivationData();
+                Assert.Equal("carrier.xml", model.CurrentCarrier);
                 // The wizard starts on its activation page and, with no provider, ends with activation by phone.
                 Assert.True(model.IsReadyToActivate());
                 Assert.False(model.CanActivateByWizard());
@@ -171,6 +177,8 @@ namespace PelsaTor.Tests
             finally
             {
                 _wwan.ActivationReminder -= onReminder;
+                lock (Service.Host.State)
+                    Service.Host.State.Activation.ProviderXml = WWanActivationModel.DefaultProviderFileName;
                 MoveWwan(PhysicalState.STATE_IDLE);
                 Assert.True(Service.Eventually(() => WwanState == PhysicalState.STATE_IDLE));
             }
