@@ -346,7 +346,7 @@ namespace PelsaTor.UI.Models
 
             if (IsCDMA)
             {
-                foreach (WWANImageInfo image in _wwanController.GetCarrierImageInfoList())
+                foreach (WWANImageInfo image in _wwanController.GetCarrierImageInfoList() ?? new List<WWANImageInfo>())
                 {
                     if (BroadbandBranding.MatchFirmwareTier(image, (int)ProvTier.UNKNOWN))
                     {
@@ -358,7 +358,7 @@ namespace PelsaTor.UI.Models
             {
                 if (_wwanController != null)
                 {
-                    foreach (WWANImageInfo image in _wwanController.GetCarrierImageInfoList())
+                    foreach (WWANImageInfo image in _wwanController.GetCarrierImageInfoList() ?? new List<WWANImageInfo>())
                     {
                         if (image.Technology != Technology.CDMA)
                             continue;

@@ -167,6 +167,8 @@ namespace PelsaTor.Tests
                 // The wizard starts on its activation page and, with no provider, ends with activation by phone.
                 Assert.True(model.IsReadyToActivate());
                 Assert.False(model.CanActivateByWizard());
+                // A device that is no Gobi has no carrier images to list.
+                Assert.Empty(model.GetNonTierFirmwares());
                 // A forced reminder runs the activation agent, which has nothing to run without a provider.
                 model.ActivateAutomatically();
                 Service.Host.Notify(ServiceStandIn.ServiceState.Notification(MessageType.BroadbandActivationReminder, new BroadbandActivationInfo(), null));
