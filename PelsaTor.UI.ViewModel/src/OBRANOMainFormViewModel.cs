@@ -870,8 +870,8 @@ namespace PelsaTor.UI.ViewModel
             {
                 VpnConnectionEventArgs vpnConnectionEventArgs;
                 ApplicationManager.VpnController.GetVpnConnectionState(out vpnConnectionEventArgs);
-                // The Stop VPN command is executable when the reported state is Disconnected.
-                return vpnConnectionEventArgs.Connected == VpnConnectionEventArgs.VpnConnectionState.Disconnected;
+                // The Stop VPN command is executable when the reported state is Connected.
+                return vpnConnectionEventArgs.Connected == VpnConnectionEventArgs.VpnConnectionState.Connected;
             }
         }
         #endregion CanStopVPN
