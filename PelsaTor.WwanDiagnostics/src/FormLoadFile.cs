@@ -400,9 +400,9 @@ namespace PelsaTor.WwanDiagnostics
 
 		private String Encode2Base64( string toEncode )
 		{ 
-			// ASCII encoding turns any character above 0x7F into '?', so the round trip is exact
-			// only for ASCII input; "AB" becomes "QUI=".
-			byte[] bytes = Encoding.ASCII.GetBytes( toEncode);
+			// Latin-1 maps each character below 0x100 back to the byte it was read from, so a
+			// file read by ReadFileIn is sent byte for byte; "AB" becomes "QUI=".
+			byte[] bytes = Encoding.GetEncoding( "iso-8859-1" ).GetBytes( toEncode);
 			return Convert.ToBase64String( bytes ); 
 		}
 
@@ -417,15 +417,18 @@ namespace PelsaTor.WwanDiagnostics
 		private string ReadFileIn()
 		{
 			string strFileName = this.tbFile.Text.Trim();
-			if( !File.Exists( strFileName ) ) return string.Empty;
+			if( !File.Exists( strFileName ) )
+			{
+				errorProviderFile.SetError(this.tbFile, m_strFileNotFoundErrMsg);
+				return null;
+			}
 
 			string strRet = string.Empty;
 			try
 			{
-				// StreamReader detects a byte-order mark and otherwise decodes as UTF-8, and
-				// Encode2Base64 then maps every non-ASCII character to '?', so only ASCII text
-				// survives unchanged.
-				StreamReader sr = new StreamReader( strFileName );
+				// A PRL or ERI file is binary: it is read as Latin-1, one character per byte, with
+				// no byte-order mark detection, so Encode2Base64 gets every byte back unchanged.
+				StreamReader sr = new StreamReader( strFileName, Encoding.GetEncoding( "iso-8859-1" ), false );
 				strRet = sr.ReadToEnd(); 
 				sr.Close();
 
@@ -433,11 +436,13 @@ namespace PelsaTor.WwanDiagnostics
 			catch( Exception ex )
 			{
 				string msg = ex.Message;
+				// An unreadable file is shown beside the file box, and null tells the caller to
+				// send nothing.
+				errorProviderFile.SetError(this.tbFile, msg);
+				return null;
 			}
 
 
-			// An unreadable file is not reported here: the exception is swallowed and the Base64
-			// of an empty string is returned, so the service is still called.
 			return Encode2Base64( strRet );
 
 		}
@@ -489,6 +494,11 @@ namespace PelsaTor.WwanDiagnostics
 				// The file is read again at upload time rather than taken from the picker, so
 				// edits to the text box after browsing decide which file is sent.
 				mReq.m_strFile			= this.ReadFileIn();
+				if( null == mReq.m_strFile )
+				{
+					this.btnUpload.Enabled = true;
+					return;
+				}
 				args[0] = mReq;
 
 		 
