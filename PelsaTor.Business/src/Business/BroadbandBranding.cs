@@ -115,7 +115,8 @@ namespace PelsaTor.Business
 				{
                     lock (syncObj)
                     {
-                        if (_provider == null || _provider.ProviderName == "NoName")
+                        // Before the WWAN device controller is installed there is no provider to look up.
+                        if ((_provider == null || _provider.ProviderName == "NoName") && WwanDevice != null)
                         {
                             _provider = GetProvider(WwanDevice.Activation.ProviderXml);
                         }
