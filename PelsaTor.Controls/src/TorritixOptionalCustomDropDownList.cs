@@ -195,17 +195,20 @@ namespace PelsaTor.Presentation
         }
 
         /// <summary>
-        /// Text is kept in a field and never handed to the native combo; OnDrawItem paints it.
+        /// Read-only text is kept in a field and painted by OnDrawItem; editable text is the edit
+        /// box's, which the user types into.
         /// </summary>
         public override string Text
         {
             get
             {
-                return text;
+                return _isTextReadonly ? text : base.Text;
             }
             set
             {
                 text = value;
+                if (!_isTextReadonly)
+                    base.Text = value;
             }
         }
 

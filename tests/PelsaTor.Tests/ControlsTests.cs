@@ -28,6 +28,14 @@ namespace PelsaTor.Tests
         }
 
         [Fact]
+        public void EditableDropDownGivesTheTypedText()
+        {
+            TorritixOptionalCustomDropDownList list = new TorritixOptionalCustomDropDownList();
+            list.SelectedText = "typed";
+            Assert.Equal("typed", list.Text);
+        }
+
+        [Fact]
         public void TabControlTakesOnlyItsOwnPages()
         {
             SMTabControl tabs = new SMTabControl();
