@@ -44,6 +44,9 @@ namespace PelsaTor.WwanDiagnostics
 		private string	m_strFilePathName;
 		private bool    mbDisableUploadButton;
 
+		// Latin-1: one character per byte, both when the file is read and when it is encoded.
+		private static readonly Encoding m_fileEncoding = Encoding.GetEncoding( "iso-8859-1" );
+
 		private string	m_strFileNotFoundErrMsg = string.Empty;
 		private string 		m_strUploadWarningTitle = string.Empty;
 		private string 		m_strUploadWarningMsgBody = string.Empty;
@@ -402,7 +405,7 @@ namespace PelsaTor.WwanDiagnostics
 		{ 
 			// Latin-1 maps each character below 0x100 back to the byte it was read from, so a
 			// file read by ReadFileIn is sent byte for byte; "AB" becomes "QUI=".
-			byte[] bytes = Encoding.GetEncoding( "iso-8859-1" ).GetBytes( toEncode);
+			byte[] bytes = m_fileEncoding.GetBytes( toEncode);
 			return Convert.ToBase64String( bytes ); 
 		}
 
@@ -428,7 +431,7 @@ namespace PelsaTor.WwanDiagnostics
 			{
 				// A PRL or ERI file is binary: it is read as Latin-1, one character per byte, with
 				// no byte-order mark detection, so Encode2Base64 gets every byte back unchanged.
-				StreamReader sr = new StreamReader( strFileName, Encoding.GetEncoding( "iso-8859-1" ), false );
+				StreamReader sr = new StreamReader( strFileName, m_fileEncoding, false );
 				strRet = sr.ReadToEnd(); 
 				sr.Close();
 
